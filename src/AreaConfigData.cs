@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder model with no fields.
+/// </summary>
+class AreaConfigData {}

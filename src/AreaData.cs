@@ -1,0 +1,13 @@
+/// <summary>
+/// One tour area. Its hotspots are id strings, matched against the TourConfigData.Hotspots keys.
+/// </summary>
+public class AreaData
+{
+    public string id { get; set; }
+    public int type { get; set; }
+    public string image_path { get; set; }
+    public string looping_sound_path { get; set; }
+    public string video_path { get; set; }
+    public string triggered_sound_path { get; set; }
+    public string[] hotspots { get; set; }
+}

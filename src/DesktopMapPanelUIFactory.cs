@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Concrete factory for building the desktop map panel UIs.
+/// </summary>
+public class DesktopMapPanelUIFactory : MapPanelUIFactory
+{
+    /// <summary>
+    /// Looks up UI objects by fixed names under "MenuCanvas"; a renamed object makes Find return
+    /// null and the access throw.
+    /// </summary>
+    protected override void AssignVariables()
+    {
+        var menuCanvasObject = GameObject.Find("MenuCanvas");
+        mapPanelUIObject = menuCanvasObject.transform.Find("MapPanel").gameObject;
+        mapSelectionPanelUIObject = mapPanelUIObject.transform.Find("MapSelectionPanel").gameObject;
+        pathSelectionPanelUIObject = mapPanelUIObject.transform.Find("PathSelectionPanel").gameObject;
+
+        mapControlsPanelUIObject = mapPanelUIObject.transform.Find("MapControlsPanel").gameObject;
+        sectionSelectionPanelUIObject = mapControlsPanelUIObject.transform.Find("SectionSelectionPanel").gameObject;
+        mapSelectionButtonPrefab = Resources.Load<GameObject>("Prefabs/MapSelectionButton");
+        sectionSelectionTogglePrefab = Resources.Load<GameObject>("Prefabs/SectionSelectionToggle");
+    }
+
+    /// <summary>
+    /// maps[0] holds map entries and maps[1] path entries; maps defaults to null, so every case
+    /// that indexes it needs a non-null list.
+    /// </summary>
+    public override PanelUI Build(MapPanelUIType mapPanel, List<List<Map>> maps = null)
+    {
+        switch (mapPanel)
+        {
+            case MapPanelUIType.MapPanel:
+                {
+                    return BuildMapPanelUI(maps);
+                }
+            case MapPanelUIType.MapSelectionPanel:
+                {
+                    if (maps[0].Count > 0)
+                    {
+                        return BuildMapSelectionPanelUI(maps[0]);
+                    }
+                    return null;
+                }
+
+            case MapPanelUIType.PathSelectionPanel:
+                {
+                    // Tests maps[0], not maps[1], before building from maps[1]; with no maps no
+                    // path panel is built.
+                    if (maps[0].Count > 0)
+                    {
+                        return BuildPathSelectionPanelUI(maps[1]);
+                    }
+                    return null;
+                }
+            case MapPanelUIType.SectionSelectionPanel:
+                {
+                    // Uses the first map for sections, or falls back to the first path; the
+                    // fallback throws if maps[1] is empty.
+                    if (maps[0].Count > 0)
+                    {
+                        return BuildSectionSelectionPanelUI(maps[0][0]);
+                    }
+                    return BuildSectionSelectionPanelUI(maps[1][0]);
+                }
+            case MapPanelUIType.MapControlsPanel:
+                {
+                    return BuildMapControlsPanelUI();
+                }
+
+            default:
+                return null;
+        }
+    }
+
+    protected override GameObject GetButtonsParent()
+    {
+        return sectionSelectionPanelUIObject.transform.Find("Buttons").gameObject;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty model with no fields.
+/// </summary>
+public class LabelData
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Contains panels of the map
+/// </summary>
+public class MapPanel 
+{
+    
+}

@@ -1,0 +1,11 @@
+public class OpenButtonPageCommand: PageButtonCommand {
+    /// <summary>
+    /// The view index starts at 0 unless AddViewIndex replaces it before Execute.
+    /// </summary>
+    public OpenButtonPageCommand(string pageID) : base(pageID, 0) {
+    }
+
+    public override void Execute() {
+        EventManager.Instance.TriggerEvent(new OpenButtonPageEvent(pageID, viewIndex));
+    }
+}

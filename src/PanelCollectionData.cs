@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty model with no fields.
+/// </summary>
+public class PanelCollectionData {}

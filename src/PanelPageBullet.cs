@@ -1,0 +1,32 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Bullet point that shows only the English ("en") text of its data.
+/// </summary>
+public class PanelPageBullet : PanelPageComponent
+{
+    protected PanelPageBulletData panelPageComponentData;
+    private TextMeshProUGUI panelPageButtonText;
+
+    public PanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageComponentPropertiesData defaultProperties, GameObject componentObject) : base(defaultProperties, componentObject)
+    {
+        this.panelPageComponentData = panelPageComponentData;
+        panelPageButtonText = componentObject.GetComponentInChildren<TextMeshProUGUI>();
+    }
+
+    public override void ApplyComponentProperties()
+    {
+        // Throws KeyNotFoundException when the text has no "en" entry.
+        panelPageButtonText.text = panelPageComponentData.text["en"];
+    }
+
+    public override void ApplyPositionProperties()
+    {
+    }
+
+    public override int GetHierarchyIndex()
+    {
+        return panelPageComponentData.hierarchy_order;
+    }
+}

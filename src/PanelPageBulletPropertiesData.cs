@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to the base properties.
+/// </summary>
+public class PanelPageBulletPropertiesData : PanelPageComponentPropertiesData
+{
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Deserialised image section: shared default properties plus one data item per image.
+/// </summary>
+public class PanelPageImageConfigData : IPanelPageComponentConfigData
+{
+    public PanelPageImagePropertiesData default_properties { get; set; }
+
+    public PanelPageImageData[] collection { get; set; }
+
+    public PanelPageComponentData[] GetCollection()
+    {
+        // A null collection is returned as null.
+        PanelPageImageData[] nonNullCollection = collection;
+        return nonNullCollection;
+    }
+
+    public PanelPageComponentPropertiesData GetDefaultProperties()
+    {
+        return default_properties;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Adds nothing to the base properties.
+/// </summary>
+public class PanelPageImagePropertiesData : PanelPageComponentPropertiesData
+{
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class PanelPagePDFConfigData : IPanelPageComponentConfigData
+{
+    public PanelPagePDFPropertiesData default_properties { get; set; }
+
+    public PanelPagePDFData[] collection { get; set; }
+
+    public PanelPageComponentData[] GetCollection()
+    {
+        PanelPagePDFData[] nonNullCollection = collection;
+        return nonNullCollection;
+    }
+
+
+    public PanelPageComponentPropertiesData GetDefaultProperties()
+    {
+        return default_properties;
+    }
+}

@@ -1,0 +1,4 @@
+public class PanelPagePDFData : PanelPageComponentData
+{
+    public string source { get; set; }
+}

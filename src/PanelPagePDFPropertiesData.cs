@@ -1,0 +1,4 @@
+public class PanelPagePDFPropertiesData : PanelPageComponentPropertiesData
+{
+
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Deserialised video section: shared default properties plus one data item per video.
+/// </summary>
+public class PanelPageVideoConfigData : IPanelPageComponentConfigData
+{
+    public PanelPageVideoPropertiesData default_properties { get; set; }
+    public PanelPageVideoData[] collection { get; set; }
+
+    public PanelPageComponentData[] GetCollection()
+    {
+        // A null collection is returned as null.
+        PanelPageVideoData[] nonNullCollection = collection;
+        return nonNullCollection;
+    }
+
+    public PanelPageComponentPropertiesData GetDefaultProperties()
+    {
+        return default_properties;
+    }
+
+}

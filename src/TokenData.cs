@@ -1,0 +1,7 @@
+/// <summary>
+/// Wraps a single token string.
+/// </summary>
+public class TokenData
+{
+    public string token { get; set; }
+}

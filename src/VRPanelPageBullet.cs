@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class VRPanelPageBullet : PanelPageBullet
+{
+    public VRPanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageBulletPropertiesData defaultProperties, GameObject panelPageButtonObject) : base(panelPageComponentData, defaultProperties, panelPageButtonObject)
+    {
+    }
+
+    /// <summary>
+    /// Defaults are from vr, overrides from the component's vr data.
+    /// </summary>
+    public override void ApplyPositionProperties()
+    {
+        PanelCommonPropertiesData finalProperties = PropertyOverrider.GetFinalProperties(defaultProperties.vr, panelPageComponentData.vr);
+
+        PositionComponentInPage(finalProperties);
+    }
+}
