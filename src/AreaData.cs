@@ -10,4 +10,14 @@ public class AreaData
     public string video_path { get; set; }
     public string triggered_sound_path { get; set; }
     public string[] hotspots { get; set; }
+
+    /// <summary>
+    /// The area's type code in the tour config.
+    /// </summary>
+    public enum AreaType
+    {
+        Image = 0,
+        TriggeredVideo = 1,
+        LoopingVideo = 2
+    }
 }

@@ -1,8 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Each step scales by the ratio of the latest span to the previous one, and the ratio compounds on
-/// InitialScale. Example: spans 2 then 3 give 1.5.
+/// Scales the map by the current hand span over the span recorded when the gesture began, applied
+/// to the scale it had then: hands that start 0.2 apart and move to 0.4 apart double the map, and
+/// hands held still keep the scale they reached. The parent was moved between the hands by
+/// BeginScaleState, so the map grows around that point. A zero starting span gives an infinite
+/// scale.
 /// </summary>
 public class OnScaleScaleState : ScaleState
 {
@@ -12,17 +15,7 @@ public class OnScaleScaleState : ScaleState
 
     public override void PerformAction(Vector3 controller1Input, Vector3 controller2Input)
     {
-        Vector3 oldScale = doubleInputMapScaler.MapObjectParentTransform.localScale;
-
-        float relativeScale = (1 / doubleInputMapScaler.CurrentBaseValue) * doubleInputMapScaler.NewRelativeValue;
-        doubleInputMapScaler.MapObjectParentTransform.localScale = relativeScale * doubleInputMapScaler.InitialScale;
-        // Shifts the parent to offset the scale change on the child's local offset, using x only,
-        // so uniform scale is assumed.
-        doubleInputMapScaler.MapObjectParentTransform.position += (oldScale.x * doubleInputMapScaler.MapObjectTransform.localPosition - doubleInputMapScaler.MapObjectParentTransform.localScale.x * doubleInputMapScaler.MapObjectTransform.localPosition);
-
-        // The new span is read after scaling, so each step applies the measurement from the step
-        // before.
-        doubleInputMapScaler.CurrentBaseValue = doubleInputMapScaler.NewRelativeValue;
         doubleInputMapScaler.NewRelativeValue = (controller1Input - controller2Input).magnitude;
+        doubleInputMapScaler.MapObjectParentTransform.localScale = doubleInputMapScaler.InitialScale * doubleInputMapScaler.NewRelativeValue / doubleInputMapScaler.CurrentBaseValue;
     }
 }

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.Application: paths from the environment or the working folder, version of the game assembly, quit flag.
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+
+    public static class Application
+    {
+        static string dataPathValue;
+
+        public static bool QuitRequested { get; set; }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static string version
+        {
+            get
+            {
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                    if (a.GetName().Name == "Assembly-CSharp") return a.GetName().Version.ToString(4);
+                return "1.0.0.0";
+            }
+        }
+
+        public static string dataPath
+        {
+            get
+            {
+                return Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? (dataPathValue ??= FolderWithStreamingAssets(Directory.GetCurrentDirectory())
+                    ?? FolderWithStreamingAssets(AppContext.BaseDirectory)
+                    ?? Directory.GetCurrentDirectory());
+            }
+        }
+
+        static string FolderWithStreamingAssets(string start)
+        {
+            for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, "StreamingAssets"))) return d.FullName;
+            return null;
+        }
+
+        public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string temporaryCachePath
+        {
+            get
+            {
+                string path = Path.Combine(Path.GetTempPath(), "unity-standin", "cache");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static void Quit()
+        {
+            QuitRequested = true;
+            Frames.SendToAll(m => m.OnApplicationQuit);
+        }
+
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+    }
+}

@@ -1,0 +1,98 @@
+// Stand-in for UnityEngine.SceneManagement: scenes without content; loading one destroys the objects not kept by DontDestroyOnLoad.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal Scene(int handle) { this.handle = handle; }
+
+        public int handle { get; }
+        public string name { get { return SceneManager.Info(handle).name; } }
+        public int buildIndex { get { return SceneManager.Info(handle).buildIndex; } }
+        public bool isLoaded { get { return SceneManager.Info(handle).loaded; } }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            int h = handle;
+            return GameObject.All.FindAll(go => !go.destroyed && go.transform.parent == null && go.sceneHandle == h).ToArray();
+        }
+    }
+
+    public static class SceneManager
+    {
+        internal sealed class SceneInfo
+        {
+            public string name;
+            public int buildIndex;
+            public bool loaded = true;
+        }
+
+        sealed class SceneLoad : AsyncOperation
+        {
+            public string sceneName;
+        }
+
+        static readonly List<SceneInfo> scenes = new List<SceneInfo>();
+        static readonly List<string> buildOrder = new List<string>();
+        static readonly List<SceneLoad> pending = new List<SceneLoad>();
+        internal static int ActiveHandle = 1;
+        internal const int DontDestroyOnLoadHandle = 0;
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        static SceneManager() { Reset(); }
+
+        internal static SceneInfo Info(int handle) { return scenes[handle]; }
+
+        public static Scene GetActiveScene() { return new Scene(ActiveHandle); }
+
+        public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            SceneLoad op = new SceneLoad { sceneName = sceneName };
+            pending.Add(op);
+            return op;
+        }
+
+        internal static void ProcessPendingLoads()
+        {
+            foreach (SceneLoad op in pending.ToArray())
+            {
+                pending.Remove(op);
+                foreach (GameObject go in GameObject.All.ToArray())
+                    if (!go.destroyed && go.transform.parent == null && go.sceneHandle != DontDestroyOnLoadHandle) Object.DestroyNow(go);
+                scenes[ActiveHandle].loaded = false;
+                if (!buildOrder.Contains(op.sceneName)) buildOrder.Add(op.sceneName);
+                scenes.Add(new SceneInfo { name = op.sceneName, buildIndex = buildOrder.IndexOf(op.sceneName) });
+                ActiveHandle = scenes.Count - 1;
+                Time.levelLoadTime = Time.now;
+                op.doneValue = true;
+                try
+                {
+                    sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        internal static void Reset()
+        {
+            scenes.Clear();
+            buildOrder.Clear();
+            pending.Clear();
+            sceneLoaded = null;
+            scenes.Add(new SceneInfo { name = "DontDestroyOnLoad", buildIndex = -1 });
+            scenes.Add(new SceneInfo { name = "", buildIndex = 0 });
+            buildOrder.Add("");
+            ActiveHandle = 1;
+        }
+    }
+}

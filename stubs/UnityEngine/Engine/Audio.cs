@@ -1,0 +1,61 @@
+// Stand-in for UnityEngine.AudioSource and AudioListener: playback state follows simulated time; no sound is made.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        float startTime, pausedAt, oneShotEnd = float.NegativeInfinity;
+        bool playing, paused;
+
+        public AudioClip clip;
+        public bool loop;
+        public bool mute;
+        public float volume = 1f;
+
+        float Elapsed => paused ? pausedAt : Time.unscaledTime - startTime;
+
+        public bool isPlaying =>
+            (playing && !paused && clip != null && (loop || Elapsed < clip.length)) || Time.unscaledTime < oneShotEnd;
+
+        public float time
+        {
+            get => !playing || clip == null ? 0f : loop && clip.length > 0 ? Elapsed % clip.length : Mathf.Min(Elapsed, clip.length);
+            set { startTime = Time.unscaledTime - value; pausedAt = value; }
+        }
+
+        public void Play()
+        {
+            playing = clip != null;
+            paused = false;
+            startTime = Time.unscaledTime;
+        }
+
+        public void Stop()
+        {
+            playing = paused = false;
+            oneShotEnd = float.NegativeInfinity;
+        }
+
+        public void Pause()
+        {
+            if (!playing || paused) return;
+            pausedAt = Elapsed;
+            paused = true;
+        }
+
+        public void UnPause()
+        {
+            if (!paused) return;
+            startTime = Time.unscaledTime - pausedAt;
+            paused = false;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) =>
+            oneShotEnd = Mathf.Max(oneShotEnd, Time.unscaledTime + clip.length);
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+        public static bool pause;
+    }
+}

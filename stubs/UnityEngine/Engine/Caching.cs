@@ -1,0 +1,32 @@
+// Stand-in for UnityEngine.Caching and CrashReport: no asset bundle cache is kept and no crash has been recorded.
+using System;
+
+namespace UnityEngine
+{
+    public static class Caching
+    {
+        public static bool compressionEnabled = true;
+        public static int expirationDelay = 12960000;
+        public static long maximumAvailableDiskSpace = long.MaxValue;
+        public static bool ready => true;
+        public static long spaceOccupied => 0;
+        public static long spaceFree => maximumAvailableDiskSpace - spaceOccupied;
+
+        public static bool ClearCache() => true;
+    }
+
+    public sealed class CrashReport
+    {
+        static readonly CrashReport[] none = new CrashReport[0];
+
+        public readonly DateTime time;
+        public readonly string text;
+
+        public static CrashReport[] reports => none;
+        public static CrashReport lastReport => null;
+
+        public static void RemoveAll() { }
+
+        public void Remove() { }
+    }
+}

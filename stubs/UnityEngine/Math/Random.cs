@@ -1,0 +1,44 @@
+// Stand-in for UnityEngine.Random: seeded pseudo-random numbers.
+namespace UnityEngine
+{
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+
+        public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
+
+        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
+        public static int Range(int minInclusive, int maxExclusive) => maxExclusive > minInclusive ? rng.Next(minInclusive, maxExclusive) : minInclusive;
+
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                Vector3 v;
+                do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                Vector2 v;
+                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+
+        public static Color ColorHSV() => ColorHSV(0f, 1f, 0f, 1f, 0f, 1f, 1f, 1f);
+
+        public static Color ColorHSV(float hueMin, float hueMax, float saturationMin, float saturationMax, float valueMin, float valueMax, float alphaMin, float alphaMax)
+        {
+            Color c = Color.HSVToRGB(Mathf.Lerp(hueMin, hueMax, value), Mathf.Lerp(saturationMin, saturationMax, value), Mathf.Lerp(valueMin, valueMax, value), true);
+            c.a = Mathf.Lerp(alphaMin, alphaMax, value);
+            return c;
+        }
+    }
+}

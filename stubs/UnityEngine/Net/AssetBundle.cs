@@ -1,0 +1,191 @@
+// Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest: a bundle is a zip archive whose entries are assets named by file name and typed by extension.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class AssetBundle : Object
+    {
+        sealed class Entry
+        {
+            public string path, assetName, extension;
+            public byte[] bytes;
+            public Object main;
+            public Sprite sprite;
+        }
+
+        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        readonly List<Entry> entries = new List<Entry>();
+        readonly List<Object> givenOut = new List<Object>();
+
+        AssetBundle() { }
+
+        internal static AssetBundle Open(string bundleName, byte[] bytes, out string failure)
+        {
+            failure = null;
+            List<Entry> read = new List<Entry>();
+            if (bundleName != "" && loaded.Any(b => b.name == bundleName))
+                failure = "The AssetBundle '" + bundleName + "' can't be loaded because another AssetBundle with the same files is already loaded.";
+            else
+            {
+                try
+                {
+                    using ZipArchive zip = new ZipArchive(new MemoryStream(bytes), ZipArchiveMode.Read);
+                    foreach (ZipArchiveEntry e in zip.Entries)
+                    {
+                        if (e.FullName.EndsWith("/")) continue;
+                        using MemoryStream content = new MemoryStream();
+                        using (Stream s = e.Open()) s.CopyTo(content);
+                        read.Add(new Entry { path = e.FullName, assetName = Path.GetFileNameWithoutExtension(e.Name), extension = Path.GetExtension(e.Name).ToLowerInvariant(), bytes = content.ToArray() });
+                    }
+                }
+                catch (InvalidDataException)
+                {
+                    failure = "Failed to decompress data for the AssetBundle '" + bundleName + "'.";
+                }
+            }
+            if (failure != null) { Debug.LogError(failure); return null; }
+            AssetBundle bundle = new AssetBundle { name = bundleName };
+            bundle.entries.AddRange(read);
+            loaded.Add(bundle);
+            return bundle;
+        }
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+            return Open(Path.GetFileName(path), File.ReadAllBytes(path), out _);
+        }
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            return new AssetBundleCreateRequest(LoadFromFile(path));
+        }
+
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            return Open("", binary, out _);
+        }
+
+        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
+        {
+            return loaded.ToArray();
+        }
+
+        public static void UnloadAllAssetBundles(bool unloadAllObjects)
+        {
+            foreach (AssetBundle b in loaded.ToArray()) b.Unload(unloadAllObjects);
+        }
+
+        public bool Contains(string name) { return entries.Any(e => Matches(e, name)); }
+
+        public string[] GetAllAssetNames()
+        {
+            return entries.Select(e => e.path.ToLowerInvariant()).ToArray();
+        }
+
+        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+
+        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+
+        public Object LoadAsset(string name, Type type)
+        {
+            return entries.Where(e => Matches(e, name)).Select(e => Get(e, type)).FirstOrDefault(o => o != null);
+        }
+
+        public T[] LoadAllAssets<T>() where T : Object
+        {
+            return All(typeof(T)).Cast<T>().ToArray();
+        }
+
+        public AssetBundleRequest LoadAssetAsync<T>(string name)
+        {
+            Object asset = LoadAsset(name, typeof(T));
+            return new AssetBundleRequest(asset == null ? new Object[0] : new[] { asset });
+        }
+
+        public AssetBundleRequest LoadAllAssetsAsync<T>()
+        {
+            return new AssetBundleRequest(All(typeof(T)));
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            loaded.Remove(this);
+            if (unloadAllLoadedObjects) foreach (Object o in givenOut) Destroy(o);
+            givenOut.Clear();
+            entries.Clear();
+            DestroyImmediate(this);
+        }
+
+        protected internal override void OnStandInDestroy() { loaded.Remove(this); }
+
+        static bool Matches(Entry e, string name)
+        {
+            return string.Equals(e.assetName, name, StringComparison.OrdinalIgnoreCase) || string.Equals(e.path, name, StringComparison.OrdinalIgnoreCase);
+        }
+
+        Object[] All(Type type)
+        {
+            return entries.Select(e => Get(e, type)).Where(o => o != null).ToArray();
+        }
+
+        static bool IsImage(Entry e) { return e.extension == ".png" || e.extension == ".jpg" || e.extension == ".jpeg"; }
+
+        static bool IsAudio(Entry e) { return e.extension == ".wav" || e.extension == ".mp3" || e.extension == ".ogg"; }
+
+        Object Get(Entry e, Type type)
+        {
+            if (type == typeof(Sprite))
+            {
+                if (!IsImage(e)) return null;
+                if (e.sprite == null)
+                {
+                    Texture2D texture = (Texture2D)Get(e, typeof(Texture2D));
+                    e.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                    e.sprite.name = e.assetName;
+                    givenOut.Add(e.sprite);
+                }
+                return e.sprite;
+            }
+            Type mainType = IsImage(e) ? typeof(Texture2D) : IsAudio(e) ? typeof(AudioClip) : typeof(TextAsset);
+            if (!type.IsAssignableFrom(mainType)) return null;
+            if (e.main == null)
+            {
+                if (IsImage(e))
+                {
+                    Texture2D texture = new Texture2D(2, 2);
+                    texture.LoadImage(e.bytes);
+                    e.main = texture;
+                }
+                else if (IsAudio(e)) e.main = AudioClip.FromFile(e.extension, e.bytes);
+                else e.main = new TextAsset(e.bytes);
+                e.main.name = e.assetName;
+                givenOut.Add(e.main);
+            }
+            return e.main;
+        }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        internal AssetBundleRequest(Object[] assets) { allAssets = assets; }
+
+        public Object[] allAssets { get; }
+        public Object asset => allAssets.Length > 0 ? allAssets[0] : null;
+        public override bool isDone => true;
+        public override float progress => 1f;
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        internal AssetBundleCreateRequest(AssetBundle bundle) { assetBundle = bundle; }
+
+        public AssetBundle assetBundle { get; }
+        public override bool isDone => true;
+        public override float progress => 1f;
+    }
+}
