@@ -55,6 +55,8 @@ namespace UnityEngine
             Time.Reset();
             SceneManager.Reset();
             Application.QuitRequested = false;
+            AssetBundle.UnloadAllAssetBundles(true);
+            Input.ResetInputAxes();
         }
 
         static void RunFrame()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Caching and CrashReport: no asset bundle cache is kept and no crash has been recorded.
+// Stand-in for UnityEngine.Caching and CrashReport: the asset bundle cache is the web stand-in's memory cache; no crash has been recorded.
 using System;
 
 namespace UnityEngine
@@ -12,7 +12,7 @@ namespace UnityEngine
         public static long spaceOccupied => 0;
         public static long spaceFree => maximumAvailableDiskSpace - spaceOccupied;
 
-        public static bool ClearCache() => true;
+        public static bool ClearCache() => UnityEngine.Networking.DownloadHandlerAssetBundle.ClearCache();
     }
 
     public sealed class CrashReport
