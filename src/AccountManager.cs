@@ -158,6 +158,11 @@ using UnityEngine;
       return new string[] { PlayerPrefs.GetString (SAVED_USERNAME), PlayerPrefs.GetString (SAVED_PASSWORD) };
     }
 
+    // 8-20 chars with at least one lower case letter, one upper case letter and one number.
+    public bool VerifyStrongPassword (string password) {
+      return System.Text.RegularExpressions.Regex.IsMatch (password, "^(?=.*[a-z])(?=.*[A-Z])(?=.*[0-9]).{8,20}$");
+    }
+
     public void SortTourList (SortType sortType) {
       List<TourData> noStatsList = new List<TourData> ();
       List<TourData> hasStatsList = new List<TourData> ();

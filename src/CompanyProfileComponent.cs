@@ -214,9 +214,9 @@ public class CompanyProfileComponent : MenuComponent
     }
 
     void AddUpdateButton() {
-        var data = new CompanyPageUpdateButtonData();
+        var data = new EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonData();
 
-        data.CellView = Resources.Load<GameObject>("UI/CompanyPageUpdateButton").GetComponent<CompanyPageUpdateButtonEntry>();
+        data.CellView = Resources.Load<GameObject>("UI/CompanyPageUpdateButton").GetComponent<EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonEntry>();
         data.UpdateCompanyData = UpdateAll;
 
         m_TourScroller.AddItem(data, false);
@@ -363,10 +363,10 @@ public class CompanyProfileComponent : MenuComponent
         m_TourScroller.Clear();
 
         CompanyData company = m_Company;
-        var data = new CompanyPageScrollerData();
+        var data = new EnhancedUI.EnhancedScroller.CompanyPageScrollerData();
 
         data.CompanyData = company;
-        data.CellView = Resources.Load<GameObject>("UI/CompanyPageEntry").GetComponent<CompanyPageScrollerEntry>();
+        data.CellView = Resources.Load<GameObject>("UI/CompanyPageEntry").GetComponent<EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry>();
         // Header cell height is fixed in pixels, unlike the tour cells, which scale with the
         // screen.
         data.Size = 532;

@@ -119,7 +119,8 @@ public class CreateAdminUserComponent : MenuComponent
                 {
 	                // The index is read when the dropdown changes, after the constructor has found
 	                // m_PhoneCodeField. Option x maps to CountryList entry x - 1, so option 0 has
-	                // no country behind it.
+	                // no country behind it and leaves the phone code as it is.
+	                if (x == 0) return;
 	                m_PhoneCodeField.text = AccountManager.Instance.CountryList[x - 1].country_phone_code;
                 });
 			}

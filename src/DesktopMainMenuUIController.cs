@@ -44,7 +44,7 @@ public class DesktopMainMenuUIController : MainMenuUIController
     {
         // The toggled state decides whether the maps panel is asked to open or close.
         ToggleButtonUI toggleButton = new ToggleButtonUI(buttonParentTransform.Find("MapMenuButton").gameObject,
-            null, onColors, offColors);
+            null, onColors, offColors, false, 0);
         toggleButton.AddToggleEvent(() =>
         {
             EventManager.Instance.TriggerEvent(new ToggleMapsEvent(true));

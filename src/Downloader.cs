@@ -72,13 +72,12 @@ public class Downloader : MonoBehaviour
             AddTokenHeader(www);
         }
         www.Send();
-        // Polled each frame rather than yielding the request; only network errors are checked, so
-        // an HTTP error body still reaches the callback.
+        // Polled each frame rather than yielding the request.
         while (!(www.downloadHandler.isDone))
         {
             yield return null;
         }
-        if (www.isNetworkError)
+        if (www.isNetworkError || www.isHttpError)
         {
             Debug.LogError(www.error);
         }
@@ -126,7 +125,7 @@ public class Downloader : MonoBehaviour
         }
 
         // On failure the callback never runs, so callers keep the state from the previous bundle.
-        if (www.isNetworkError)
+        if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
         }
@@ -146,7 +145,7 @@ public class Downloader : MonoBehaviour
         {
             www.SetRequestHeader("Authorization", "Bearer " + AccountManager.Instance.User.access_token);
             yield return www.SendWebRequest();
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
             }

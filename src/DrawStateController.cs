@@ -32,9 +32,7 @@ public class DrawStateController : MonoBehaviour
     private void AddEvents()
     {
         drawToggle.ToggleValueChanged += OnDrawToggleChanged;
-        // Adds whatever is subscribed at this moment; handlers added to AnyToggleClicked later
-        // will not fire from the draw toggle.
-        drawToggle.ToggleClicked += AnyToggleClicked;
+        drawToggle.ToggleClicked += () => AnyToggleClicked();
 
         eraseToggle.ToggleClicked += OnEraseToggleClicked;
 

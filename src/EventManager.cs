@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// App-wide event bus. Listeners are kept per event type and called synchronously, in the order
 /// they were added, for events of exactly that runtime type. Listeners are never removed by their
-/// owners; a listener whose owner is a destroyed Unity object is skipped and dropped instead.
+/// owners: all of them go when their scene is left, and a listener whose owner is a destroyed
+/// Unity object is skipped and dropped.
 /// </summary>
 public class EventManager
 {
@@ -46,6 +47,11 @@ public class EventManager
             listeners.Add(typeof(T), list);
         }
         list.Add(new Listener { Target = listener.Target, Callback = e => listener((T)e) });
+    }
+
+    public void RemoveAllListeners()
+    {
+        listeners.Clear();
     }
 
     public void TriggerEvent(AppEvent e)

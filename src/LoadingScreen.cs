@@ -65,8 +65,7 @@ public class LoadingScreen : MonoBehaviour
         bundleIndexText.text = "";
         // Integer counts cast to float before dividing; e.g. 2 of 8 gives 0.25.
         SetProgress((float)evt.BundleIndex / (float)evt.BundlesCount);
-        // Passes the total twice, so it reads like "3/3".
-        SetDownloadingAssetIndex(evt.TotalBundlePhases, evt.TotalBundlePhases);
+        SetDownloadingAssetIndex(evt.BundleIndex, evt.BundlesCount);
     }
 
     private void OnNewBundleDownloadStarting(NewBundleDownloadStartingEvent evt)

@@ -34,6 +34,10 @@ public class MenuSceneController : AppSceneController
 
     public override void Run()
     {
+        CheckConnection();
+        // The sign-up and settings forms offer the countries.
+        GetCountryList();
+
         // Existing session first, then a stored remembered login, else the sign-in panel; exactly
         // one runs.
         if (UserIsAlreadyLoggedIn())

@@ -177,12 +177,17 @@ public class Panel
     /// </summary>
     public void OnBackButton()
     {
-        // With two or more entries, dropping the top reveals the previous page. ChangePageTo
-        // pushes it back, so the stack does not grow.
+        // With two or more entries, dropping the top reveals the previous page. It is taken off
+        // too, because ChangePageTo pushes it back.
         if (panelPageIDStack.Count > 1)
         {
             panelPageIDStack.Pop();
-            ChangePageTo(panelPageIDStack.Peek());
+            ChangePageTo(panelPageIDStack.Pop());
+            // Hiding a page deletes its rendered PDF, so it is rendered again.
+            if (CurrentPage.HasPDF())
+            {
+                OpenPDFPage(0);
+            }
         }
         else if (panelPageIDStack.Count == 1)
         {

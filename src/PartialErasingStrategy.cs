@@ -209,7 +209,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
     {
         // A pixel is marked only if it is still coloured, so positions erased in this stroke are
         // never marked.
-        if (lineController.HasPixel(x, y) && lineController.PixelHasColor(x, y))
+        if (PixelExist(x, y) && lineController.HasPixel(x, y) && lineController.PixelHasColor(x, y))
         {
             lineController.MarkPixel(x, y);
         }
@@ -224,7 +224,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
      */
     private void EraseOnValidPixel(int x, int y)
     {
-        if (lineController.HasPixel(x, y))
+        if (PixelExist(x, y) && lineController.HasPixel(x, y))
         {
             // The pixel is saved before ClearPixel so that undo gets back what was there.
             ConnectedPixel pixel = lineController.DrawnPixels[lineController.GetPixelIndex(x, y)];
@@ -743,7 +743,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
                         // skipped by its own Visited flag.
                         if (!(minX == top.x && minY == top.y))
                         {
-                            if (lineController.HasPixel(x, y))
+                            if (PixelExist(x, y) && lineController.HasPixel(x, y))
                             {
                                 // Only pixels of the same line are followed, so where strokes
                                 // cross the fill stays within one line.
@@ -823,7 +823,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
                     {
                         if (!(minX == pixelX && minY == pixelY))
                         {
-                            if (lineController.HasPixel(x, y))
+                            if (PixelExist(x, y) && lineController.HasPixel(x, y))
                             {
                                 LinePixel tempPixel = lineController.DrawnPixels[lineController.GetPixelIndex(x, y)].GetLinePixelByID(oldLineID);
                                 if (tempPixel != null && !tempPixel.Visited)

@@ -39,6 +39,10 @@ public class SettingsPanelComponent : MenuComponent
     private List<InputField> m_InputFieldList = new List<InputField>();
 
     private bool m_HasSubToNews;
+    /// <summary>
+    /// Guards UpdateUserData so the country options are added only once.
+    /// </summary>
+    private bool m_Initialised;
     #endregion
 
     #region Constructor
@@ -267,9 +271,13 @@ public class SettingsPanelComponent : MenuComponent
     public void UpdateUserData()
     {
         UserData userData = AccountManager.Instance.User.user;
-        // The country options are added before the value is set, so the stored country id can
-        // select an option that already exists.
-        m_CountryDropdown.AddOptions(AccountManager.Instance.CountryNameList);
+        // The country options are added once, before the value is set, so the stored country id
+        // can select an option that already exists.
+        if (!m_Initialised)
+        {
+            m_CountryDropdown.AddOptions(AccountManager.Instance.CountryNameList);
+            m_Initialised = true;
+        }
         // Reverses the one-based gender: a stored gender of 1 selects title option 0.
         m_TitleDropdown.value = userData.gender - 1;
         m_FullnameField.text = userData.full_name;

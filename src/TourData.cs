@@ -42,12 +42,9 @@ public class TourData
         return videos_url + key;
     }
 
-    /// <summary>
-    /// Identical to GetAssetsURL; assets_dev_url is not used here.
-    /// </summary>
     public string GetStagingAssetsURL(string key)
     {
-        return assets_url + key;
+        return assets_dev_url + key;
     }
 }
 

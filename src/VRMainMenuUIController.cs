@@ -15,7 +15,7 @@ public class VRMainMenuUIController : MainMenuUIController
         List<ObjectWrapper> buttons = new List<ObjectWrapper>();
 
         GameObject backButton = buttonParentTransform.Find("BackButton").gameObject;
-        buttons.Add(new ButtonUI(backButton));
+        buttons.Add(new ButtonUI(backButton, null));
 
 
         return new MainMenuPanelUI(mainMenuPanelObject, mainMenuToggleButtonMenu);
@@ -48,7 +48,7 @@ public class VRMainMenuUIController : MainMenuUIController
     {
         // Each toggle raises its event with true on toggle and false on untoggle, so listeners can
         // follow both states.
-        ToggleButtonUI menuButton = new ToggleButtonUI(buttonParentTransform.Find("MapsToggle").gameObject, onColors:onColors, offColors:offColors);
+        ToggleButtonUI menuButton = new ToggleButtonUI(buttonParentTransform.Find("MapsToggle").gameObject, null, onColors, offColors, false, 0);
         menuButton.AddToggleEvent(() => EventManager.Instance.TriggerEvent(new ToggleMapsEvent(true)));
         menuButton.AddUntoggleEvent(() => EventManager.Instance.TriggerEvent(new ToggleMapsEvent(false)));
         return menuButton;
@@ -57,7 +57,7 @@ public class VRMainMenuUIController : MainMenuUIController
     ToggleButtonUI BuildPanelSettingsButton(Transform buttonParentTransform)
     {
         ToggleButtonUI panelSettingButton 
-            = new ToggleButtonUI(buttonParentTransform.Find("PanelSettingsButton").gameObject, onColors: onColors, offColors: offColors);
+            = new ToggleButtonUI(buttonParentTransform.Find("PanelSettingsButton").gameObject, null, onColors, offColors, false, 1);
         panelSettingButton.AddToggleEvent(() => EventManager.Instance.TriggerEvent(new TogglePanelSettingEvent(true)));
         panelSettingButton.AddUntoggleEvent(() => EventManager.Instance.TriggerEvent(new TogglePanelSettingEvent(false)));
         return panelSettingButton;
@@ -65,14 +65,14 @@ public class VRMainMenuUIController : MainMenuUIController
 
     ToggleButtonUI BuildHelpButton(Transform buttonParentTransform)
     {
-        ToggleButtonUI helpButton = new ToggleButtonUI(buttonParentTransform.Find("UserGuideToggle").gameObject, onColors: onColors, offColors: offColors);
+        ToggleButtonUI helpButton = new ToggleButtonUI(buttonParentTransform.Find("UserGuideToggle").gameObject, null, onColors, offColors, false, 2);
         helpButton.AddToggleEvent(() => EventManager.Instance.TriggerEvent(new ToggleUserGuideSettingEvent(true)));
         helpButton.AddUntoggleEvent(() => EventManager.Instance.TriggerEvent(new ToggleUserGuideSettingEvent(false)));
         return helpButton;
     }
     ToggleButtonUI BuildQuitButton(Transform buttonParentTransform)
     {
-        ToggleButtonUI quitButton = new ToggleButtonUI(buttonParentTransform.Find("QuitToggle").gameObject, onColors: onColors, offColors: offColors);
+        ToggleButtonUI quitButton = new ToggleButtonUI(buttonParentTransform.Find("QuitToggle").gameObject, null, onColors, offColors, false, 3);
         quitButton.AddToggleEvent(() => EventManager.Instance.TriggerEvent(new ToggleQuitEvent(true)));
         quitButton.AddUntoggleEvent(() => EventManager.Instance.TriggerEvent(new ToggleQuitEvent(false)));
         return quitButton;

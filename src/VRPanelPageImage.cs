@@ -7,8 +7,7 @@ public class VRPanelPageImage : PanelPageImage
     }
     public override void ApplyPositionProperties()
     {
-        // Defaults here come from desktop while overrides come from vr.
-        PanelCommonPropertiesData finalProperties = PropertyOverrider.GetFinalProperties(defaultProperties.desktop, panelPageComponentData.vr);
+        PanelCommonPropertiesData finalProperties = PropertyOverrider.GetFinalProperties(defaultProperties.vr, panelPageComponentData.vr);
 
         PositionComponentInPage(finalProperties);
     }

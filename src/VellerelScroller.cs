@@ -170,11 +170,11 @@ public class VellerelScroller : IEnhancedScrollerDelegate {
         if(m_Data[dataIndex].GetType() == typeof(CompanyScrollerExpandedData)) {
             cellView = (CompanyScrollerExpandedEntry) scroller.GetCellView(m_Data[dataIndex].CellView);
         }
-        if(m_Data[dataIndex].GetType() == typeof(CompanyPageScrollerData)) {
-            cellView = (CompanyPageScrollerEntry) scroller.GetCellView(m_Data[dataIndex].CellView);
+        if(m_Data[dataIndex].GetType() == typeof(EnhancedUI.EnhancedScroller.CompanyPageScrollerData)) {
+            cellView = (EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry) scroller.GetCellView(m_Data[dataIndex].CellView);
         }
-        if(m_Data[dataIndex].GetType() == typeof(CompanyPageUpdateButtonData)) {
-            cellView = (CompanyPageUpdateButtonEntry) scroller.GetCellView(m_Data[dataIndex].CellView);
+        if(m_Data[dataIndex].GetType() == typeof(EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonData)) {
+            cellView = (EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonEntry) scroller.GetCellView(m_Data[dataIndex].CellView);
         }
         if(m_Data[dataIndex].GetType() == typeof(SearchResultTitleData)) {
             cellView = (SearchResultTitleEntry) scroller.GetCellView(m_Data[dataIndex].CellView);
@@ -200,11 +200,11 @@ public class VellerelScroller : IEnhancedScrollerDelegate {
             if(cellView.GetType() == typeof(CompanyScrollerExpandedEntry)) {
                 ((CompanyScrollerExpandedEntry)cellView).SetData(m_Data[cellView.dataIndex]);
             }
-            if(cellView.GetType() == typeof(CompanyPageScrollerEntry)) {
-                ((CompanyPageScrollerEntry)cellView).SetData(m_Data[cellView.dataIndex]);
+            if(cellView.GetType() == typeof(EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry)) {
+                ((EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry)cellView).SetData(m_Data[cellView.dataIndex]);
             }
-            if(cellView.GetType() == typeof(CompanyPageUpdateButtonEntry)) {
-                ((CompanyPageUpdateButtonEntry)cellView).SetData(m_Data[cellView.dataIndex]);
+            if(cellView.GetType() == typeof(EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonEntry)) {
+                ((EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonEntry)cellView).SetData(m_Data[cellView.dataIndex]);
             }
             if(cellView.GetType() == typeof(SearchResultTitleEntry)) {
                 ((SearchResultTitleEntry)cellView).SetData(m_Data[cellView.dataIndex]);

@@ -114,12 +114,12 @@ public class WholeErasingStrategy : DrawOptionStrategy
     /// </summary>
     private void EraseOnValidPixel(int x, int y)
     {
-        if (lineController.HasPixel(x, y))
+        if (PixelExist(x, y) && lineController.HasPixel(x, y))
         {
             int linePixelsCount;
             ConnectedPixel erasedPixel = lineController.DrawnPixels[lineController.GetPixelIndex(x, y)];
             linePixelsCount = erasedPixel.GetLinePixelCount();
-            for (int i = 0; i < linePixelsCount; i++)
+            for (int i = linePixelsCount - 1; i >= 0; i--)
             {
                 lineToDeleteList.Add(erasedPixel.GetLinePixelByIndex(i).line);
             }

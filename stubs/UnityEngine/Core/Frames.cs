@@ -57,6 +57,7 @@ namespace UnityEngine
             Application.QuitRequested = false;
             AssetBundle.UnloadAllAssetBundles(true);
             Input.ResetInputAxes();
+            Resources.Content.Clear();
         }
 
         static void RunFrame()

@@ -43,6 +43,7 @@ namespace UnityEngine.SceneManagement
         internal const int DontDestroyOnLoadHandle = 0;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
 
         static SceneManager() { Reset(); }
 
@@ -67,19 +68,25 @@ namespace UnityEngine.SceneManagement
                 foreach (GameObject go in GameObject.All.ToArray())
                     if (!go.destroyed && go.transform.parent == null && go.sceneHandle != DontDestroyOnLoadHandle) Object.DestroyNow(go);
                 scenes[ActiveHandle].loaded = false;
+                Raise(() => sceneUnloaded?.Invoke(GetActiveScene()));
                 if (!buildOrder.Contains(op.sceneName)) buildOrder.Add(op.sceneName);
                 scenes.Add(new SceneInfo { name = op.sceneName, buildIndex = buildOrder.IndexOf(op.sceneName) });
                 ActiveHandle = scenes.Count - 1;
                 Time.levelLoadTime = Time.now;
                 op.doneValue = true;
-                try
-                {
-                    sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
-                }
-                catch (System.Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                Raise(() => sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single));
+            }
+        }
+
+        static void Raise(System.Action handlers)
+        {
+            try
+            {
+                handlers();
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
             }
         }
 
@@ -89,6 +96,7 @@ namespace UnityEngine.SceneManagement
             buildOrder.Clear();
             pending.Clear();
             sceneLoaded = null;
+            sceneUnloaded = null;
             scenes.Add(new SceneInfo { name = "DontDestroyOnLoad", buildIndex = -1 });
             scenes.Add(new SceneInfo { name = "", buildIndex = 0 });
             buildOrder.Add("");

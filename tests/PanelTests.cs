@@ -1,0 +1,424 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Leap.Unity.Interaction;
+using NUnit.Framework;
+using RenderHeads.Media.AVProVideo;
+using TMPro;
+using UnityEngine;
+using UnityEngine.TestTools;
+using UnityEngine.UI;
+
+public class PanelTests
+{
+    // One panel: a static menu page with two buttons, an expanding page with a component of each
+    // kind, and a static page with a PDF and a button. The image and the PDF are sample tour assets.
+    const string TourConfig = @"{
+Panels: { default_properties: { desktop: { size_delta: { x: 680, y: 1050 } } },
+  collection: { info: { title: 'Info', pages: ['menu', 'text', 'pdf'] }, other: { title: 'Other', pages: ['text'] } } },
+PanelPages: {
+  menu: { properties: {}, components: { buttons: { default_properties: { desktop: {} }, collection: [
+    { hierarchy_order: 0, text: { en: 'Read' }, page_to_go: 'text' },
+    { hierarchy_order: 1, text: { en: 'Brochure' }, page_to_go: 'pdf', opens_pdf: true, pdf_page: 1 } ] } } },
+  text: { properties: { expanding: true, spacing: 12 }, components: {
+    texts: { default_properties: { desktop: {} }, collection: [ { hierarchy_order: 2, text: { en: 'Welcome' }, font_size: 30,
+      alignment: 'Center', spacing: { character: 1, word: 2, line: 3, pararagraph: 4 }, margins: { left: 5, top: 6, right: 7, bottom: 8 } } ] },
+    bullets: { default_properties: { desktop: {} }, collection: [ { hierarchy_order: 0, text: { en: 'First point' } } ] },
+    images: { default_properties: { desktop: { size_delta: { x: 640, y: 320 } } }, collection: [ { hierarchy_order: 1, source: 'site_photo' } ] },
+    videos: { default_properties: { desktop: {} }, collection: [ { hierarchy_order: 3, source: 'intro.mp4' } ] } } },
+  pdf: { properties: {}, components: { pdfs: { collection: [ { source: 'brochure' } ] },
+    buttons: { default_properties: { desktop: {} }, collection: [ { text: { en: 'Read' }, page_to_go: 'text' } ] } } } },
+Windows: [ { id: 'w', title: 'Window', size: { width: 400, height: 300 }, pages: ['w_initial_page', 'w_pdf', 'w_video'] } ],
+WindowPages: {
+  w_initial_page: { type: 0, text: 'Choose', button_info: [ { name: 'Brochure', command: { type: 3, id: 'w_pdf', page_number: 1 } } ] },
+  w_pdf: { type: 1, path: 'brochure' }, w_video: { type: 2, path: 'tour.mp4' } } }";
+
+    Transform prefabRoot;
+    Transform canvas;
+    PanelController controller;
+
+    [SetUp]
+    public void SetUp()
+    {
+        TestSetup.Reset();
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        prefabRoot = prefabs.transform;
+        Transform windows = Node("WindowViewController", new GameObject("TourSceneController").transform).transform;
+        canvas = Node("Canvas", Node("NonVRWindow", windows).transform, typeof(Canvas)).transform;
+        Node("VRWindow", windows);
+        new GameObject("VRCamera", typeof(Camera));
+    }
+
+    static GameObject Node(string name, Transform parent, params Type[] components)
+    {
+        GameObject node = new GameObject(name, typeof(RectTransform));
+        node.transform.SetParent(parent, false);
+        foreach (Type component in components)
+        {
+            node.AddComponent(component);
+        }
+        return node;
+    }
+
+    /// <summary>
+    /// Sets an inspector field, as the scene would.
+    /// </summary>
+    static void Serialize(object target, string field, object value)
+    {
+        for (Type type = target.GetType(); ; type = type.BaseType)
+        {
+            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+            if (info != null)
+            {
+                info.SetValue(target, value);
+                return;
+            }
+        }
+    }
+
+    GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject prefab = Node(name, prefabRoot, components);
+        Resources.Content["Prefabs/" + name] = prefab;
+        return prefab;
+    }
+
+    void AddPrefabs(string platform, Type button, Type text)
+    {
+        Node("Text", Prefab(platform + "PanelButton", button).transform, typeof(TextMeshProUGUI));
+        Node("Text", Prefab(platform + "PanelBullet").transform, typeof(TextMeshProUGUI));
+        Node("Display", Node("Player", Prefab(platform + "PanelVideo", typeof(Image)).transform, typeof(MediaPlayer)).transform, typeof(DisplayUGUI));
+        Prefab(platform + "PanelText", typeof(TextMeshProUGUI));
+        Prefab(platform + "PanelImage", typeof(Image));
+        Prefab(platform + "PanelPDF", typeof(RawImage));
+        Prefab("Expanding" + platform + "PanelPage", typeof(VerticalLayoutGroup));
+        Prefab("Static" + platform + "PanelPage");
+        Transform view = Prefab(platform + "PanelView", platform == "VR" ? new[] { typeof(Canvas) } : new Type[0]).transform;
+        Transform bar = Node("UpperBar", view).transform;
+        Node("Text", bar, text);
+        Node("BackButton", bar, button);
+        Node("ExitButton", bar, button);
+        Node("Background", bar, typeof(Image));
+        Transform page = Node("Page", view, typeof(Image)).transform;
+        if (platform == "VR")
+        {
+            Node("Viewport", Node("LeapScrollView", page, typeof(Image), typeof(BoxCollider), typeof(InteractionScroller)).transform, typeof(Mask), typeof(Image));
+            return;
+        }
+        Node("Viewport", Node("Scroll View", page, typeof(ScrollRect)).transform, typeof(Mask), typeof(Image));
+        Transform zoom = Node("ZoomBar", Node("ToolBar", view).transform).transform;
+        Node("IncreaseButton", zoom, typeof(Button));
+        Node("DecreaseButton", zoom, typeof(Button));
+        Node("Percentage", zoom, typeof(Text));
+    }
+
+    /// <summary>
+    /// Loads the sample tour's assets, then the given config (the sample's own when null), and
+    /// builds the panel controller as the tour scene does.
+    /// </summary>
+    IEnumerator LoadTour(string config, bool vr = false)
+    {
+        PlatformConfigurator.Instance.ConfigPlatform(vr);
+        AddPrefabs(vr ? "VR" : "Desktop", vr ? typeof(InteractionButton) : typeof(Button), vr ? typeof(TextMeshProUGUI) : typeof(Text));
+        AssetController assets = new GameObject("AssetController").AddComponent<AssetController>();
+        assets.Initialize(AssetSourceSelections.Local);
+        yield return assets.GetAssetsJson();
+        yield return assets.DownloadMainAssetBundles();
+        yield return assets.LoadAllDownloadedAssetsAsync();
+        string url = assets.GetMainConfigURL();
+        if (config != null)
+        {
+            url = Path.Combine(Application.persistentDataPath, "panel_tests.json");
+            File.WriteAllText(url, config);
+        }
+        yield return ConfigController.Instance.GetConfigFile(url);
+        controller = new PanelController(GameObject.Find("VRCamera").transform);
+        controller.SetPanelProperties();
+    }
+
+    IEnumerator OpenInfoPanel(int hotspotIndex = 0)
+    {
+        yield return LoadTour(TourConfig);
+        controller.LoadPanelsInArea(new[] { "info" });
+        EventManager.Instance.TriggerEvent(new OpenWindowEvent("info", Vector3.zero, hotspotIndex));
+    }
+
+    Transform View() { return canvas.GetChild(0); }
+
+    Transform Page(int index) { return View().Find("Page/Scroll View/Viewport").GetChild(index); }
+
+    void Press(string text)
+    {
+        View().GetComponentsInChildren<TextMeshProUGUI>().First(t => t.text == text).GetComponentInParent<Button>().onClick.Invoke();
+    }
+
+    void PressBar(string name) { View().Find(name).GetComponent<Button>().onClick.Invoke(); }
+
+    bool[] ActivePages() { return Enumerable.Range(0, 3).Select(i => Page(i).gameObject.activeSelf).ToArray(); }
+
+    int RenderedPdfPages(int page)
+    {
+        Frames.Run();
+        return Page(page).GetComponentsInChildren<RawImage>().Count(p => p.texture != null);
+    }
+
+    [UnityTest]
+    public IEnumerator LoadPanelsInArea_BuildsTheSamplePanelUnderTheCanvas()
+    {
+        yield return LoadTour(null);
+        controller.LoadPanelsInArea(new[] { "info_panel" });
+
+        Assert.AreEqual(1, canvas.childCount);
+        Assert.AreEqual("About the site", View().Find("UpperBar/Text").GetComponent<Text>().text);
+        Assert.IsTrue(View().Find("UpperBar/BackButton").gameObject.activeSelf);
+        Assert.AreEqual(3, View().Find("Page/Scroll View/Viewport").childCount);
+        Assert.AreEqual("site_photo", Page(1).GetComponentInChildren<Image>().sprite.name);
+        StringAssert.StartsWith("Welcome to the sample tour", Page(0).GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.Throws<ArgumentException>(() => controller.LoadPanelsInArea(new[] { "info_panel" }));
+    }
+
+    [UnityTest]
+    public IEnumerator OpenWindowEvent_OpensThePanelOnItsFirstPage()
+    {
+        yield return OpenInfoPanel();
+
+        Assert.IsTrue(View().gameObject.activeSelf);
+        CollectionAssert.AreEqual(new[] { true, false, false }, ActivePages());
+        Assert.AreSame(Page(0), View().GetComponentInChildren<ScrollRect>().content);
+        Assert.IsTrue(AppModes.Instance.WindowIsActive());
+    }
+
+    [UnityTest]
+    public IEnumerator PageButtons_GoToAPageOrOpenThePdfAtAPage()
+    {
+        yield return OpenInfoPanel();
+        Press("Read");
+        CollectionAssert.AreEqual(new[] { false, true, false }, ActivePages());
+
+        PressBar("UpperBar/BackButton");
+        Press("Brochure");
+
+        CollectionAssert.AreEqual(new[] { false, false, true }, ActivePages());
+        Assert.AreEqual(2, RenderedPdfPages(2));
+        RectTransform pdfPage = (RectTransform)Page(2);
+        // Two 300 by 200 pages fitted to the 680 wide page; page 1 starts one page height down.
+        Assert.AreEqual(200 * 680 / 300f, pdfPage.anchoredPosition.y, 0.01f);
+        Assert.AreEqual(2 * 200 * 680 / 300f, pdfPage.sizeDelta.y, 0.01f);
+    }
+
+    [UnityTest]
+    public IEnumerator BackAndExit_GoToEarlierPagesThenCloseThePanel()
+    {
+        List<int> closing = new List<int>();
+        EventManager.Instance.AddListener<PanelClosingEvent>(e => closing.Add(e.HotspotButtonIndex));
+        yield return OpenInfoPanel(4);
+        Press("Read");
+        PressBar("UpperBar/BackButton");
+        CollectionAssert.AreEqual(new[] { true, false, false }, ActivePages());
+
+        PressBar("UpperBar/BackButton");
+
+        Assert.IsFalse(View().gameObject.activeSelf);
+        CollectionAssert.AreEqual(new[] { 4 }, closing);
+        Assert.IsFalse(AppModes.Instance.WindowIsActive());
+
+        EventManager.Instance.TriggerEvent(new OpenWindowEvent("info", Vector3.zero, 7));
+        Press("Read");
+        PressBar("UpperBar/ExitButton");
+        controller.OnBackButtonPressed();
+        CollectionAssert.AreEqual(new[] { 4, 7 }, closing);
+        EventManager.Instance.TriggerEvent(new OpenWindowEvent("info", Vector3.zero, 7));
+        CollectionAssert.AreEqual(new[] { true, false, false }, ActivePages());
+    }
+
+    [UnityTest]
+    public IEnumerator GoingBackToThePdfPage_ShowsThePdfAgain()
+    {
+        yield return OpenInfoPanel();
+        Press("Brochure");
+        Press("Read");
+        Assert.AreEqual(0, RenderedPdfPages(2));
+
+        PressBar("UpperBar/BackButton");
+
+        CollectionAssert.AreEqual(new[] { false, false, true }, ActivePages());
+        Assert.AreEqual(2, RenderedPdfPages(2));
+    }
+
+    [UnityTest]
+    public IEnumerator ZoomButtons_ScaleAStaticPageOnly()
+    {
+        yield return OpenInfoPanel();
+        Text percentage = View().Find("ToolBar/ZoomBar/Percentage").GetComponent<Text>();
+        Assert.AreEqual("100%", percentage.text);
+
+        PressBar("ToolBar/ZoomBar/IncreaseButton");
+        Assert.AreEqual(1.1f, Page(0).localScale.x, 1e-5f);
+        Assert.AreEqual("110%", percentage.text);
+        for (int i = 0; i < 8; i++)
+        {
+            PressBar("ToolBar/ZoomBar/DecreaseButton");
+        }
+        Assert.AreEqual(0.33f, Page(0).localScale.x, 1e-5f);
+        Assert.AreEqual("33%", percentage.text);
+
+        Press("Read");
+        Assert.IsFalse(View().Find("ToolBar/ZoomBar").gameObject.activeSelf);
+    }
+
+    [UnityTest]
+    public IEnumerator Components_AreFilledFromTheConfigInTheirOrder()
+    {
+        yield return OpenInfoPanel();
+        Press("Read");
+        Transform page = Page(1);
+
+        Assert.AreEqual(12, page.GetComponent<VerticalLayoutGroup>().spacing);
+        TextMeshProUGUI text = page.GetChild(2).GetComponent<TextMeshProUGUI>();
+        Assert.AreEqual("Welcome", text.text);
+        Assert.AreEqual(30, text.fontSize);
+        Assert.AreEqual(TextAlignmentOptions.Center, text.alignment);
+        Assert.AreEqual(new[] { 1f, 2, 3, 4 }, new[] { text.characterSpacing, text.wordSpacing, text.lineSpacing, text.paragraphSpacing });
+        Assert.AreEqual(new Vector4(5, 6, 7, 8), text.margin);
+        Assert.AreEqual("First point", page.GetChild(0).GetComponentInChildren<TextMeshProUGUI>().text);
+        Image image = page.GetChild(1).GetComponent<Image>();
+        Assert.AreEqual("site_photo", image.sprite.name);
+        Assert.AreEqual(new Vector2(640, 320), ((RectTransform)image.transform).sizeDelta);
+        Assert.AreEqual(Path.Combine(Application.streamingAssetsPath, "Videos/intro.mp4"), page.GetChild(3).GetComponentInChildren<MediaPlayer>().m_VideoPath);
+    }
+
+    [UnityTest]
+    public IEnumerator Video_PlaysWhileItsPageShowsAndStopsWhenItHides()
+    {
+        yield return OpenInfoPanel();
+        MediaPlayer player = Page(1).GetComponentInChildren<MediaPlayer>(true);
+        int starts = 0;
+        player.Events.AddListener((mp, type, error) => starts += type == MediaPlayerEvent.EventType.Started ? 1 : 0);
+        int opened = 0;
+        EventManager.Instance.AddListener<VideoPageOpenedEvent>(e => opened++);
+
+        Press("Read");
+        Assert.AreEqual(1, starts);
+        Assert.AreEqual(1, opened);
+        Assert.AreEqual(1f, Page(1).GetComponentInChildren<DisplayUGUI>().color.a);
+
+        PressBar("UpperBar/BackButton");
+        Press("Read");
+        Assert.AreEqual(2, starts);
+    }
+
+    [UnityTest]
+    public IEnumerator Panels_AreDestroyedOnAreaChangeAndHiddenInMapMode()
+    {
+        yield return OpenInfoPanel();
+        controller.LoadPanelsInArea(new[] { "other" });
+        Assert.AreEqual(2, canvas.childCount);
+
+        controller.SetPanelsActive(false);
+        Assert.IsFalse(canvas.gameObject.activeInHierarchy);
+        controller.SetPanelsActive(true);
+
+        EventManager.Instance.TriggerEvent(new ChangeSceneEvent("Hall"));
+        Frames.Run();
+        Assert.AreEqual(0, canvas.childCount);
+        Assert.IsFalse(AppModes.Instance.WindowIsActive());
+        controller.LoadPanelsInArea(new[] { "info" });
+        Assert.AreEqual(1, canvas.childCount);
+    }
+
+    [UnityTest]
+    public IEnumerator VRPanels_PlaceTheirComponentsWithTheVRDefaults()
+    {
+        yield return LoadTour(null, true);
+        List<bool> active = new List<bool>();
+        EventManager.Instance.AddListener<PanelsActiveEvent>(e => active.Add(e.IsActive));
+        controller.LoadPanelsInArea(new[] { "info_panel" });
+        Transform view = GameObject.Find("VRWindow").transform.GetChild(0);
+
+        EventManager.Instance.TriggerEvent(new OpenWindowEvent("info_panel", new Vector3(1, 0, 1), 0));
+
+        Transform viewport = view.Find("Page/LeapScrollView/Viewport");
+        Assert.AreEqual(new Vector2(0.36f, 0.18f), ((RectTransform)viewport.GetChild(1).GetChild(0)).sizeDelta);
+        Assert.AreEqual(new Vector2(0.36f, 0.2f), ((RectTransform)viewport.GetChild(0).GetChild(0)).sizeDelta);
+        Assert.AreEqual(0.3f, view.position.magnitude, 1e-4f);
+        view.Find("UpperBar/ExitButton").GetComponent<InteractionButton>().Press();
+        CollectionAssert.AreEqual(new[] { true, false }, active);
+    }
+
+    [UnityTest]
+    public IEnumerator WindowFactory_BuildsTheWindowPagesFromTheConfig()
+    {
+        yield return LoadTour(TourConfig);
+        List<OpenPDFPageEvent> opened = new List<OpenPDFPageEvent>();
+        EventManager.Instance.AddListener<OpenPDFPageEvent>(opened.Add);
+
+        Window window = WindowFactory.CreateWindow(ConfigController.Instance.GetWindowData()[0]);
+
+        Assert.AreEqual("Window", window.Title);
+        Assert.AreEqual(300, window.WindowSize.height);
+        ButtonPage buttons = (ButtonPage)window.GetInitialPage();
+        Assert.AreEqual("Choose", buttons.Text);
+        Assert.AreEqual("Brochure", buttons.WindowButtonsInfo[0].Name);
+        buttons.WindowButtonsInfo[0].WindowPageButtonCommand.Execute();
+        Assert.AreEqual("w_pdf", opened[0].PageID);
+        Assert.AreEqual(1, opened[0].PDFPageIndex);
+        Assert.IsInstanceOf<WindowPDFPage>(window.GetWindowPageByID("w_pdf"));
+        Assert.AreEqual(Path.Combine(Application.streamingAssetsPath, "Videos/tour.mp4"), ((VideoPage)window.GetWindowPageByID("w_video")).videoURL);
+    }
+
+    [UnityTest]
+    public IEnumerator WindowView_ShowsAPdfPageFromItsStartPage()
+    {
+        yield return LoadTour(TourConfig);
+        WindowPDFPage pdf = new WindowPDFPage("v_initial_page", AssetController.Instance.GetPdfBytes("brochure"));
+        pdf.SetPageProperties(new PDFPageProperties(1));
+        Window window = new Window("v", "PDF", new WindowSize(400, 300), new WindowPage[] { pdf });
+        GameObject viewObject = Node("Window", canvas);
+        WindowView view = viewObject.AddComponent<NonVRWindowView>();
+        NonVRWindowPDFPageView pdfView = Node("PDFView", viewObject.transform).AddComponent<NonVRWindowPDFPageView>();
+        ((RectTransform)pdfView.transform).sizeDelta = new Vector2(600, 800);
+        RectTransform container = (RectTransform)Node("Container", pdfView.transform).transform;
+        Serialize(pdfView, "containerTransform", container);
+        Serialize(pdfView, "pdfPagePrefab", Node("Page", prefabRoot, typeof(RawImage)));
+        Serialize(view, "pageViews", new WindowPageView[] { null, pdfView, null });
+        Serialize(view, "title", Node("Title", viewObject.transform, typeof(Text)).GetComponent<Text>());
+        view.Initialize(0);
+        window.InitializeActivePage();
+
+        view.Config(window, 0);
+
+        Assert.AreEqual(2, container.GetComponentsInChildren<RawImage>().Count(p => p.texture != null));
+        // 300 by 200 pages fitted to 600 are 400 high; the container moves page 1 to the middle.
+        Assert.AreEqual(new Vector2(600, 400), ((RectTransform)container.GetChild(1)).sizeDelta);
+        Assert.AreEqual(800, container.sizeDelta.y);
+        Assert.AreEqual(-200, ((RectTransform)container.GetChild(1)).anchoredPosition.y, 1e-4f);
+        Assert.AreEqual(200, container.anchoredPosition.y, 1e-4f);
+
+        view.ClearPage();
+        window.UnloadPages();
+        Frames.Run();
+        Assert.AreEqual(0, container.childCount);
+        Assert.IsNull(pdf.PDFDoc);
+    }
+
+    [Test]
+    public void VRWindowCloseButton_RaisesTheCloseEventOfItsView()
+    {
+        List<int> closed = new List<int>();
+        EventManager.Instance.AddListener<WindowCloseButtonPressedEvent>(e => closed.Add(e.ViewIndex));
+        GameObject viewObject = Node("Window", canvas);
+        VRWindowView view = viewObject.AddComponent<VRWindowView>();
+        GameObject button = Node("Close", viewObject.transform, typeof(InteractionButton), typeof(WindowCloseButtonView));
+        Serialize(view, "closeButtonView", button.GetComponent<WindowCloseButtonView>());
+        Serialize(view, "pageViews", new WindowPageView[3]);
+        view.Initialize(2);
+
+        button.GetComponent<InteractionButton>().Press();
+
+        CollectionAssert.AreEqual(new[] { 2 }, closed);
+    }
+}
