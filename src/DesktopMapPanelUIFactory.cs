@@ -46,9 +46,7 @@ public class DesktopMapPanelUIFactory : MapPanelUIFactory
 
             case MapPanelUIType.PathSelectionPanel:
                 {
-                    // Tests maps[0], not maps[1], before building from maps[1]; with no maps no
-                    // path panel is built.
-                    if (maps[0].Count > 0)
+                    if (maps[1].Count > 0)
                     {
                         return BuildPathSelectionPanelUI(maps[1]);
                     }

@@ -76,6 +76,8 @@ public class HangingObjectMovementBehaviour : MonoBehaviour
         ScrollerTransform = transform;
         velocity = Vector3.zero;
         dampingFactor = Vector3.zero;
+        rightUpperBackBoundaryCorner = Vector3.positiveInfinity;
+        leftLowerFrontBoundaryCorner = Vector3.negativeInfinity;
     }
 
     public void MoveDuringInteraction(Vector3 movementByPeripheralInput)
@@ -119,10 +121,14 @@ public class HangingObjectMovementBehaviour : MonoBehaviour
         if (PlatformConfigurator.Instance.ISVR)
         {
             // Moves only while the main camera is within 50 units; farther away, velocity and
-            // damping are zeroed. On non-VR platforms the position is not changed here.
+            // damping are zeroed. On non-VR platforms the position is not changed here. Each axis
+            // stays within the box given to SetBoundaries.
             if ((Camera.main.transform.position - ScrollerTransform.position).magnitude < 50)
             {
-                ScrollerTransform.position = targetPoint;
+                float x = Mathf.Clamp(targetPoint.x, leftLowerFrontBoundaryCorner.x, rightUpperBackBoundaryCorner.x);
+                float y = Mathf.Clamp(targetPoint.y, leftLowerFrontBoundaryCorner.y, rightUpperBackBoundaryCorner.y);
+                float z = Mathf.Clamp(targetPoint.z, leftLowerFrontBoundaryCorner.z, rightUpperBackBoundaryCorner.z);
+                ScrollerTransform.position = new Vector3(x, y, z);
                 return;
             }
             UpdateVelocity(Vector3.zero);

@@ -57,7 +57,9 @@ public class HangingObjectRotationBehaviour : MonoBehaviour
 
     public void RotateAroundFaceNormal(Vector3 pointAround, float angle)
     {
-
+        faceNormalPoint = pointAround;
+        angularSpeedAroundFaceNormal = angle * Time.deltaTime;
+        dampingFactorAroundFaceNormal = Mathf.Sign(angularSpeedAroundFaceNormal) * rotationDampingConstant;
     }
 
     public void RotateAroundRightAxis(Vector3 rightAxis, float angle)

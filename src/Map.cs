@@ -387,14 +387,14 @@ public class Map : IMapSection
     /// <param name="newMapModel"></param>
 	private void UpdateExistingElementGroups(GameObject newMapModel)
 	{
-		if (mapData.toggling_elements != null)
+		if (mapData.elements.toggling_elements != null)
 		{
-			for (int i = 0; i < mapData.toggling_elements.Length; i++)
+			for (int i = 0; i < mapData.elements.toggling_elements.Length; i++)
 			{
 				// Every toggling element name must already be a dictionary key and exist as a
 				// direct child of the new model, or this throws.
-				ElementGroupDictionary[mapData.toggling_elements[i].name].ElementGroupGameObject =
-					newMapModel.transform.Find(mapData.toggling_elements[i].name).gameObject;
+				ElementGroupDictionary[mapData.elements.toggling_elements[i].name].ElementGroupGameObject =
+					newMapModel.transform.Find(mapData.elements.toggling_elements[i].name).gameObject;
 			}
 		}
 	}

@@ -82,7 +82,7 @@ public class MapCameraBehaviour : MonoBehaviour
 
     public void Zoom(float v)
     {
-        cameraTransform.Translate(v * mapTransform.forward);
+        cameraTransform.Translate(v * mapTransform.forward, Space.World);
     }
 
     private void Move(Vector3 movement)

@@ -156,6 +156,14 @@ public class MapFactory
         return Object.Instantiate(prefab);
     }
 
+    /// <summary>
+    /// A new instance of the map's model prefab, such as one an update bundle has replaced.
+    /// </summary>
+    public GameObject GetMapInstance(Map map)
+    {
+        return Object.Instantiate(AssetController.Instance.GetPrefab(map.GetMapModel() != null ? map.GetMapModel() : map.Name));
+    }
+
     private void AddAerialMapViewParamenters(AerialMapView aerialMapView, MapData mapData, Camera nonVRCamera, Camera vRCamera)
     {
     }

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 
 public partial class MapOperator : MonoBehaviour {
@@ -23,7 +24,7 @@ public partial class MapOperator : MonoBehaviour {
 	}
 
 	private void LoadMapConfigs(){
-		mapConfigData = cb.BuildTourComponentData<MapConfigData> (Application.streamingAssetsPath + "maps.json");
+		mapConfigData = cb.BuildTourComponentData<MapConfigData> (File.ReadAllText(Application.streamingAssetsPath + "/maps.json"));
 	}
 
 	private void LoadMapFiles(){

@@ -89,7 +89,7 @@ public class MapPanelUIFactory
 
     private ToggleButtonUI BuildOptionsButton()
     {
-        ToggleButtonUI optionsButton = new ToggleButtonUI( mapControlsPanelUIObject.transform.Find("Buttons").Find("OptionsButton").gameObject, null, buttonClickedColors, buttonNotClickedColors);
+        ToggleButtonUI optionsButton = new ToggleButtonUI( mapControlsPanelUIObject.transform.Find("Buttons").Find("OptionsButton").gameObject, null, buttonClickedColors, buttonNotClickedColors, false, 0);
         optionsButton.AddToggleEvent(() => EventManager.Instance.TriggerEvent(new MapOptionsToggledEvent(true)));
         optionsButton.AddUntoggleEvent(() => EventManager.Instance.TriggerEvent(new MapOptionsToggledEvent(false)));
         return optionsButton;
@@ -99,7 +99,7 @@ public class MapPanelUIFactory
     {
         ToggleButtonUI[] list = BuildMapPanelButtons(maps);
 
-        ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(mapPanelUIObject.transform.Find("Buttons").gameObject, list);
+        ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(mapPanelUIObject.transform.Find("Buttons").gameObject, list, true);
         return new MapPanelUI(mapPanelUIObject, buttonMenu);
     }
 
@@ -297,7 +297,7 @@ public class MapPanelUIFactory
         // below.
         ToggleButtonUI[] list = BuildMapSelectionPanelButtons(0,maps);
 
-        ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(mapSelectionPanelUIObject.transform.Find("Buttons").gameObject, list);
+        ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(mapSelectionPanelUIObject.transform.Find("Buttons").gameObject, list, true);
 
         buttonMenu.PositionButtons(FindMapSelectionButtonPositions(list.Length));
 
@@ -308,7 +308,7 @@ public class MapPanelUIFactory
     {
         ToggleButtonUI[] list = BuildMapSelectionPanelButtons(1,paths);
 
-        ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(pathSelectionPanelUIObject.transform.Find("Buttons").gameObject, list);
+        ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(pathSelectionPanelUIObject.transform.Find("Buttons").gameObject, list, true);
 
         buttonMenu.PositionButtons(FindMapSelectionButtonPositions(list.Length));
 
@@ -322,10 +322,10 @@ public class MapPanelUIFactory
         for (int j = 0; j < maps.Count; j++)
         {
             int mapIndex = j;
-            // Each button starts toggled when its map is active, and buttonIndex is its position
-            // in the list.
+            // Each button starts toggled when its map is active, and index is its position in the
+            // list.
             ToggleButtonUI button = new ToggleButtonUI(Object.Instantiate(mapSelectionButtonPrefab), 
-                maps[j].Name, buttonClickedColors, buttonNotClickedColors, maps[j].IsActive, buttonIndex:j);
+                maps[j].Name, buttonClickedColors, buttonNotClickedColors, maps[j].IsActive, index:j);
             button.AddToggleEvent(() => EventManager.Instance.TriggerEvent(new MapToggledEvent(mapType, mapIndex, true)));
             button.AddUntoggleEvent(() => EventManager.Instance.TriggerEvent(new MapToggledEvent(mapType, mapIndex, false)));
             mapSelectionButtons[j] = button;

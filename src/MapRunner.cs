@@ -34,13 +34,12 @@ public class MapRunner : MonoBehaviour
 
     private void Awake()
     {
-        mapFactory = new MapFactory(nonVRCamera);
-
         // Set up before Start, because the asset routine in Start uses this source.
         AssetController.Instance.Initialize(assetSourceSelection);
 
         XRSettings.enabled = isVRMode;
         PlatformConfigurator.Instance.ConfigPlatform(isVRMode);
+        mapFactory = new MapFactory(nonVRCamera);
 
         if (cleanCache) {
             // Clears all cached asset bundles, so everything downloads again.
@@ -164,7 +163,6 @@ public class MapRunner : MonoBehaviour
 
     private void GenerateMapsForDesktop(MapController mapController)
     {
-        mapUIController = new DesktopMapUIController(mapController);
     }
 
     private void GenerateMapsForVR(MapController mapController)
@@ -189,9 +187,7 @@ public class MapRunner : MonoBehaviour
         }
         else
         {
-            // A second desktop map UI controller, separate from the one made in
-            // GenerateMapsForDesktop and not stored.
-            new DesktopMapUIController(mapController);
+            mapUIController = new DesktopMapUIController(mapController);
             // Requires a scene object named MenuCanvas.
             mainMenuUIController = new DesktopMainMenuUIController(GameObject.Find("MenuCanvas"));
         }

@@ -80,22 +80,18 @@ public class MapSection : IMapSection
     }
 
 
-    /// <summary>
-    /// An id missing here stops the recursion, so child sections are only toggled when this section
-    /// also owns the group.
-    /// </summary>
     public void ToggleElementGroup(string elementGroupID)
     {
         if (ElementGroupDictionary.ContainsKey(elementGroupID))
         {
             ElementGroupDictionary[elementGroupID].Toggle();
+        }
 
-            if (MapSections != null)
+        if (MapSections != null)
+        {
+            for (int i = 0; i < MapSections.Length; i++)
             {
-                for (int i = 0; i < MapSections.Length; i++)
-                {
-                    MapSections[i].ToggleElementGroup(elementGroupID);
-                }
+                MapSections[i].ToggleElementGroup(elementGroupID);
             }
         }
     }
@@ -221,11 +217,11 @@ public class MapSection : IMapSection
 	/// </summary>
 	private void UpdateExistingElementGroups(MapSectionData mapSectionData)
 	{
-		if (mapSectionData.toggling_elements != null)
+		if (mapSectionData.elements != null && mapSectionData.elements.toggling_elements != null)
 		{
-			for (int i = 0; i < mapSectionData.toggling_elements.Length; i++)
+			for (int i = 0; i < mapSectionData.elements.toggling_elements.Length; i++)
 			{
-				ElementGroupDictionary[mapSectionData.toggling_elements[i].name].ElementGroupGameObject = go.transform.Find(mapSectionData.toggling_elements[i].name).gameObject;
+				ElementGroupDictionary[mapSectionData.elements.toggling_elements[i].name].ElementGroupGameObject = go.transform.Find(mapSectionData.elements.toggling_elements[i].name).gameObject;
 			}
 		}
 	}

@@ -87,11 +87,9 @@ public class MapTransformComponent
     public void SetLevel(Transform cameraTransform)
     {
         hangingObjectRotationBehaviour.SetLevel();
-        // The offset already includes the camera position, and the next line adds it again. With
-        // the camera at (0,1.6,0) looking along +Z, this gives (0,2.2,1).
         Vector3 initialPositionOffset = cameraTransform.position + 0.5f * Vector3.ProjectOnPlane(cameraTransform.forward, Vector3.up).normalized;
 
-        Vector3 newMapRootPosition = cameraTransform.position - 1f * Vector3.up + initialPositionOffset;
+        Vector3 newMapRootPosition = initialPositionOffset - 1f * Vector3.up;
 
         hangingObjectMovementBehaviour.SetPosition(newMapRootPosition);
     }

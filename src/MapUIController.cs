@@ -97,7 +97,11 @@ public class MapUIController
     private void ToggleMapPanel(bool toggleState)
     {
         mapPanels[(int)MapPanelUIType.MapPanel].SetActive(toggleState);
-        currentActivePanel.SetActive(toggleState);
+        // No selection panel is open after its option button was toggled off.
+        if (currentActivePanel != null)
+        {
+            currentActivePanel.SetActive(toggleState);
+        }
     }
 
     protected virtual void OnMapMenuOptionToggledEvent(MapMenuOptionToggledEvent e)

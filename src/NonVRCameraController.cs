@@ -59,21 +59,21 @@ public class NonVRCameraController : MonoBehaviour
 
     private void RotateHorizontally(float horizontalInput)
     {
-        // Rotates about world up in the transform's local space, scaled by cameraSpeed.
-        CameraTransform.Rotate(Vector3.up, (horizontalInput) * cameraSpeed);
+        // Rotates about world up, scaled by cameraSpeed.
+        CameraTransform.Rotate(Vector3.up, (horizontalInput) * cameraSpeed, Space.World);
     }
 
     private void RotateVertically(float verticalInput)
     {
         Transform cameraTransformCached= CameraTransform;
-        cameraTransformCached.Rotate(transform.right, verticalInput * cameraSpeed);
+        cameraTransformCached.Rotate(transform.right, verticalInput * cameraSpeed, Space.World);
 
         // We need to revert the rotation if user goes past the right angle to avoid upside down rotation. 
         // Checking the dot product between our up vector and world up (which is aproximately equals to cos angle between two vectors)
         // to avoid complex sign calculations
         if (Vector3.Dot(cameraTransformCached.up, Vector3.up) < 0)
         {
-			cameraTransformCached.Rotate(transform.right, -verticalInput * cameraSpeed);
+			cameraTransformCached.Rotate(transform.right, -verticalInput * cameraSpeed, Space.World);
         }
     }
 

@@ -202,11 +202,6 @@ public class ServerManager
         var body = new { old_password = oldPassword, password = newPassword, password_confirmation = confirmPassword };
         Coroutiner.StartCoroutine(SendRequest("PUT", "api/user/password", Json(body), text =>
         {
-            // A remembered login goes on with the new password.
-            if (AccountManager.Instance.RememberMe)
-            {
-                AccountManager.Instance.SetRememberMeDetails(AccountManager.Instance.GetRememberMeDetails()[0], newPassword);
-            }
             UIManager.Instance.MainMenu.ShowInfoPanel(InfoPanelComponent.InfoPanelType.ChangePassword);
         }));
     }

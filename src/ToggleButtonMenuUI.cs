@@ -13,9 +13,8 @@ public class ToggleButtonMenuUI : ObjectWrapper {
 
     public ToggleButtonMenuUI(GameObject go, ITogglingElement[] buttons, bool isSingleToggle, bool untogglePressAllowed = true) : base(go) {
         InitializeVariables(isSingleToggle, untogglePressAllowed);
-        // Checks only the first element and throws on an empty array; ToggleButton does nothing
-        // unless it is a ToggleButtonUI.
-        hasToggleButtonUI = buttons[0] is ToggleButtonUI;
+        // Checks only the first element; ToggleButton does nothing unless it is a ToggleButtonUI.
+        hasToggleButtonUI = buttons.Length > 0 && buttons[0] is ToggleButtonUI;
         AddButtons(buttons);
     }
 

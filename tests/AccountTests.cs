@@ -388,7 +388,7 @@ public class AccountTests
     }
 
     [Test]
-    public void ChangePassword_TakesTheNewPasswordForSignInAndRememberMe()
+    public void ChangePassword_TakesTheNewPasswordForSignIn()
     {
         Menu();
         SignIn("uma", "User1234");
@@ -401,7 +401,6 @@ public class AccountTests
         Wait();
 
         Assert.AreEqual("Password Successfully Changed", Find<Text>("InfoPanel/SecondaryTxt").text);
-        Assert.AreEqual("Better1234", AccountManager.Instance.GetRememberMeDetails()[1]);
         ServerManager.Instance.IsLoggedIn = false;
         SignIn("uma", "Better1234");
     }

@@ -14,6 +14,11 @@ public class HangingObjectMovementPlayModeTests
     [SetUp]
     public void Setup() 
     {
+        // The object moves only in VR, and only near the main camera.
+        TestSetup.Reset();
+        PlatformConfigurator.Instance.ConfigPlatform(true);
+        new GameObject("Camera").AddComponent<Camera>().tag = "MainCamera";
+
         GameObject hangingObject = new GameObject("HangingObject");
         scrollerBehaviour = hangingObject.AddComponent<HangingObjectMovementBehaviour>();
         scrollerBehaviour.Initialize();
@@ -33,8 +38,9 @@ public class HangingObjectMovementPlayModeTests
         Vector3 movement = new Vector3(.5f, .5f, .5f);
         scrollerBehaviour.MoveDuringInteraction(movement);
         yield return new WaitForFixedUpdate();
-        // Movement during interaction must be applied directly by the next physics step.
-        Assert.AreEqual(localPosition + movement, scrollerBehaviour.transform.localPosition);
+        // Movement during interaction must be applied directly by the next physics step, as a
+        // speed per second.
+        Assert.AreEqual(localPosition + movement * Time.deltaTime, scrollerBehaviour.transform.localPosition);
     }
 
 
@@ -45,11 +51,11 @@ public class HangingObjectMovementPlayModeTests
         scrollerBehaviour.MoveDuringInteraction(movement);
         yield return new WaitForSeconds(3f);
 
-        // After release the object must keep drifting past the applied offset and then come to
-        // rest within 3 seconds.
-        Assert.Greater(scrollerBehaviour.ScrollerTransform.localPosition.x, localPosition.x + movement.x);
-        Assert.Greater(scrollerBehaviour.ScrollerTransform.localPosition.y, localPosition.y + movement.y);
-        Assert.Greater(scrollerBehaviour.ScrollerTransform.localPosition.z, localPosition.z + movement.z);
+        // After release the object must keep drifting past the offset of the first frame and then
+        // come to rest within 3 seconds.
+        Assert.Greater(scrollerBehaviour.ScrollerTransform.localPosition.x, localPosition.x + movement.x * Time.deltaTime);
+        Assert.Greater(scrollerBehaviour.ScrollerTransform.localPosition.y, localPosition.y + movement.y * Time.deltaTime);
+        Assert.Greater(scrollerBehaviour.ScrollerTransform.localPosition.z, localPosition.z + movement.z * Time.deltaTime);
 
         Assert.True(!scrollerBehaviour.IsMoving);
     }
@@ -62,7 +68,7 @@ public class HangingObjectMovementPlayModeTests
         // -4.7 to -4.9 and stays inside.
         Vector3 movement = new Vector3(-.5f, -.2f);
         scrollerBehaviour.SetPosition(new Vector3(-4.7f, -4.7f, 0));
-        scrollerBehaviour.MoveDuringInteraction(movement);
+        scrollerBehaviour.MoveDuringInteraction(movement / Time.deltaTime);
         yield return new WaitForFixedUpdate();
 
         // Compare without rounding errors
@@ -73,12 +79,12 @@ public class HangingObjectMovementPlayModeTests
     [UnityTest]
     public IEnumerator HangingObjectHitsBoundariesAfterInteraction() 
     {
-        Vector3 movement = new Vector3(.2f, .5f);
-        scrollerBehaviour.MoveDuringInteraction(movement);
+        Vector3 movement = new Vector3(.2f, .7f);
+        scrollerBehaviour.MoveDuringInteraction(movement / Time.deltaTime);
         yield return new WaitForSeconds(1f);
-        // After one second of drift, x has to settle at 2.09 and y must be clamped at the upper
-        // bound of 5.
-        Assert.AreEqual(2.09f, scrollerBehaviour.ScrollerTransform.localPosition.x, 0.0005f);
+        // The step falls by 7% of the first one each physics step, so the drift adds up to 7.65
+        // first steps: x has to settle at 1.53 and y must be clamped at the upper bound of 5.
+        Assert.AreEqual(1.53f, scrollerBehaviour.ScrollerTransform.localPosition.x, 0.0005f);
         Assert.AreEqual(5f, scrollerBehaviour.ScrollerTransform.localPosition.y, 0.0005f);
     }
 

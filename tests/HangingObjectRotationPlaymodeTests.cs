@@ -13,7 +13,10 @@ public class HangingObjectRotationPlaymodeTests
     [SetUp]
     public void Initialize() 
     {
+        // Turns about the right axis are applied to the object's parent.
+        TestSetup.Reset();
         GameObject rotatingObject = new GameObject("RotatingObject");
+        rotatingObject.transform.SetParent(new GameObject("RotationParent").transform);
         rotatorBehaviour = rotatingObject.AddComponent<HangingObjectRotationBehaviour>();
         rotatorBehaviour.Initialize();
 
@@ -31,8 +34,9 @@ public class HangingObjectRotationPlaymodeTests
         rotatorBehaviour.RotateAroundFaceNormal(faceNormal, planeAngle);
         yield return null;
 
-        // Euler angles come back in 0 to 360, so the expected angle must be positive.
-        Assert.AreEqual(planeAngle, rotationObjectTransform.localEulerAngles.z, .001f);
+        // Euler angles come back in 0 to 360, so the expected angle must be positive. The angle is
+        // a speed per second.
+        Assert.AreEqual(planeAngle * Time.deltaTime, rotationObjectTransform.localEulerAngles.z, .001f);
 
         // Resets the rotation so later tests are not affected. The objects made in setup are never
         // destroyed.
@@ -47,7 +51,7 @@ public class HangingObjectRotationPlaymodeTests
         rotatorBehaviour.RotateAroundRightAxis(Vector3.right, angle);
         yield return null;
 
-        Assert.AreEqual(angle, rotationObjectTransform.localEulerAngles.x, .001f);
+        Assert.AreEqual(angle * Time.deltaTime, rotationObjectTransform.eulerAngles.x, .001f);
 
         rotatorBehaviour.RotateAroundRightAxis(Vector3.right, 0);
     }
@@ -63,7 +67,7 @@ public class HangingObjectRotationPlaymodeTests
         // With a damping constant of 1, a 10 degree turn must keep spinning and settle at 55
         // degrees within one second.
         rotatorBehaviour.SetRotationDampingConstant(dampingConstant);
-        rotatorBehaviour.RotateAroundFaceNormal(faceNormal, angle);
+        rotatorBehaviour.RotateAroundFaceNormal(faceNormal, angle / Time.deltaTime);
         yield return new WaitForSeconds(1f);
 
         
@@ -82,17 +86,17 @@ public class HangingObjectRotationPlaymodeTests
         float dampingConstant = 1;
 
         rotatorBehaviour.SetRotationDampingConstant(dampingConstant);
-        rotatorBehaviour.RotateAroundRightAxis(Vector3.right, angle);
+        rotatorBehaviour.RotateAroundRightAxis(Vector3.right, angle / Time.deltaTime);
         yield return new WaitForSeconds(1f);
 
 
         // The rotation must have carried on past the applied angle and stopped by the time of the
         // check.
-        Assert.Less(angle, rotationObjectTransform.localEulerAngles.x);
+        Assert.Less(angle, rotationObjectTransform.eulerAngles.x);
         Assert.True(!rotatorBehaviour.IsRotating);
-        Debug.Log(rotationObjectTransform.localEulerAngles.x);
+        Debug.Log(rotationObjectTransform.eulerAngles.x);
 
-        Assert.AreEqual(55, rotationObjectTransform.localEulerAngles.x, .001f);
+        Assert.AreEqual(55, rotationObjectTransform.eulerAngles.x, .001f);
     }
 
     [TearDown]

@@ -8,6 +8,12 @@ using Newtonsoft.Json;
 
 public class MapPlayModeTests
 {
+    [SetUp]
+    public void SetUp()
+    {
+        TestSetup.Reset();
+    }
+
     /*
      * Tests the codeflow of the downloading and setup of map configuration
      */
@@ -65,18 +71,23 @@ public class MapPlayModeTests
 
         // Create a new MapSection
         string title = "Northern Campus";
-        MapElementGroup mapElementGroup = new MapElementGroup("Arrows", new GameObject(), mapElements);
+        MapElementGroup mapElementGroup = new MapElementGroup("Arrows", new GameObject(), mapElements, true);
         Dictionary<string, IMapElementGroup> mapElementGroups = new Dictionary<string, IMapElementGroup>();
         // Both sections share this one group dictionary, so they share the same connectors.
         mapElementGroups.Add("Arrows", mapElementGroup);
         MapElementGroup[] ms = { mapElementGroup };
-        MapSection section1 = new MapSection("Surface", "surface", new GameObject(), mapElementGroups);
-        MapSection section2 = new MapSection("Orebody", "orebody", new GameObject(), mapElementGroups);
+        MapSection section1 = new MapSection("Surface", "surface", new GameObject(), mapElementGroups, new MapSection[0]);
+        MapSection section2 = new MapSection("Orebody", "orebody", new GameObject(), mapElementGroups, new MapSection[0]);
         MapSection[] sections = { section1, section2 };
 
         MapData mapData = new MapData();
         mapData.name = title;
+        mapData.map_panel_selection_buttons = new MapPanelSelectionButtonsData();
+        // The map object hangs under its map view and carries the hanging-object behaviours.
         GameObject map = new GameObject();
+        map.transform.SetParent(new GameObject("MapView").transform);
+        map.AddComponent<HangingObjectMovementBehaviour>();
+        map.AddComponent<HangingObjectRotationBehaviour>();
         Map testMap = new Map(mapData, map, null, sections);
 
         List<Map> mapGroup = new List<Map>() { testMap };

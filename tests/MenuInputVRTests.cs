@@ -165,6 +165,7 @@ public class MenuInputVRTests
     {
         CursorManager cursor = Wired<CursorManager>("CursorManager");
         NonVRInputController input = new GameObject().AddComponent<NonVRInputController>();
+        new GameObject("ImageSphere");
         input.Initialize(new MapInputController(null), new AreaInputController(new AreaController()));
         List<CameraMovementInputEvent> areaMoves = Heard<CameraMovementInputEvent>();
         Input.SetAxis("Horizontal", 1f);
