@@ -198,8 +198,7 @@ public class TourLoadingTests
         Assert.AreEqual("site_photo", pages[panel.pages[1]].components.images.collection[0].source);
         Assert.AreEqual("brochure", pages[panel.pages[2]].components.pdfs.collection[0].source);
         Assert.IsEmpty(configs.GetMapData());
-        UpdatedSceneData update = configs.GetUpdatedSceneData(0).Single();
-        Assert.AreEqual(("Entrance", "entrance"), (update.SceneID, update.ImageName));
+        Assert.AreEqual(new[] { ("Entrance", "entrance"), ("Hall", "hall") }, configs.GetUpdatedSceneData(0).Select(update => (update.SceneID, update.ImageName)));
         Assert.IsNull(configs.GetUpdatedMapData(0));
     }
 
