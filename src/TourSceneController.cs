@@ -204,7 +204,9 @@ public class TourSceneController : AppSceneController
             MapCameraController mapCameraController = new MapCameraController(maps, mapCamera.GetComponent<MapCameraBehaviour>());
 			mapController = new MapController(maps, mapCameraController);
 			mapController.Initialize();  
-			GenerateMapsUIForDesktop(mapController);
+			if (mapData.Length > 0) {
+				GenerateMapsUIForDesktop(mapController);
+			}
         } else {
         	mapController = new MapController(maps, firstPersonRig);
         	mapController.Initialize();

@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using NUnit.Framework;
+using RenderHeads.Media.AVProVideo;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The desktop tour scene "main" on the sample tour, started by AppController as the engine starts
+/// it: the scene's objects are plain objects named as the scene names them, with their inspector
+/// references set before they wake.
+/// </summary>
+public class TourSceneTests
+{
+    List<string> loadedScenes, errors;
+    Renderer sphere;
+    Transform hotspots, panels;
+    LoadingScreen loading;
+    Transform prefabs;
+
+    [SetUp]
+    public void SetUp()
+    {
+        TestSetup.Reset();
+        loadedScenes = new List<string>();
+        errors = new List<string>();
+        SceneManager.sceneLoaded += (scene, mode) => loadedScenes.Add(scene.name);
+        Debug.Logged += OnLogged;
+    }
+
+    [TearDown]
+    public void TearDown()
+    {
+        Debug.Logged -= OnLogged;
+    }
+
+    void OnLogged(string message, LogType type)
+    {
+        if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
+    }
+
+    /// <summary>
+    /// The object at path under root, made with its parents where missing, with the components
+    /// added.
+    /// </summary>
+    static GameObject Part(Transform root, string path, params Type[] components)
+    {
+        Transform t = root;
+        foreach (string name in path.Split('/'))
+        {
+            Transform child = t == null ? null : t.Find(name);
+            if (child == null)
+            {
+                child = new GameObject(name, typeof(RectTransform)).transform;
+                child.SetParent(t, false);
+            }
+            t = child;
+        }
+        foreach (Type type in components)
+        {
+            t.gameObject.AddComponent(type);
+        }
+        return t.gameObject;
+    }
+
+    /// <summary>
+    /// The component added to go, with its empty inspector references filled before it wakes, as
+    /// the scene does: a child object for each, carrying the component asked for, wired the same way.
+    /// </summary>
+    static Component Wired(GameObject go, Type type, params (string field, object value)[] values)
+    {
+        bool active = go.activeSelf;
+        go.SetActive(false);
+        Component component = go.AddComponent(type);
+        foreach (var (field, value) in values)
+        {
+            Field(type, field).SetValue(component, value);
+        }
+        for (Type t = type; t.Assembly == typeof(AppController).Assembly; t = t.BaseType)
+        {
+            foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            {
+                Type ft = field.FieldType;
+                if (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) || field.GetValue(component) != null) continue;
+                if (ft.IsArray) field.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft == typeof(MouseCursorData)) field.SetValue(component, new MouseCursorData());
+                else if (ft == typeof(GameObject)) field.SetValue(component, Part(go.transform, field.Name));
+                else if (typeof(Component).IsAssignableFrom(ft)) field.SetValue(component, Wired(Part(go.transform, field.Name), ft));
+            }
+        }
+        go.SetActive(active);
+        return component;
+    }
+
+    static T Wired<T>(string name, params (string field, object value)[] values) where T : Component
+    {
+        return (T)Wired(new GameObject(name), typeof(T), values);
+    }
+
+    static FieldInfo Field(Type type, string name)
+    {
+        for (; ; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (field != null) return field;
+        }
+    }
+
+    // Prefabs are kept under an inactive object, so that only their clones wake
+    GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject prefab = Part(prefabs, name, components);
+        Resources.Content["Prefabs/" + name] = prefab;
+        return prefab;
+    }
+
+    /// <summary>
+    /// Builds the desktop tour scene and lets AppController start it.
+    /// </summary>
+    void StartTour()
+    {
+        prefabs = new GameObject("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+
+        // Area: image sphere, audio, hotspot buttons
+        sphere = new GameObject("ImageSphere", typeof(MediaPlayer)).AddComponent<MeshRenderer>();
+        sphere.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        Wired<AudioManager>("AudioManager");
+        Wired<CursorManager>("CursorManager");
+        Wired<AssetController>("AssetController");
+        Wired(Prefab("NonVRHotspot", typeof(Canvas)), typeof(HotspotButton));
+        hotspots = new GameObject("Hotspots") { tag = "HotspotViewController" }.transform;
+        new GameObject("Maps") { tag = "MapsParent" };
+
+        // Panels
+        Prefab("DesktopPanelText", typeof(TextMeshProUGUI));
+        Prefab("DesktopPanelImage", typeof(Image));
+        Prefab("DesktopPanelPDF", typeof(RawImage));
+        Prefab("ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
+        Prefab("StaticDesktopPanelPage");
+        Transform view = Prefab("DesktopPanelView").transform;
+        Part(view, "UpperBar/Text", typeof(Text));
+        Part(view, "UpperBar/BackButton", typeof(Button));
+        Part(view, "UpperBar/ExitButton", typeof(Button));
+        Part(view, "Page", typeof(Image));
+        Part(view, "Page/Scroll View", typeof(ScrollRect));
+        Part(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
+        Part(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
+        Part(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
+        Part(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
+
+        // Menus
+        Transform menu = new GameObject("MenuCanvas").transform;
+        Part(menu, "UserGuidePanel").SetActive(false);
+        Part(menu, "LeavePanel").SetActive(false);
+        foreach (string button in new[] { "MapMenuButton", "BackButton", "QuitButton", "HelpButton" })
+        {
+            Part(menu, "DesktopMenu/MainMenuPanel/Buttons/" + button, typeof(Button));
+        }
+
+        // The scene controller and its references
+        GameObject scene = new GameObject("TourSceneController");
+        // The map camera is on in map mode only
+        GameObject mapCamera = new GameObject("MapCamera", typeof(Camera), typeof(MapCameraBehaviour));
+        mapCamera.SetActive(false);
+        panels = Part(scene.transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas)).transform;
+        loading = Wired<LoadingScreen>("LoadingScreen");
+        DrawToolController drawTool = Wired<DrawToolController>("DrawTool");
+        // The drawing panel shows in draw mode only
+        drawTool.GetComponentInChildren<DrawPanelController>().gameObject.SetActive(false);
+        Wired(scene, typeof(TourSceneController),
+            ("nonVRCamera", new GameObject("NonVRCamera", typeof(Camera), typeof(NonVRCameraController)).GetComponent<Camera>()),
+            ("mapCamera", mapCamera.GetComponent<Camera>()),
+            ("VRCamera", new GameObject("VRCamera").AddComponent<Camera>()),
+            ("desktopMainMenu", menu.Find("DesktopMenu").gameObject),
+            ("nonVRInputController", new GameObject("NonVRInputController").AddComponent<NonVRInputController>()),
+            ("nonvrLoadingScreen", loading),
+            ("drawToolController", drawTool));
+
+        Wired<AppController>("AppController", ("assetSourceSelection", AssetSourceSelections.Local));
+        Assert.IsTrue(Frames.RunUntil(() => sphere.material.mainTexture != null, 1200));
+        Frames.Run(120);
+    }
+
+    HotspotButton Button(int index)
+    {
+        return hotspots.GetChild(index).GetComponent<HotspotButton>();
+    }
+
+    static IEnumerable<string> LoadedBundles()
+    {
+        return AssetBundle.GetAllLoadedAssetBundles().Select(bundle => bundle.name);
+    }
+
+    [Test]
+    public void TourStartsInTheFirstAreaAndItsHotspotsLeadOn()
+    {
+        StartTour();
+
+        CollectionAssert.IsEmpty(errors);
+        // The first area shows its image, then the HQ one of its own bundle
+        Assert.AreEqual("entrance_hq", sphere.material.mainTexture.name);
+        Assert.IsFalse(loading.gameObject.activeSelf);
+        Assert.AreEqual("Go to the hall", Button(0).GetComponentInChildren<Text>().text);
+        Assert.IsTrue(Button(0).gameObject.activeSelf && Button(1).gameObject.activeSelf);
+
+        Button(1).ExecuteCommand();
+        Assert.AreEqual("About the site", panels.GetChild(0).Find("UpperBar/Text").GetComponent<Text>().text);
+        Assert.IsTrue(panels.GetChild(0).gameObject.activeSelf && AppModes.Instance.WindowIsActive());
+
+        Button(0).ExecuteCommand();
+        Frames.Run(240);
+        Assert.AreSame(AssetController.Instance.GetImage("hall"), sphere.material.mainTexture);
+        Assert.AreEqual(0, panels.childCount);
+        Assert.IsFalse(Button(0).gameObject.activeSelf);
+    }
+
+    [Test]
+    public void LeavingTheTourUnloadsItsBundlesAndGoesBackToTheTourBrowser()
+    {
+        StartTour();
+
+        Assert.IsTrue(LoadedBundles().Contains("main_update"));
+
+        EventManager.Instance.TriggerEvent(new ReadyToChangeSceneEvent());
+        Frames.Run();
+
+        CollectionAssert.IsEmpty(errors);
+        CollectionAssert.AreEqual(new[] { "Tour_Browser" }, loadedScenes);
+        Assert.IsFalse(LoadedBundles().Contains("main_update"));
+        Assert.IsTrue(AppController.Instance != null);
+    }
+}
