@@ -204,9 +204,7 @@ public class TourSceneController : AppSceneController
             MapCameraController mapCameraController = new MapCameraController(maps, mapCamera.GetComponent<MapCameraBehaviour>());
 			mapController = new MapController(maps, mapCameraController);
 			mapController.Initialize();  
-			if (mapData.Length > 0) {
-				GenerateMapsUIForDesktop(mapController);
-			}
+			GenerateMapsUIForDesktop(mapController);
         } else {
         	mapController = new MapController(maps, firstPersonRig);
         	mapController.Initialize();

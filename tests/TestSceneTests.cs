@@ -1,12 +1,14 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using NUnit.Framework;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The start of the panel test scene on the sample tour: the scene's objects are plain objects, and
-/// its prefabs are put in Resources.
+/// The start of the panel and map test scenes on the sample tour: the scene's objects are plain
+/// objects, and its prefabs are put in Resources.
 /// </summary>
 public class TestSceneTests
 {
@@ -76,5 +78,51 @@ public class TestSceneTests
         StringAssert.StartsWith("An example panel", page.GetChild(0).GetComponent<TextMeshProUGUI>().text);
         Assert.AreEqual("site_photo", page.GetChild(1).GetComponent<Image>().sprite.name);
         Assert.IsTrue(AppModes.Instance.WindowIsActive());
+    }
+
+    [Test]
+    public void MapSceneStart_ShowsTheMapsOfItsConfigThroughTheMenu()
+    {
+        Transform maps = new GameObject("Maps") { tag = "MapsParent" }.transform;
+        Resources.Content["MapView"] = Child(prefabs, "MapView").gameObject;
+        Prefab("MapSelectionButton", typeof(Button));
+        Prefab("SectionSelectionToggle", typeof(Toggle));
+        Transform menu = new GameObject("MenuCanvas").transform;
+        foreach (string button in new[] { "MapMenuButton", "BackButton", "QuitButton", "HelpButton" })
+        {
+            Child(menu, "MainMenuPanel/Buttons/" + button, typeof(Button));
+        }
+        foreach (string button in new[] { "Buttons/Maps", "Buttons/Paths", "MapControlsPanel/Buttons/OptionsButton" })
+        {
+            Child(menu, "MapPanel/" + button, typeof(Button));
+        }
+        foreach (string part in new[] { "UserGuidePanel", "LeavePanel", "MapPanel/MapSelectionPanel/Buttons", "MapPanel/PathSelectionPanel/Buttons", "MapPanel/MapControlsPanel/RotationPanel", "MapPanel/MapControlsPanel/SectionSelectionPanel/Buttons", "MapPanel/MapControlsPanel/SectionSelectionPanel/Background" })
+        {
+            Child(menu, part);
+        }
+        GameObject mapCamera = new GameObject("MapCamera", typeof(Camera), typeof(MapCameraBehaviour));
+        mapCamera.SetActive(false);
+        GameObject runner = new GameObject("MapRunner");
+        runner.SetActive(false);
+        MapRunner mapRunner = runner.AddComponent<MapRunner>();
+        // Its inspector references, set before it wakes
+        foreach (var (field, value) in new (string, Component)[] { ("nonVRCamera", new GameObject("NonVRCamera").AddComponent<Camera>()),
+            ("mapCamera", mapCamera.GetComponent<Camera>()), ("VRCamera", new GameObject("VRCamera").AddComponent<Camera>()),
+            ("nonVRInputController", new GameObject("NonVRInputController").AddComponent<NonVRInputController>()) })
+        {
+            typeof(MapRunner).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mapRunner, value);
+        }
+        runner.SetActive(true);
+
+        Assert.IsTrue(Frames.RunUntil(() => menu.Find("MapPanel/PathSelectionPanel/Buttons").childCount > 0, 600));
+        // The menu's map button opens map mode on the path, and the map selection button turns to the map
+        menu.Find("MainMenuPanel/Buttons/MapMenuButton").GetComponent<Button>().onClick.Invoke();
+        Frames.Run();
+        Assert.IsTrue(mapCamera.activeSelf && AppModes.Instance.MapIsActive());
+        Assert.AreEqual(new[] { false, true }, maps.Cast<Transform>().Select(view => view.gameObject.activeSelf));
+        menu.Find("MapPanel/MapSelectionPanel/Buttons").GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Frames.Run();
+        Assert.AreEqual(new[] { true, false }, maps.Cast<Transform>().Select(view => view.gameObject.activeSelf));
+        Assert.AreEqual("site(Clone)", maps.GetChild(0).Find("MapContainer").GetChild(0).name);
     }
 }

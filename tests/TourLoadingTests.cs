@@ -197,7 +197,7 @@ public class TourLoadingTests
         Assert.AreEqual(TextAlignmentOptions.TopLeft, pages[panel.pages[0]].components.texts.collection[0].alignment);
         Assert.AreEqual("site_photo", pages[panel.pages[1]].components.images.collection[0].source);
         Assert.AreEqual("brochure", pages[panel.pages[2]].components.pdfs.collection[0].source);
-        Assert.IsEmpty(configs.GetMapData());
+        Assert.AreEqual(new[] { ("Site", "site", 0), ("Route", "route", 1) }, configs.GetMapData().Select(map => (map.name, map.model, map.type)));
         Assert.AreEqual(new[] { ("Entrance", "entrance"), ("Hall", "hall") }, configs.GetUpdatedSceneData(0).Select(update => (update.SceneID, update.ImageName)));
         Assert.IsNull(configs.GetUpdatedMapData(0));
     }
@@ -217,6 +217,8 @@ public class TourLoadingTests
         Assert.AreEqual("site_photo", assets.GetSprite("site_photo").name);
         Assert.AreEqual(8000, assets.GetAudioClip("ambience").frequency);
         Assert.AreEqual("%PDF", Encoding.ASCII.GetString(assets.GetPdfBytes("brochure"), 0, 4));
+        Assert.AreEqual("walk", assets.GetPrefab("route").transform.GetChild(0).name);
+        Assert.IsNotNull(assets.GetPrefab("route").GetComponent<Canvas>());
         Assert.AreEqual(StreamingAssets + "/Videos/intro.mp4", assets.GetVideoURL("intro.mp4"));
     }
 

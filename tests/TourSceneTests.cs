@@ -18,7 +18,8 @@ public class TourSceneTests
 {
     List<string> loadedScenes, errors;
     Renderer sphere;
-    Transform hotspots, panels;
+    Transform hotspots, panels, menu, maps;
+    GameObject mapCamera, nonVRCamera;
     LoadingScreen loading;
     Transform prefabs;
 
@@ -134,7 +135,10 @@ public class TourSceneTests
         Wired<AssetController>("AssetController");
         Wired(Prefab("NonVRHotspot", typeof(Canvas)), typeof(HotspotButton));
         hotspots = new GameObject("Hotspots") { tag = "HotspotViewController" }.transform;
-        new GameObject("Maps") { tag = "MapsParent" };
+        maps = new GameObject("Maps") { tag = "MapsParent" }.transform;
+        Resources.Content["MapView"] = Part(prefabs, "MapView");
+        Prefab("MapSelectionButton", typeof(Button));
+        Prefab("SectionSelectionToggle", typeof(Toggle));
 
         // Panels
         Prefab("DesktopPanelText", typeof(TextMeshProUGUI));
@@ -154,18 +158,26 @@ public class TourSceneTests
         Part(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
 
         // Menus
-        Transform menu = new GameObject("MenuCanvas").transform;
+        menu = new GameObject("MenuCanvas").transform;
         Part(menu, "UserGuidePanel").SetActive(false);
         Part(menu, "LeavePanel").SetActive(false);
         foreach (string button in new[] { "MapMenuButton", "BackButton", "QuitButton", "HelpButton" })
         {
             Part(menu, "DesktopMenu/MainMenuPanel/Buttons/" + button, typeof(Button));
         }
+        foreach (string part in new[] { "Buttons/Maps", "Buttons/Paths", "MapControlsPanel/Buttons/OptionsButton" })
+        {
+            Part(menu, "MapPanel/" + part, typeof(Button));
+        }
+        foreach (string part in new[] { "MapSelectionPanel/Buttons", "PathSelectionPanel/Buttons", "MapControlsPanel/RotationPanel", "MapControlsPanel/SectionSelectionPanel/Buttons", "MapControlsPanel/SectionSelectionPanel/Background" })
+        {
+            Part(menu, "MapPanel/" + part);
+        }
 
         // The scene controller and its references
         GameObject scene = new GameObject("TourSceneController");
         // The map camera is on in map mode only
-        GameObject mapCamera = new GameObject("MapCamera", typeof(Camera), typeof(MapCameraBehaviour));
+        mapCamera = new GameObject("MapCamera", typeof(Camera), typeof(MapCameraBehaviour));
         mapCamera.SetActive(false);
         panels = Part(scene.transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas)).transform;
         loading = Wired<LoadingScreen>("LoadingScreen");
@@ -173,7 +185,7 @@ public class TourSceneTests
         // The drawing panel shows in draw mode only
         drawTool.GetComponentInChildren<DrawPanelController>().gameObject.SetActive(false);
         Wired(scene, typeof(TourSceneController),
-            ("nonVRCamera", new GameObject("NonVRCamera", typeof(Camera), typeof(NonVRCameraController)).GetComponent<Camera>()),
+            ("nonVRCamera", (nonVRCamera = new GameObject("NonVRCamera", typeof(Camera), typeof(NonVRCameraController))).GetComponent<Camera>()),
             ("mapCamera", mapCamera.GetComponent<Camera>()),
             ("VRCamera", new GameObject("VRCamera").AddComponent<Camera>()),
             ("desktopMainMenu", menu.Find("DesktopMenu").gameObject),
@@ -197,7 +209,7 @@ public class TourSceneTests
     }
 
     [Test]
-    public void TourStartsInTheFirstAreaAndItsHotspotsLeadOn()
+    public void TourStartsInTheFirstAreaItsHotspotsLeadOnAndItsMapButtonShowsTheMaps()
     {
         StartTour();
 
@@ -217,6 +229,19 @@ public class TourSceneTests
         Assert.AreSame(AssetController.Instance.GetImage("hall"), sphere.material.mainTexture);
         Assert.AreEqual(0, panels.childCount);
         Assert.IsFalse(Button(0).gameObject.activeSelf);
+
+        // Map mode opens on the path, the first map type when a path exists, and closes again
+        Button mapButton = menu.Find("DesktopMenu/MainMenuPanel/Buttons/MapMenuButton").GetComponent<Button>();
+        mapButton.onClick.Invoke();
+        Frames.Run();
+        Assert.AreEqual(new[] { ("site(Clone)", false), ("route(Clone)", true) }, maps.Cast<Transform>().Select(view => (view.Find("MapContainer").GetChild(0).name, view.gameObject.activeSelf)));
+        Assert.IsTrue(mapCamera.activeSelf && menu.Find("MapPanel").gameObject.activeSelf && AppModes.Instance.MapIsActive());
+        Assert.IsFalse(nonVRCamera.activeSelf || sphere.gameObject.activeSelf);
+        mapButton.onClick.Invoke();
+        Frames.Run();
+        Assert.IsFalse(mapCamera.activeSelf || menu.Find("MapPanel").gameObject.activeSelf || AppModes.Instance.MapIsActive());
+        Assert.IsTrue(nonVRCamera.activeSelf && sphere.gameObject.activeSelf);
+        CollectionAssert.IsEmpty(errors);
     }
 
     [Test]

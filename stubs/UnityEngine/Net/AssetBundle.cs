@@ -1,9 +1,11 @@
-// Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest: a bundle is a zip archive whose entries are assets named by file name and typed by extension.
+// Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest: a bundle is a zip archive whose entries are assets named by file name and typed by extension; a .prefab entry is a blank placeholder GameObject from a JSON tree of names and engine components.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -137,6 +139,18 @@ namespace UnityEngine
 
         static bool IsAudio(Entry e) { return e.extension == ".wav" || e.extension == ".mp3" || e.extension == ".ogg"; }
 
+        static bool IsPrefab(Entry e) { return e.extension == ".prefab"; }
+
+        // Kept out of the scene like an asset: not found, not woken; Instantiate clones it active.
+        static GameObject Prefab(JToken node)
+        {
+            GameObject go = new GameObject((string)node["name"] ?? "");
+            GameObject.All.Remove(go);
+            foreach (JToken component in node["components"] ?? new JArray()) go.AddComponent(typeof(GameObject).Assembly.GetType("UnityEngine." + component));
+            foreach (JToken child in node["children"] ?? new JArray()) Prefab(child).transform.SetParent(go.transform, false);
+            return go;
+        }
+
         Object Get(Entry e, Type type)
         {
             if (type == typeof(Sprite))
@@ -151,7 +165,7 @@ namespace UnityEngine
                 }
                 return e.sprite;
             }
-            Type mainType = IsImage(e) ? typeof(Texture2D) : IsAudio(e) ? typeof(AudioClip) : typeof(TextAsset);
+            Type mainType = IsImage(e) ? typeof(Texture2D) : IsAudio(e) ? typeof(AudioClip) : IsPrefab(e) ? typeof(GameObject) : typeof(TextAsset);
             if (!type.IsAssignableFrom(mainType)) return null;
             if (e.main == null)
             {
@@ -162,6 +176,7 @@ namespace UnityEngine
                     e.main = texture;
                 }
                 else if (IsAudio(e)) e.main = AudioClip.FromFile(e.extension, e.bytes);
+                else if (IsPrefab(e)) e.main = Prefab(e.bytes.Length == 0 ? new JObject() : JToken.Parse(Encoding.UTF8.GetString(e.bytes)));
                 else e.main = new TextAsset(e.bytes);
                 e.main.name = e.assetName;
                 givenOut.Add(e.main);
