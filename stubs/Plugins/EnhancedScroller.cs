@@ -22,10 +22,6 @@ namespace EnhancedUI.EnhancedScroller
         [NonSerialized] public int cellIndex;
         [NonSerialized] public int dataIndex;
         [NonSerialized] public bool active;
-
-        public virtual void RefreshCellView()
-        {
-        }
     }
 
     public class EnhancedScroller : MonoBehaviour
@@ -42,8 +38,6 @@ namespace EnhancedUI.EnhancedScroller
         private readonly List<float> _cellOffsets = new List<float>();
         private float _scrollPosition;
         private float _totalSize;
-
-        public int NumberOfCells { get { return _cellSizes.Count; } }
 
         public float ScrollRectSize { get { return ((RectTransform)transform).rect.height; } }
 

@@ -25,18 +25,6 @@ namespace Leap.Unity
         public event Action OnFinish;
 
         public bool IsTracked { get; private set; }
-
-        public virtual void BeginHand()
-        {
-            IsTracked = true;
-            OnBegin?.Invoke();
-        }
-
-        public virtual void FinishHand()
-        {
-            IsTracked = false;
-            OnFinish?.Invoke();
-        }
     }
 
     public class HandModel : HandModelBase
@@ -108,16 +96,12 @@ namespace Leap.Unity.Interaction
 
     public class InteractionBehaviour : MonoBehaviour
     {
-        public bool ignoreContact;
-        public bool ignoreGrasping;
         public bool ignorePrimaryHover;
         public bool overrideInteractionLayer;
         public bool overrideNoContactLayer;
         public SingleLayer interactionLayer;
         public SingleLayer noContactLayer;
 
-        public Action OnHoverBegin = () => { };
-        public Action OnHoverEnd = () => { };
         public Action<InteractionController> OnPerControllerContactBegin = controller => { };
         public Action<InteractionController> OnPerControllerContactEnd = controller => { };
 

@@ -12,12 +12,8 @@ namespace UnityEngine
         static string dataPathValue;
 
         public static bool QuitRequested { get; set; }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
 
         public static string version
         {
@@ -53,16 +49,6 @@ namespace UnityEngine
             get
             {
                 string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
-
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string path = Path.Combine(Path.GetTempPath(), "unity-standin", "cache");
                 Directory.CreateDirectory(path);
                 return path;
             }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(LogType.Error, message?.ToString() ?? "Null"); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString()); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
 

@@ -19,7 +19,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public double due;
-            public float repeat;
         }
 
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -183,9 +182,9 @@ namespace UnityEngine
             return Time.frameCount > c.yieldFrame;
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float time)
         {
-            invokes.Add(new Invocation { target = target, method = method, due = Time.now + time, repeat = repeat });
+            invokes.Add(new Invocation { target = target, method = method, due = Time.now + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
@@ -203,9 +202,8 @@ namespace UnityEngine
             foreach (Invocation i in invokes.ToArray())
             {
                 if (i.due > Time.now || !invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.due += i.repeat;
-                else invokes.Remove(i);
-                if (i.target.destroyed) { invokes.Remove(i); continue; }
+                invokes.Remove(i);
+                if (i.target.destroyed) continue;
                 MethodInfo m = Messages.Find(i.target.GetType(), i.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
                 else i.target.Send(m);

@@ -99,20 +99,13 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Frames.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Frames.AddInvoke(this, methodName, time, repeatRate);
+            Frames.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke() { Frames.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Frames.CancelInvoke(this, methodName); }
         public bool IsInvoking() { return Frames.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return Frames.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     internal sealed class Messages

@@ -20,8 +20,6 @@ namespace UnityEngine
             set { if (this is Component c && c.gameObject is GameObject go) go.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public override int GetHashCode() { return instanceId; }

@@ -11,6 +11,5 @@ namespace UnityEngine
         public static Object Load(string path) { return Content.TryGetValue(path, out Object asset) ? asset : null; }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
         public static Object Load(string path, Type systemTypeInstance) { Object asset = Load(path); return systemTypeInstance.IsInstanceOfType(asset) ? asset : null; }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { doneValue = true }; }
     }
 }

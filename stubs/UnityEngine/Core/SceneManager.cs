@@ -13,13 +13,6 @@ namespace UnityEngine.SceneManagement
         public int handle { get; }
         public string name { get { return SceneManager.Info(handle).name; } }
         public int buildIndex { get { return SceneManager.Info(handle).buildIndex; } }
-        public bool isLoaded { get { return SceneManager.Info(handle).loaded; } }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return GameObject.All.FindAll(go => !go.destroyed && go.transform.parent == null && go.sceneHandle == h).ToArray();
-        }
     }
 
     public static class SceneManager
@@ -28,7 +21,6 @@ namespace UnityEngine.SceneManagement
         {
             public string name;
             public int buildIndex;
-            public bool loaded = true;
         }
 
         sealed class SceneLoad : AsyncOperation
@@ -67,12 +59,10 @@ namespace UnityEngine.SceneManagement
                 pending.Remove(op);
                 foreach (GameObject go in GameObject.All.ToArray())
                     if (!go.destroyed && go.transform.parent == null && go.sceneHandle != DontDestroyOnLoadHandle) Object.DestroyNow(go);
-                scenes[ActiveHandle].loaded = false;
                 Raise(() => sceneUnloaded?.Invoke(GetActiveScene()));
                 if (!buildOrder.Contains(op.sceneName)) buildOrder.Add(op.sceneName);
                 scenes.Add(new SceneInfo { name = op.sceneName, buildIndex = buildOrder.IndexOf(op.sceneName) });
                 ActiveHandle = scenes.Count - 1;
-                Time.levelLoadTime = Time.now;
                 op.doneValue = true;
                 Raise(() => sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single));
             }

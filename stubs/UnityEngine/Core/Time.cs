@@ -3,24 +3,21 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double now, unscaledNow, levelLoadTime;
+        internal static double now, unscaledNow;
         internal static bool inFixedStep;
-        static float lastDelta, lastUnscaledDelta;
+        static float lastDelta;
 
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameCount == 0 ? Frames.Step * timeScale : lastDelta; } }
-        public static float unscaledDeltaTime { get { return frameCount == 0 ? Frames.Step : lastUnscaledDelta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float time { get { return (float)now; } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
         public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
-        public static float timeSinceLevelLoad { get { return (float)(now - levelLoadTime); } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float step)
         {
             frameCount++;
-            lastUnscaledDelta = step;
             lastDelta = step * timeScale;
             now += lastDelta;
             unscaledNow += step;
@@ -28,7 +25,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            now = unscaledNow = levelLoadTime = 0;
+            now = unscaledNow = 0;
             frameCount = 0;
             inFixedStep = false;
             timeScale = 1f;

@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public virtual bool isDone { get { return doneValue; } }
         public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
 
         public event Action<AsyncOperation> completed

@@ -59,7 +59,5 @@ namespace UnityEngine
         public AnimationClip clip;
 
         public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
-
-        public AnimationClip GetClip(string name) => clips.TryGetValue(name, out var c) ? c : null;
     }
 }

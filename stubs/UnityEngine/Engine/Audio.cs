@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        float startTime, pausedAt, oneShotEnd = float.NegativeInfinity;
+        float startTime, pausedAt;
         bool playing, paused;
 
         public AudioClip clip;
@@ -13,8 +13,7 @@ namespace UnityEngine
 
         float Elapsed => paused ? pausedAt : Time.unscaledTime - startTime;
 
-        public bool isPlaying =>
-            (playing && !paused && clip != null && (loop || Elapsed < clip.length)) || Time.unscaledTime < oneShotEnd;
+        public bool isPlaying => playing && !paused && clip != null && (loop || Elapsed < clip.length);
 
         public float time
         {
@@ -32,7 +31,6 @@ namespace UnityEngine
         public void Stop()
         {
             playing = paused = false;
-            oneShotEnd = float.NegativeInfinity;
         }
 
         public void Pause()
@@ -41,16 +39,6 @@ namespace UnityEngine
             pausedAt = Elapsed;
             paused = true;
         }
-
-        public void UnPause()
-        {
-            if (!paused) return;
-            startTime = Time.unscaledTime - pausedAt;
-            paused = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) =>
-            oneShotEnd = Mathf.Max(oneShotEnd, Time.unscaledTime + clip.length);
     }
 
     public class AudioListener : Behaviour

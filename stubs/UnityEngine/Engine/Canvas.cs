@@ -9,8 +9,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public int sortingOrder;
         public string sortingLayerName = "Default";
-        public bool overrideSorting;
-        public float planeDistance = 100f;
         public float scaleFactor = 1f;
     }
 
@@ -19,6 +17,5 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static string inputString
         {
@@ -73,7 +71,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         public static void ResetInputAxes()
         {
@@ -95,6 +92,5 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool isDown) => SetKey(KeyCode.Mouse0 + button, isDown);
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
-        public static void SetScrollDelta(Vector2 delta) => mouseScrollDelta = delta;
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public LightType type = LightType.Point;
-        public float intensity = 1f;
         public Color color = Color.white;
     }
 }

@@ -49,22 +49,6 @@ namespace UnityEngine
             bounds = b;
         }
 
-        public void RecalculateNormals()
-        {
-            var result = new Vector3[vertexArray.Length];
-            foreach (var tris in subMeshes)
-                for (int i = 0; i + 2 < tris.Length; i += 3)
-                {
-                    Vector3 a = vertexArray[tris[i]], b = vertexArray[tris[i + 1]], c = vertexArray[tris[i + 2]];
-                    Vector3 n = Vector3.Cross(b - a, c - a);
-                    result[tris[i]] += n;
-                    result[tris[i + 1]] += n;
-                    result[tris[i + 2]] += n;
-                }
-            for (int i = 0; i < result.Length; i++) result[i] = result[i].normalized;
-            normalArray = result;
-        }
-
         internal Vector3[] SharedVertices => vertexArray;
         internal int[][] SharedTriangles => subMeshes;
     }

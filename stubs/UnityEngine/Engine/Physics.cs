@@ -38,11 +38,9 @@ namespace UnityEngine
 
         public Collider collider { get; }
         public ContactPoint[] contacts { get; }
-        public int contactCount => contacts.Length;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Rigidbody rigidbody => collider.attachedRigidbody;
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 
     public class Rigidbody : Component
@@ -51,13 +49,11 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool freezeRotation;
         public Vector3 velocity;
-        public Vector3 angularVelocity;
     }
 
     public abstract class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
@@ -214,8 +210,6 @@ namespace UnityEngine
         Mesh mesh;
         bool assigned;
 
-        public bool convex;
-
         public Mesh sharedMesh
         {
             get
@@ -277,7 +271,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
         public static bool queriesHitBackfaces;
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

@@ -62,19 +62,8 @@ namespace UnityEngine
 
         public bool useWorldSpace = true;
 
-        public int positionCount
-        {
-            get => points.Length;
-            set => System.Array.Resize(ref points, value);
-        }
-
         public Vector3 GetPosition(int index) => points[index];
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-
-        public void SetPositions(Vector3[] positions)
-        {
-            for (int i = 0; i < positions.Length && i < points.Length; i++) points[i] = positions[i];
-        }
 
         public override Bounds bounds
         {

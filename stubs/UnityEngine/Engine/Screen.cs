@@ -15,7 +15,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen = true;
-        public static float dpi = 96f;
 
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 
@@ -28,12 +27,10 @@ namespace UnityEngine
     }
 
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
 
     public static class Cursor
     {
         public static bool visible = true;
-        public static CursorLockMode lockState = CursorLockMode.None;
         public static Texture2D CurrentTexture { get; private set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => CurrentTexture = texture;

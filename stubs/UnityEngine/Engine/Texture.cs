@@ -7,20 +7,18 @@ using StbImageWriteSharp;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
     public class Texture : Object
     {
         public int width { get; internal set; }
         public int height { get; internal set; }
-        public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
     }
 
     public class Texture2D : Texture
     {
-        static Texture2D white, black;
+        static Texture2D white;
         internal Color32[] pixels;
 
         public TextureFormat format { get; private set; }
@@ -34,7 +32,6 @@ namespace UnityEngine
         }
 
         public static Texture2D whiteTexture => white != null ? white : white = Filled(Color.white);
-        public static Texture2D blackTexture => black != null ? black : black = Filled(Color.black);
 
         static Texture2D Filled(Color color)
         {
@@ -72,8 +69,6 @@ namespace UnityEngine
 
         public Color[] GetPixels() => Array.ConvertAll(pixels, p => (Color)p);
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-
-        public void SetPixels(Color[] colors) => SetPixels32(Array.ConvertAll(colors, c => (Color32)c));
 
         public void SetPixels32(Color32[] colors)
         {

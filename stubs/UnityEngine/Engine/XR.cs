@@ -5,8 +5,5 @@ namespace UnityEngine.XR
     {
         public static bool enabled;
         public static bool isDeviceActive => false;
-        public static string loadedDeviceName => "";
-
-        public static void LoadDeviceByName(string deviceName) { }
     }
 }

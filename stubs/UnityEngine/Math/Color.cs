@@ -33,7 +33,6 @@ namespace UnityEngine
         public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
 
-        [JsonIgnore] public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
         [JsonIgnore] public float maxColorComponent => Math.Max(Math.Max(r, g), b);
 
         public static Color Lerp(Color a, Color b, float amount) => LerpUnclamped(a, b, Mathf.Clamp01(amount));
@@ -55,19 +54,6 @@ namespace UnityEngine
             };
             if (!hdr) { c.r = Mathf.Clamp01(c.r); c.g = Mathf.Clamp01(c.g); c.b = Mathf.Clamp01(c.b); }
             return c;
-        }
-
-        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-        {
-            float max = rgbColor.maxColorComponent, min = Math.Min(Math.Min(rgbColor.r, rgbColor.g), rgbColor.b), d = max - min;
-            V = max;
-            S = max > 0f ? d / max : 0f;
-            if (d == 0f) { H = 0f; return; }
-            if (max == rgbColor.r) H = (rgbColor.g - rgbColor.b) / d;
-            else if (max == rgbColor.g) H = 2f + (rgbColor.b - rgbColor.r) / d;
-            else H = 4f + (rgbColor.r - rgbColor.g) / d;
-            H /= 6f;
-            if (H < 0f) H += 1f;
         }
 
         public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);

@@ -13,17 +13,5 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
         public static int NameToLayer(string layerName) => layerName == null ? -1 : System.Array.IndexOf(builtInLayers, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < builtInLayers.Length ? builtInLayers[layer] ?? "" : "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest: a bundle is a zip archive whose entries are assets named by file name and typed by extension; a .prefab entry is a blank placeholder GameObject from a JSON tree of names and engine components.
+// Stand-in for UnityEngine.AssetBundle and AssetBundleRequest: a bundle is a zip archive whose entries are assets named by file name and typed by extension; a .prefab entry is a blank placeholder GameObject from a JSON tree of names and engine components.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,16 +60,6 @@ namespace UnityEngine
         {
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             return Open(Path.GetFileName(path), File.ReadAllBytes(path), out _);
-        }
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            return new AssetBundleCreateRequest(LoadFromFile(path));
-        }
-
-        public static AssetBundle LoadFromMemory(byte[] binary)
-        {
-            return Open("", binary, out _);
         }
 
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
@@ -191,15 +181,6 @@ namespace UnityEngine
 
         public Object[] allAssets { get; }
         public Object asset => allAssets.Length > 0 ? allAssets[0] : null;
-        public override bool isDone => true;
-        public override float progress => 1f;
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundleCreateRequest(AssetBundle bundle) { assetBundle = bundle; }
-
-        public AssetBundle assetBundle { get; }
         public override bool isDone => true;
         public override float progress => 1f;
     }

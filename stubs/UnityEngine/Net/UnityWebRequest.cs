@@ -20,7 +20,6 @@ namespace UnityEngine.Networking
             public string reason;
             public string error;
             public byte[] body;
-            public Dictionary<string, string> headers;
         }
 
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false, AllowAutoRedirect = false }) { Timeout = Timeout.InfiniteTimeSpan };
@@ -28,7 +27,6 @@ namespace UnityEngine.Networking
         static Dictionary<string, string> hostMap;
 
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        Dictionary<string, string> responseHeaders;
         UnityWebRequestAsyncOperation operation;
         Task<Response> task;
         CancellationTokenSource cancel;
@@ -103,12 +101,6 @@ namespace UnityEngine.Networking
 
         public void SetRequestHeader(string name, string value) { requestHeaders[name] = value; }
 
-        public string GetResponseHeader(string name)
-        {
-            Poll();
-            return responseHeaders != null && responseHeaders.TryGetValue(name, out string value) ? value : null;
-        }
-
         public bool isDone { get { Poll(); return finished; } }
         public Result result { get { Poll(); return state; } }
         public string error { get { Poll(); return errorText; } }
@@ -124,8 +116,6 @@ namespace UnityEngine.Networking
                 return total > 0 ? (float)Interlocked.Read(ref received) / total : 0f;
             }
         }
-
-        public float uploadProgress => isDone || Interlocked.Read(ref expected) >= 0 ? 1f : 0f;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -156,7 +146,6 @@ namespace UnityEngine.Networking
             finished = true;
             Response r = task.Result;
             responseCode = r.code;
-            responseHeaders = r.headers;
             if (r.error != null) { state = Result.ConnectionError; errorText = r.error; }
             else if (r.code >= 400) { state = Result.ProtocolError; errorText = "HTTP/1.1 " + r.code + " " + r.reason; }
             else state = Result.Success;
@@ -216,9 +205,6 @@ namespace UnityEngine.Networking
                         if (code == 303 || (code <= 302 && verb == "POST")) { verb = "GET"; body = null; }
                         continue;
                     }
-                    Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
                     Interlocked.Exchange(ref expected, response.Content.Headers.ContentLength ?? 0);
                     MemoryStream content = new MemoryStream();
                     using (Stream stream = await response.Content.ReadAsStreamAsync(token).ConfigureAwait(false))
@@ -231,7 +217,7 @@ namespace UnityEngine.Networking
                             Interlocked.Add(ref received, n);
                         }
                     }
-                    return new Response { code = code, reason = response.ReasonPhrase, headers = responseHeaders, body = content.ToArray() };
+                    return new Response { code = code, reason = response.ReasonPhrase, body = content.ToArray() };
                 }
             }
             catch (OperationCanceledException)

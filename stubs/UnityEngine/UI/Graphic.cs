@@ -12,9 +12,6 @@ namespace UnityEngine.UI
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
-        public virtual void SetAllDirty() { }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
-
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
             for (var t = transform; t != null; t = t.parent)

@@ -19,19 +19,10 @@ namespace UnityEngine.UI
         public int fillOrigin { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
         public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
-        public float alphaHitTestMinimumThreshold { get; set; }
-
-        public void SetNativeSize()
-        {
-            var s = overrideSprite;
-            if (s != null) rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
-        }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour, ICanvasRaycastFilter
     {
-        public bool showMaskGraphic { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)

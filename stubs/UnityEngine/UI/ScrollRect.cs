@@ -29,8 +29,6 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get { return GetNormalizedPosition(0); } set { SetNormalizedPosition(value, 0); } }
         public float verticalNormalizedPosition { get { return GetNormalizedPosition(1); } set { SetNormalizedPosition(value, 1); } }
 
-        public virtual void StopMovement() { velocity = Vector2.zero; }
-
         float GetNormalizedPosition(int axis)
         {
             if (content == null) return 0f;

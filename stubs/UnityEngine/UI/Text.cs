@@ -1,9 +1,7 @@
-// Stand-in for UnityEngine.UI.Text, UnityEngine.Font and UnityEngine.TextAnchor: text kept as data, no glyph layout.
+// Stand-in for UnityEngine.UI.Text and UnityEngine.TextAnchor: text kept as data, no glyph layout.
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-    public class Font : Object { }
 }
 
 namespace UnityEngine.UI
@@ -13,10 +11,8 @@ namespace UnityEngine.UI
         string m_Text = "";
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public Font font { get; set; }
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
-        public bool resizeTextForBestFit { get; set; }
         public float preferredWidth { get { return LongestLine(m_Text) * fontSize * 0.5f; } }
         public float preferredHeight { get { return m_Text.Split('\n').Length * fontSize * 1.15f; } }
 
