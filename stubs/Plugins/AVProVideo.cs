@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace RenderHeads.Media.AVProVideo
 {
-    public enum ErrorCode { None, LoadFailed, DecodeFailed }
+    public enum ErrorCode { None, LoadFailed }
 
     public enum AlphaPacking { None, TopBottom, LeftRight }
 

@@ -23,8 +23,6 @@ namespace Leap.Unity
     {
         public event Action OnBegin;
         public event Action OnFinish;
-
-        public bool IsTracked { get; private set; }
     }
 
     public class HandModel : HandModelBase
@@ -68,7 +66,7 @@ namespace Leap.Unity.Interaction
         public abstract Vector3 velocity { get; }
     }
 
-    public enum HandDataMode { PlayerLeft, PlayerRight, Custom }
+    public enum HandDataMode { PlayerLeft, PlayerRight }
 
     public class InteractionHand : InteractionController
     {

@@ -5,14 +5,13 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { LinuxPlayer = 13, WebGLPlayer = 17 }
 
     public static class Application
     {
         static string dataPathValue;
 
         public static bool QuitRequested { get; set; }
-        public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
         public static string version
@@ -59,7 +58,5 @@ namespace UnityEngine
             QuitRequested = true;
             Frames.SendToAll(m => m.OnApplicationQuit);
         }
-
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
 }

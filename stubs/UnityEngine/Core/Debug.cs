@@ -24,10 +24,5 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString()); }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition) Write(LogType.Assert, "Assertion failed");
-        }
     }
 }

@@ -43,28 +43,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.realtimeSinceStartup + time; }
-        public float waitTime { get; set; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool doneValue;
@@ -72,7 +50,6 @@ namespace UnityEngine
 
         public virtual bool isDone { get { return doneValue; } }
         public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource and AudioListener: playback state follows simulated time; no sound is made.
+// Stand-in for UnityEngine.AudioSource: playback state follows simulated time; no sound is made.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -9,7 +9,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public float volume = 1f;
 
         float Elapsed => paused ? pausedAt : Time.unscaledTime - startTime;
 
@@ -39,11 +38,5 @@ namespace UnityEngine
             pausedAt = Elapsed;
             paused = true;
         }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
     }
 }

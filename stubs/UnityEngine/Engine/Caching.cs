@@ -17,12 +17,9 @@ namespace UnityEngine
 
     public sealed class CrashReport
     {
-        static readonly CrashReport[] none = new CrashReport[0];
-
         public readonly DateTime time;
         public readonly string text;
 
-        public static CrashReport[] reports => none;
         public static CrashReport lastReport => null;
 
         public static void RemoveAll() { }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Light: settings as data; nothing is lit.
 namespace UnityEngine
 {
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+    public enum LightType { Directional = 1, Point = 2 }
 
     public class Light : Behaviour
     {

@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public Color GetColor(string name) => Get<Color>(name);
         public void SetColor(string name, Color value) => properties = properties.SetItem(name, value);
-        public float GetFloat(string name) => Get<float>(name);
         public void SetFloat(string name, float value) => properties = properties.SetItem(name, value);
         public Texture GetTexture(string name) => Get<Texture>(name);
         public void SetTexture(string name, Texture value) => properties = properties.SetItem(name, value);

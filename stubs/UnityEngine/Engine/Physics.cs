@@ -152,59 +152,6 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                float d = radius * 2f, h = Mathf.Max(height, d);
-                return WorldBounds(transform, center, new Vector3(direction == 0 ? h : d, direction == 1 ? h : d, direction == 2 ? h : d));
-            }
-        }
-
-        internal override bool Intersect(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
-        {
-            distance = 0;
-            normal = Vector3.zero;
-            Vector3 s = transform.lossyScale;
-            float r = radius * Mathf.Max(direction == 0 ? 0 : Mathf.Abs(s.x), Mathf.Max(direction == 1 ? 0 : Mathf.Abs(s.y), direction == 2 ? 0 : Mathf.Abs(s.z)));
-            float half = Mathf.Max(height * Mathf.Abs(Coord(s, direction)) * 0.5f - r, 0f);
-            Vector3 axis = transform.rotation * Axis(direction), c = transform.TransformPoint(center);
-            Vector3 a = c - axis * half, b = c + axis * half;
-            Vector3 Closest(Vector3 p) => a + axis * Mathf.Clamp(Vector3.Dot(p - a, axis), 0f, 2f * half);
-            if ((origin - Closest(origin)).sqrMagnitude < r * r) return false;
-            float best = float.PositiveInfinity;
-            Vector3 ao = origin - a;
-            float dPar = Vector3.Dot(dir, axis), oPar = Vector3.Dot(ao, axis);
-            Vector3 dp = dir - axis * dPar, op = ao - axis * oPar;
-            float qa = dp.sqrMagnitude, qb = Vector3.Dot(op, dp), qc = op.sqrMagnitude - r * r;
-            if (qa > 1e-12f && qb * qb - qa * qc >= 0)
-            {
-                float t = (-qb - Mathf.Sqrt(qb * qb - qa * qc)) / qa, y = oPar + t * dPar;
-                if (t >= 0 && y >= 0 && y <= 2f * half) best = t;
-            }
-            foreach (Vector3 end in new[] { a, b })
-            {
-                Vector3 oc = origin - end;
-                float eb = Vector3.Dot(oc, dir), disc = eb * eb - (oc.sqrMagnitude - r * r);
-                if (disc < 0) continue;
-                float t = -eb - Mathf.Sqrt(disc);
-                if (t >= 0 && t < best) best = t;
-            }
-            if (float.IsPositiveInfinity(best)) return false;
-            Vector3 point = origin + dir * best;
-            distance = best;
-            normal = (point - Closest(point)).normalized;
-            return true;
-        }
-    }
-
     public class MeshCollider : Collider
     {
         Mesh mesh;

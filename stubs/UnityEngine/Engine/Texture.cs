@@ -6,8 +6,8 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture : Object
     {
@@ -45,12 +45,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
             pixels = new Color32[width * height];
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Reinitialize(width, height);
-            return true;
         }
 
         int Wrap(int v, int size)

@@ -22,13 +22,6 @@ namespace UnityEngine.EventSystems
             return handlers.Count > 0;
         }
 
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
-        {
-            for (var t = root == null ? null : root.transform; t != null; t = t.parent)
-                if (Execute(t.gameObject, eventData, functor)) return t.gameObject;
-            return null;
-        }
-
         static List<T> GetHandlers<T>(GameObject target)
         {
             var list = new List<T>();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector4: 4D vector (margins, borders, matrix columns).
+// Stand-in for UnityEngine.Vector4: 4D vector (margins, borders).
 using System;
 using System.Globalization;
 using Newtonsoft.Json;
@@ -23,14 +23,12 @@ namespace UnityEngine
         }
 
         public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
-        public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
 
         [JsonIgnore] public float sqrMagnitude => Dot(this, this);
         [JsonIgnore] public float magnitude => (float)Math.Sqrt(Dot(this, this));
         [JsonIgnore] public Vector4 normalized { get { float m = magnitude; return m > kEpsilon ? this / m : zero; } }
 
         public static float Dot(Vector4 a, Vector4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        public static Vector4 Lerp(Vector4 a, Vector4 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
         public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
         public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);

@@ -56,12 +56,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            return Open(Path.GetFileName(path), File.ReadAllBytes(path), out _);
-        }
-
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
         {
             return loaded.ToArray();
@@ -77,26 +71,6 @@ namespace UnityEngine
         public string[] GetAllAssetNames()
         {
             return entries.Select(e => e.path.ToLowerInvariant()).ToArray();
-        }
-
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-
-        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-
-        public Object LoadAsset(string name, Type type)
-        {
-            return entries.Where(e => Matches(e, name)).Select(e => Get(e, type)).FirstOrDefault(o => o != null);
-        }
-
-        public T[] LoadAllAssets<T>() where T : Object
-        {
-            return All(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public AssetBundleRequest LoadAssetAsync<T>(string name)
-        {
-            Object asset = LoadAsset(name, typeof(T));
-            return new AssetBundleRequest(asset == null ? new Object[0] : new[] { asset });
         }
 
         public AssetBundleRequest LoadAllAssetsAsync<T>()

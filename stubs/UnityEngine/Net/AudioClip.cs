@@ -13,11 +13,6 @@ namespace UnityEngine
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
-        }
-
         internal static AudioClip FromFile(string extension, byte[] bytes)
         {
             AudioClip clip = new AudioClip();

@@ -77,11 +77,6 @@ namespace UnityEngine.Networking
             cacheKey = url + "#" + version;
         }
 
-        public static AssetBundle GetContent(UnityWebRequest www)
-        {
-            return ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
-        }
-
         internal static bool ClearCache()
         {
             cache.Clear();

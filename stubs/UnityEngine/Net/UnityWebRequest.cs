@@ -67,28 +67,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
         }
 
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            byte[] body = Encoding.UTF8.GetBytes(EscapeURL(postData));
-            return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/x-www-form-urlencoded" });
-        }
-
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            UploadHandlerRaw upload = new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] };
-            return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData));
-        }
-
         public static UnityWebRequest Delete(string uri)
         {
             return new UnityWebRequest(uri, "DELETE");

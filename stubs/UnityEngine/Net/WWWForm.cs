@@ -26,13 +26,6 @@ namespace UnityEngine
             boundary = new string(b);
         }
 
-        public void AddField(string fieldName, string value)
-        {
-            fields.Add(new Field { name = fieldName, contents = Encoding.UTF8.GetBytes(value), mimeType = "text/plain; charset=\"utf-8\"" });
-        }
-
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             containsFiles = true;

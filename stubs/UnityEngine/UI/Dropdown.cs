@@ -30,8 +30,6 @@ namespace UnityEngine.UI
 
         public int value { get { return m_Value; } set { Set(value, true); } }
 
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
-
         void Set(int input, bool sendCallback)
         {
             if (options.Count == 0) return;

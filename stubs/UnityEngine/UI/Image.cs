@@ -9,11 +9,9 @@ namespace UnityEngine.UI
         public enum Origin180 { Bottom, Left, Top, Right }
         public enum Origin360 { Bottom, Right, Top, Left }
 
-        Sprite m_OverrideSprite;
         float m_FillAmount = 1f;
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
         public Type type { get; set; }
         public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
         public int fillOrigin { get; set; }

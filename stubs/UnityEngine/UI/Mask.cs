@@ -1,21 +1,10 @@
-// Stand-in for UnityEngine.UI.Mask and RectMask2D: no clipping is drawn; pointer hits outside the mask rect are filtered out.
+// Stand-in for UnityEngine.UI.Mask: no clipping is drawn; pointer hits outside the mask rect are filtered out.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour, ICanvasRaycastFilter
-    {
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-
-        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
-        {
-            return !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
-        }
-    }
-
-    [RequireComponent(typeof(RectTransform))]
-    public class RectMask2D : UIBehaviour, ICanvasRaycastFilter
     {
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 

@@ -33,13 +33,10 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, IPointerDownHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
         Graphic m_TargetGraphic;
 
         public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-        public Transition transition { get; set; } = Transition.ColorTint;
 
         public Graphic targetGraphic
         {

@@ -6,7 +6,6 @@ namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
@@ -15,14 +14,11 @@ namespace UnityEngine.UI
         float m_Value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public Direction direction { get; set; }
 
         public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value, true); } }
 
         public virtual float value { get { return m_Value; } set { Set(value, true); } }
-
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         protected virtual void Set(float input, bool sendCallback)
         {
