@@ -90,23 +90,12 @@ public class AccountTests
         Component cell = prefab.AddComponent(type);
         foreach (FieldInfo field in type.GetFields().Where(f => f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(Component))))
         {
-            GameObject child = Node(prefab.transform, field.Name);
+            GameObject child = TestSetup.Child(prefab.transform, field.Name);
             field.SetValue(cell, field.FieldType == typeof(GameObject) ? child : (object)child.AddComponent(field.FieldType));
         }
-        Node(prefab.transform, "Text").AddComponent<Text>();
+        TestSetup.Child(prefab.transform, "Text").AddComponent<Text>();
         prefab.SetActive(false);
         return prefab;
-    }
-
-    static GameObject Node(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = parent.Find(name) ?? new GameObject(name, typeof(RectTransform)).transform;
-            child.SetParent(parent);
-            parent = child;
-        }
-        return parent.gameObject;
     }
 
     GameObject Build()
@@ -115,20 +104,20 @@ public class AccountTests
         foreach (string line in Layout.Concat(new[] { "SignUpPanel," + Form, "CreateAdminUserPanel," + Form }))
         {
             string[] entries = line.Split(',');
-            Transform panel = entries[0].Length > 0 ? Node(root.transform, entries[0]).transform : root.transform;
+            Transform panel = entries[0].Length > 0 ? TestSetup.Child(root.transform, entries[0]).transform : root.transform;
             foreach (string entry in entries.Skip(1))
             {
                 string[] parts = entry.Split(':');
-                GameObject go = Node(panel, parts[0]);
+                GameObject go = TestSetup.Child(panel, parts[0]);
                 if (parts.Length == 1) continue;
                 Component c = go.AddComponent(Kinds[parts[1][0]]);
                 if (parts[1] == "C") ((Dropdown)c).options.Add(new Dropdown.OptionData("Country"));
                 if (parts[1] == "R")
                 {
-                    Text placeholder = Node(go.transform, "Placeholder").AddComponent<Text>();
+                    Text placeholder = TestSetup.Child(go.transform, "Placeholder").AddComponent<Text>();
                     placeholder.text = parts[0] + "*";
                     ((InputField)c).placeholder = placeholder;
-                    Node(go.transform, "ErrorBox").SetActive(false);
+                    TestSetup.Child(go.transform, "ErrorBox").SetActive(false);
                 }
                 if (c is EnhancedScroller) ((RectTransform)go.transform).sizeDelta = new Vector2(1000, 100000);
             }
@@ -188,7 +177,7 @@ public class AccountTests
 
     string[] Titles(string scroller)
     {
-        return Cells<CellView>(scroller).Select(c => ((Text)c.GetType().GetField("TitleTxt").GetValue(c)).text).ToArray();
+        return Cells<CellView>(scroller).Select(c => TestSetup.GetField<Text>(c, "TitleTxt").text).ToArray();
     }
 
     void FillForm(string panel, string username, string email, string phone)

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using NUnit.Framework;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
@@ -48,24 +47,17 @@ public class AreaTests
         GameObject audio = new GameObject("AudioManager");
         background = audio.AddComponent<AudioSource>();
         guide = audio.AddComponent<AudioSource>();
-        Wire(audio.AddComponent<AudioManager>(), "backgroundAudioSource", background, "audioGuideAudioSource", guide);
+        TestSetup.SetFields(audio.AddComponent<AudioManager>(), ("backgroundAudioSource", background), ("audioGuideAudioSource", guide));
 
         // The hotspot prefab, kept inactive as an asset is
         GameObject button = new GameObject("NonVRHotspot", typeof(Canvas));
         button.SetActive(false);
-        Wire(button.AddComponent<HotspotButton>(), "hotspotText", button.AddComponent<Text>(), "img", button.AddComponent<Image>());
+        TestSetup.SetFields(button.AddComponent<HotspotButton>(), ("hotspotText", button.AddComponent<Text>()), ("img", button.AddComponent<Image>()));
         Resources.Content["Prefabs/NonVRHotspot"] = button;
         hotspots = new GameObject("Hotspots") { tag = "HotspotViewController" }.transform;
         camera = new GameObject("NonVRCamera").AddComponent<Camera>();
 
         assets = new GameObject("AssetController").AddComponent<AssetController>();
-    }
-
-    static T Wire<T>(T target, params object[] fields)
-    {
-        for (int i = 0; i < fields.Length; i += 2)
-            typeof(T).GetField((string)fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, fields[i + 1]);
-        return target;
     }
 
     /// <summary>

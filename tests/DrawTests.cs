@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using NUnit.Framework;
 using SFB;
 using UnityEngine;
@@ -35,7 +34,7 @@ public class DrawTests
         var root = new GameObject("Canvas");
         root.SetActive(false);
         Add<EventSystem>(root);
-        Wire(Add<CursorManager>(root), "handCursor", new MouseCursorData(), "fakeCursor", Add<Image>(root).gameObject);
+        TestSetup.SetFields(Add<CursorManager>(root), ("handCursor", new MouseCursorData()), ("fakeCursor", Add<Image>(root).gameObject));
         lines = Add<LineController>(root);
 
         ToggleGroup tools = Add<ToggleGroup>(root), eraseTypes = Add<ToggleGroup>(root);
@@ -46,25 +45,25 @@ public class DrawTests
         thicknessTool = Tool(root, null, false);
         colorTool = Tool(root, null, false);
         erasingOptions = Add<Image>(root).gameObject;
-        var state = Wire(Add<DrawStateController>(root), "drawToggle", drawTool, "eraseToggle", eraseTool, "wholeToggle", wholeTool,
-            "partialToggle", partialTool, "thicknessToggle", thicknessTool, "colorToggle", colorTool, "erasingOptionsPanel", erasingOptions);
+        var state = TestSetup.SetFields(Add<DrawStateController>(root), ("drawToggle", drawTool), ("eraseToggle", eraseTool), ("wholeToggle", wholeTool),
+            ("partialToggle", partialTool), ("thicknessToggle", thicknessTool), ("colorToggle", colorTool), ("erasingOptionsPanel", erasingOptions));
 
         var thicknessGroup = Add<ToggleGroup>(root);
         thicknessOptions = Options(root, thicknessGroup, Color.white, Color.white, Color.white);
-        var thickness = Wire(Add<ThicknessOptionsController>(root), "toggleGroup", thicknessGroup, "thicknessToggle", Toggle(thicknessTool),
-            "thicknessToggleImage", thicknessImage = Add<Image>(root), "thicknessOptionToggles", thicknessOptions, "thicknessValues", new[] { 1, 3, 5 });
+        var thickness = TestSetup.SetFields(Add<ThicknessOptionsController>(root), ("toggleGroup", thicknessGroup), ("thicknessToggle", Toggle(thicknessTool)),
+            ("thicknessToggleImage", thicknessImage = Add<Image>(root)), ("thicknessOptionToggles", thicknessOptions), ("thicknessValues", new[] { 1, 3, 5 }));
         var colorGroup = Add<ToggleGroup>(root);
         colorOptions = Options(root, colorGroup, Color.red, Color.green);
-        var color = Wire(Add<ColorOptionsController>(root), "toggleGroup", colorGroup, "colorToggle", Toggle(colorTool),
-            "colorToggleImage", colorImage = Add<Image>(root), "colorOptionToggles", colorOptions);
+        var color = TestSetup.SetFields(Add<ColorOptionsController>(root), ("toggleGroup", colorGroup), ("colorToggle", Toggle(colorTool)),
+            ("colorToggleImage", colorImage = Add<Image>(root)), ("colorOptionToggles", colorOptions));
 
-        panel = Wire(Add<DrawPanelController>(root), "optionsController", state, "thicknessOptionsController", thickness,
-            "colorOptionsController", color, "CancelButton", cancel = Add<Button>(root), "SaveButton", save = Add<Button>(root),
-            "undoButton", undo = Add<Button>(root), "screenShot", screenShot = Add<RawImage>(root), "imageToDraw", imageToDraw = Add<RawImage>(root),
-            "cursorThicknessImage", cursorTip = Add<Image>(root), "lineController", lines);
-        tool = Wire(Add<DrawToolController>(root), "drawPanelController", panel,
-            "nonVRCameraScreenshotController", Wire(Add<ScreenshotController>(root), "cam", Add<Camera>(root)),
-            "mapCameraScreenshotController", Wire(Add<ScreenshotController>(root), "cam", Add<Camera>(root)));
+        panel = TestSetup.SetFields(Add<DrawPanelController>(root), ("optionsController", state), ("thicknessOptionsController", thickness),
+            ("colorOptionsController", color), ("CancelButton", cancel = Add<Button>(root)), ("SaveButton", save = Add<Button>(root)),
+            ("undoButton", undo = Add<Button>(root)), ("screenShot", screenShot = Add<RawImage>(root)), ("imageToDraw", imageToDraw = Add<RawImage>(root)),
+            ("cursorThicknessImage", cursorTip = Add<Image>(root)), ("lineController", lines));
+        tool = TestSetup.SetFields(Add<DrawToolController>(root), ("drawPanelController", panel),
+            ("nonVRCameraScreenshotController", TestSetup.SetFields(Add<ScreenshotController>(root), ("cam", Add<Camera>(root)))),
+            ("mapCameraScreenshotController", TestSetup.SetFields(Add<ScreenshotController>(root), ("cam", Add<Camera>(root)))));
         foreach (Component hidden in new Component[] { panel, screenShot, imageToDraw }) hidden.gameObject.SetActive(false);
 
         root.SetActive(true);
@@ -87,13 +86,6 @@ public class DrawTests
         return go.AddComponent<T>();
     }
 
-    static T Wire<T>(T target, params object[] fields)
-    {
-        for (int i = 0; i < fields.Length; i += 2)
-            typeof(T).GetField((string)fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, fields[i + 1]);
-        return target;
-    }
-
     static Toggle Toggle(Component tool) => tool.GetComponent<Toggle>();
 
     static DrawOptionToggle Tool(GameObject root, ToggleGroup group, bool isOn)
@@ -101,7 +93,7 @@ public class DrawTests
         var toggle = Add<Toggle>(root);
         toggle.isOn = isOn;
         toggle.group = group;
-        return Wire(toggle.gameObject.AddComponent<DrawOptionToggle>(), "toggle", toggle);
+        return TestSetup.SetFields(toggle.gameObject.AddComponent<DrawOptionToggle>(), ("toggle", toggle));
     }
 
     static Toggle[] Options(GameObject root, ToggleGroup group, params Color[] swatches)

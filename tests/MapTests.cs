@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Leap.Unity.Interaction;
 using NUnit.Framework;
 using UnityEngine;
@@ -66,29 +65,13 @@ public class MapTests
         new GameObject("NonVRCamera", typeof(Camera));
     }
 
-    static GameObject Child(GameObject root, string path)
-    {
-        Transform transform = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = transform.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name).transform;
-                child.SetParent(transform, false);
-            }
-            transform = child;
-        }
-        return transform.gameObject;
-    }
-
     /// <summary>
     /// The map as MapFactory puts it together, over a model of plain objects.
     /// </summary>
     Map BuildMap(string json, GameObject model)
     {
         MapData mapData = new ConfigBuilder().BuildTourComponentData<MapData>(json);
-        GameObject container = Child(mapsParent, mapData.name + "/MapContainer");
+        GameObject container = TestSetup.Child<Transform>(mapsParent.transform, mapData.name + "/MapContainer");
         container.AddComponent<HangingObjectMovementBehaviour>();
         container.AddComponent<HangingObjectRotationBehaviour>();
         model.transform.SetParent(container.transform, false);
@@ -99,14 +82,14 @@ public class MapTests
     {
         GameObject model = new GameObject("campus");
         GameObject ground = GameObject.CreatePrimitive(PrimitiveType.Quad);
-        ground.transform.SetParent(Child(model, "surface").transform, false);
+        ground.transform.SetParent(TestSetup.Child<Transform>(model.transform, "surface").transform, false);
         ground.transform.localScale = 20f * Vector3.one;
-        Child(model, "surface/trees");
-        Child(model, "surface/level1/pipes");
+        TestSetup.Child<Transform>(model.transform, "surface/trees");
+        TestSetup.Child<Transform>(model.transform, "surface/level1/pipes");
         foreach (string button in new[] { "entrance", "hall" })
         {
-            Child(model, "surface/in_map_area_buttons/" + button).AddComponent<Button>();
-            Child(model, "surface/in_map_area_buttons/" + button + "/Frame").AddComponent<Image>();
+            TestSetup.Child<Transform>(model.transform, "surface/in_map_area_buttons/" + button, typeof(Button));
+            TestSetup.Child<Transform>(model.transform, "surface/in_map_area_buttons/" + button + "/Frame", typeof(Image));
         }
         return model;
     }
@@ -114,7 +97,7 @@ public class MapTests
     static GameObject ConveyorModel()
     {
         GameObject model = new GameObject("conveyor");
-        Child(model, "belt");
+        TestSetup.Child<Transform>(model.transform, "belt");
         return model;
     }
 
@@ -148,19 +131,19 @@ public class MapTests
         GameObject canvas = new GameObject("MenuCanvas");
         foreach (string button in new[] { "Buttons/Maps", "Buttons/Paths", "MapControlsPanel/Buttons/OptionsButton" })
         {
-            Child(canvas, "MapPanel/" + button).AddComponent<RectTransform>().gameObject.AddComponent<Button>();
+            TestSetup.Child<Transform>(canvas.transform, "MapPanel/" + button, typeof(RectTransform), typeof(Button));
         }
         foreach (string panel in new[] { "MapSelectionPanel/Buttons", "PathSelectionPanel/Buttons", "MapControlsPanel/RotationPanel", "MapControlsPanel/SectionSelectionPanel/Buttons" })
         {
-            Child(canvas, "MapPanel/" + panel);
+            TestSetup.Child<Transform>(canvas.transform, "MapPanel/" + panel);
         }
-        Child(canvas, "MapPanel/MapControlsPanel/SectionSelectionPanel/Background").AddComponent<RectTransform>();
+        TestSetup.Child<Transform>(canvas.transform, "MapPanel/MapControlsPanel/SectionSelectionPanel/Background", typeof(RectTransform));
         return canvas;
     }
 
     static void Click(GameObject canvas, string path, int index = -1)
     {
-        Transform button = Child(canvas, path).transform;
+        Transform button = TestSetup.Child<Transform>(canvas.transform, path).transform;
         (index < 0 ? button : button.GetChild(index)).GetComponent<Button>().onClick.Invoke();
     }
 
@@ -187,7 +170,7 @@ public class MapTests
         Assert.AreEqual("Level 1", surface.MapSections[0].Name);
         CollectionAssert.AreEquivalent(new[] { "in_map_area_buttons", "trees" }, surface.ElementGroupDictionary.Keys);
         Assert.True(surface.MapSections[0].ElementGroupDictionary.ContainsKey("pipes"));
-        Assert.NotNull(Child(mapsParent, "Campus/MapContainer/campus/surface").transform.Find("Collision Plane"));
+        Assert.NotNull(TestSetup.Child<Transform>(mapsParent.transform, "Campus/MapContainer/campus/surface").transform.Find("Collision Plane"));
         Assert.AreEqual(new[] { 1, 1 }, new[] { campus.GetSectionButtonCount(), campus.GetElementButtonCount() });
         Assert.False(campus.IsActive);
     }
@@ -235,13 +218,13 @@ public class MapTests
         Assert.False(campus.IsActive);
 
         Click(canvas, "MapPanel/MapControlsPanel/Buttons/OptionsButton");
-        Assert.True(Child(canvas, "MapPanel/MapControlsPanel/SectionSelectionPanel").activeSelf);
+        Assert.True(TestSetup.Child<Transform>(canvas.transform, "MapPanel/MapControlsPanel/SectionSelectionPanel").activeSelf);
 
         // The path panel is open; its option button closes it, and then the maps.
         Click(canvas, "MapPanel/Buttons/Paths");
-        Assert.False(Child(canvas, "MapPanel/PathSelectionPanel").activeSelf);
+        Assert.False(TestSetup.Child<Transform>(canvas.transform, "MapPanel/PathSelectionPanel").activeSelf);
         EventManager.Instance.TriggerEvent(new ToggleMapsEvent(false));
-        Assert.False(Child(canvas, "MapPanel").activeSelf);
+        Assert.False(TestSetup.Child<Transform>(canvas.transform, "MapPanel").activeSelf);
     }
 
     [Test]
@@ -252,7 +235,7 @@ public class MapTests
         new PrefabMapUIController(mapController);
         mapController.SetMapModeActive(true);
 
-        Assert.AreEqual(1, Child(canvas, "MapPanel/PathSelectionPanel/Buttons").transform.childCount);
+        Assert.AreEqual(1, TestSetup.Child<Transform>(canvas.transform, "MapPanel/PathSelectionPanel/Buttons").transform.childCount);
         Click(canvas, "MapPanel/PathSelectionPanel/Buttons", 0);
         Assert.False(conveyor.IsActive);
         Click(canvas, "MapPanel/PathSelectionPanel/Buttons", 0);
@@ -266,17 +249,17 @@ public class MapTests
         GameObject canvas = MenuCanvas();
         new PrefabMapUIController(mapController);
         Frames.Run(1);
-        Transform toggles = Child(canvas, "MapPanel/MapControlsPanel/SectionSelectionPanel/Buttons").transform;
-        GameObject model = Child(mapsParent, "Campus/MapContainer/campus");
+        Transform toggles = TestSetup.Child<Transform>(canvas.transform, "MapPanel/MapControlsPanel/SectionSelectionPanel/Buttons").transform;
+        GameObject model = TestSetup.Child<Transform>(mapsParent.transform, "Campus/MapContainer/campus");
 
         toggles.GetChild(1).GetComponent<Toggle>().isOn = false;
-        Assert.False(Child(model, "surface/level1/pipes").activeSelf);
-        Assert.True(Child(model, "surface/trees").activeSelf);
+        Assert.False(TestSetup.Child<Transform>(model.transform, "surface/level1/pipes").activeSelf);
+        Assert.True(TestSetup.Child<Transform>(model.transform, "surface/trees").activeSelf);
 
         toggles.GetChild(0).GetComponent<Toggle>().isOn = false;
-        Assert.False(Child(model, "surface").activeSelf);
+        Assert.False(TestSetup.Child<Transform>(model.transform, "surface").activeSelf);
         toggles.GetChild(0).GetComponent<Toggle>().isOn = true;
-        Assert.True(Child(model, "surface").activeSelf);
+        Assert.True(TestSetup.Child<Transform>(model.transform, "surface").activeSelf);
     }
 
     [Test]
@@ -284,15 +267,9 @@ public class MapTests
     {
         MapController mapController = DesktopOnCampus();
         // The scene gives the cursor manager its cursors and objects in the inspector.
-        GameObject cursors = new GameObject("CursorManager");
-        cursors.SetActive(false);
-        CursorManager cursorManager = cursors.AddComponent<CursorManager>();
-        foreach (FieldInfo field in typeof(CursorManager).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-        {
-            if (field.FieldType == typeof(MouseCursorData)) field.SetValue(cursorManager, new MouseCursorData());
-            if (field.FieldType == typeof(GameObject)) field.SetValue(cursorManager, new GameObject(field.Name, typeof(Image)));
-        }
-        cursors.SetActive(true);
+        TestSetup.CreateSceneObject<CursorManager>(("handCursor", new MouseCursorData()), ("graspCursor", new MouseCursorData()),
+            ("verticalCursor", new MouseCursorData()), ("rotationGraspCursor", new MouseCursorData()),
+            ("targetObject", new GameObject("targetObject", typeof(Image))), ("fakeCursor", new GameObject("fakeCursor", typeof(Image))));
         new GameObject("EventSystem", typeof(EventSystem));
         MapInputController input = new MapInputController(mapController);
         Transform camera = mapCamera.transform;
@@ -356,7 +333,7 @@ public class MapTests
         MapController mapController = DesktopOnCampus();
         MapInputController input = new MapInputController(mapController);
         Transform camera = mapCamera.transform;
-        Transform view = Child(mapsParent, "Campus").transform;
+        Transform view = TestSetup.Child<Transform>(mapsParent.transform, "Campus").transform;
 
         EventManager.Instance.TriggerEvent(new MapUIEvent(MapUIEventType.Movement, Vector2.up));
         Frames.Run(60);
@@ -395,16 +372,16 @@ public class MapTests
         MapController mapController = new MapController(new List<List<Map>> { new List<Map>(), new List<Map> { conveyor } }, vrCamera.GetComponent<Camera>());
         mapController.Initialize();
         GameObject panel = new GameObject("MapTransform");
-        Child(panel, "PersistentContent/Title").AddComponent<Text>();
-        Child(panel, "PersistentContent/Zoom/ScaleCanvas").AddComponent<Text>();
-        Child(panel, "PersistentContent/Speed/Speed Slider Panel").AddComponent<InteractionSlider>();
-        Child(panel, "PersistentContent/Rotation/Buttons/Level").AddComponent<InteractionToggle>();
+        TestSetup.Child<Transform>(panel.transform, "PersistentContent/Title", typeof(Text));
+        TestSetup.Child<Transform>(panel.transform, "PersistentContent/Zoom/ScaleCanvas", typeof(Text));
+        TestSetup.Child<Transform>(panel.transform, "PersistentContent/Speed/Speed Slider Panel", typeof(InteractionSlider));
+        TestSetup.Child<Transform>(panel.transform, "PersistentContent/Rotation/Buttons/Level", typeof(InteractionToggle));
         foreach (string button in new[] { "Movement/Buttons/Left", "Movement/Buttons/Right", "Movement/Buttons/Up", "Movement/Buttons/Down",
             "Movement/Buttons/Forwards", "Movement/Buttons/Backwards", "Zoom/Buttons/ZoomIn", "Zoom/Buttons/ZoomOut" })
         {
-            Child(panel, "PersistentContent/" + button).AddComponent<InteractionButton>();
+            TestSetup.Child<Transform>(panel.transform, "PersistentContent/" + button, typeof(InteractionButton));
         }
-        Child(panel, "Content");
+        TestSetup.Child<Transform>(panel.transform, "Content");
         new VRMapTransformPanelUI(panel, conveyor.Name);
         Transform container = conveyor.MapObject.transform;
         Transform view = container.parent;
@@ -412,23 +389,23 @@ public class MapTests
         mapController.SetMapModeActive(true);
         Assert.AreEqual(new Vector3(0, 1.6f, 0.5f), container.position);
 
-        InteractionButton right = Child(panel, "PersistentContent/Movement/Buttons/Right").GetComponent<InteractionButton>();
+        InteractionButton right = TestSetup.Child<Transform>(panel.transform, "PersistentContent/Movement/Buttons/Right").GetComponent<InteractionButton>();
         right.Press();
         Frames.Run(10);
         right.Unpress();
         Frames.Run(30);
         Assert.Less(container.position.x, -0.01f);
 
-        Child(panel, "PersistentContent/Rotation/Buttons/Level").GetComponent<InteractionToggle>().Press();
+        TestSetup.Child<Transform>(panel.transform, "PersistentContent/Rotation/Buttons/Level").GetComponent<InteractionToggle>().Press();
         Assert.AreEqual(MapPositioning.Level, conveyor.MapOrientation);
         Assert.AreEqual(90f, view.eulerAngles.x, 0.001f);
 
-        InteractionButton zoomIn = Child(panel, "PersistentContent/Zoom/Buttons/ZoomIn").GetComponent<InteractionButton>();
+        InteractionButton zoomIn = TestSetup.Child<Transform>(panel.transform, "PersistentContent/Zoom/Buttons/ZoomIn").GetComponent<InteractionButton>();
         zoomIn.Press();
         Frames.Run(10);
         zoomIn.Unpress();
         Assert.AreEqual(1.1025f, view.localScale.x, 0.0001f);
-        Assert.AreEqual("110%", Child(panel, "PersistentContent/Zoom/ScaleCanvas").GetComponent<Text>().text);
+        Assert.AreEqual("110%", TestSetup.Child<Transform>(panel.transform, "PersistentContent/Zoom/ScaleCanvas").GetComponent<Text>().text);
     }
 
     [Test]
@@ -452,11 +429,11 @@ public class MapTests
         MapController mapController = DesktopOnCampus();
         List<string> scenes = new List<string>();
         EventManager.Instance.AddListener<ChangeSceneEvent>(e => scenes.Add(e.NewScene));
-        GameObject buttons = Child(mapsParent, "Campus/MapContainer/campus/surface/in_map_area_buttons");
-        Image entrance = Child(buttons, "entrance/Frame").GetComponent<Image>();
-        Image hall = Child(buttons, "hall/Frame").GetComponent<Image>();
+        GameObject buttons = TestSetup.Child<Transform>(mapsParent.transform, "Campus/MapContainer/campus/surface/in_map_area_buttons");
+        Image entrance = TestSetup.Child<Transform>(buttons.transform, "entrance/Frame").GetComponent<Image>();
+        Image hall = TestSetup.Child<Transform>(buttons.transform, "hall/Frame").GetComponent<Image>();
 
-        Child(buttons, "entrance").GetComponent<Button>().onClick.Invoke();
+        TestSetup.Child<Transform>(buttons.transform, "entrance").GetComponent<Button>().onClick.Invoke();
         Assert.AreEqual(new[] { "Entrance" }, scenes);
         Assert.AreEqual(Color.blue, entrance.color);
         // Blinking shows once the maps are open again.
@@ -464,7 +441,7 @@ public class MapTests
         mapController.SetMapModeActive(true);
         Assert.AreEqual(Color.white, entrance.color);
 
-        Child(buttons, "hall").GetComponent<Button>().onClick.Invoke();
+        TestSetup.Child<Transform>(buttons.transform, "hall").GetComponent<Button>().onClick.Invoke();
         mapController.SetMapModeActive(false);
         mapController.SetMapModeActive(true);
         Assert.AreEqual(Color.blue, entrance.color);
@@ -479,9 +456,9 @@ public class MapTests
         assets.Initialize(AssetSourceSelections.Local);
         // Bundles here carry no prefabs: the new model goes into the loaded prefabs directly.
         GameObject newModel = CampusModel();
-        ((Dictionary<string, GameObject>)typeof(AssetController).GetField("prefabDictionary", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(assets))["campus"] = newModel;
+        TestSetup.GetField<Dictionary<string, GameObject>>(assets, "prefabDictionary")["campus"] = newModel;
         ConfigController.Instance.updatedMapDataPerBundle = new[] { new[] { new UpdatedMapData("Campus") } };
-        GameObject oldModel = Child(mapsParent, "Campus/MapContainer/campus");
+        GameObject oldModel = TestSetup.Child<Transform>(mapsParent.transform, "Campus/MapContainer/campus");
 
         mapController.UpdateMaps(new MapFactory(), 0);
         Frames.Run(1);
@@ -491,7 +468,7 @@ public class MapTests
 
         EventManager.Instance.TriggerEvent(new ElementGroupToggleEvent(0, false));
         EventManager.Instance.TriggerEvent(new SectionToggledEvent(0, false));
-        Assert.False(Child(model, "surface/level1/pipes").activeSelf);
-        Assert.False(Child(model, "surface").activeSelf);
+        Assert.False(TestSetup.Child<Transform>(model.transform, "surface/level1/pipes").activeSelf);
+        Assert.False(TestSetup.Child<Transform>(model.transform, "surface").activeSelf);
     }
 }

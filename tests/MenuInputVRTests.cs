@@ -20,36 +20,12 @@ public class MenuInputVRTests
     }
 
     /// <summary>
-    /// The object at path under root, made with its parents where missing, with the components
-    /// added.
-    /// </summary>
-    static GameObject Part(Transform root, string path, params Type[] components)
-    {
-        Transform t = root;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = t == null ? GameObject.Find(name)?.transform : t.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name).transform;
-                child.SetParent(t, false);
-            }
-            t = child;
-        }
-        foreach (Type type in components)
-        {
-            t.gameObject.AddComponent(type);
-        }
-        return t.gameObject;
-    }
-
-    /// <summary>
     /// A new object carrying the component, whose empty serialized references are filled before it
     /// wakes, as the scene does: a child object for each, carrying the component asked for.
     /// </summary>
     static T Wired<T>(string name, Transform parent = null) where T : Component
     {
-        GameObject go = Part(parent, name);
+        GameObject go = TestSetup.Child<Transform>(parent, name);
         go.SetActive(false);
         T component = go.AddComponent<T>();
         for (Type type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
@@ -58,7 +34,7 @@ public class MenuInputVRTests
             {
                 if (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) || field.GetValue(component) != null) continue;
                 GameObject part = field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType)
-                    ? Part(component.transform, field.Name) : null;
+                    ? TestSetup.Child<Transform>(component.transform, field.Name) : null;
                 if (field.FieldType == typeof(GameObject)) field.SetValue(component, part);
                 else if (field.FieldType == typeof(Transform)) field.SetValue(component, part.transform);
                 else if (part != null) field.SetValue(component, part.AddComponent(field.FieldType));
@@ -81,11 +57,11 @@ public class MenuInputVRTests
     static Transform BuildDesktopMenu()
     {
         Transform canvas = new GameObject("MenuCanvas").transform;
-        Part(canvas, "UserGuidePanel").SetActive(false);
-        Part(canvas, "LeavePanel").SetActive(false);
+        TestSetup.Child<Transform>(canvas, "UserGuidePanel").SetActive(false);
+        TestSetup.Child<Transform>(canvas, "LeavePanel").SetActive(false);
         foreach (string button in new[] { "MapMenuButton", "BackButton", "QuitButton", "HelpButton" })
         {
-            Part(canvas, "DesktopMenu/MainMenuPanel/Buttons/" + button, typeof(Button));
+            TestSetup.Child<Transform>(canvas, "DesktopMenu/MainMenuPanel/Buttons/" + button, typeof(Button));
         }
         new DesktopMainMenuUIController(canvas.Find("DesktopMenu").gameObject);
         return canvas;
@@ -233,15 +209,15 @@ public class MenuInputVRTests
     static SplitScreenScene BuildSplitScreen()
     {
         SplitScreenScene scene = new SplitScreenScene();
-        GameObject headset = Part(null, "VRCameraRig", typeof(Camera));
+        GameObject headset = TestSetup.Child<Transform>(null, "VRCameraRig", typeof(Camera));
         headset.tag = "MainCamera";
-        scene.RenderCamera = Part(headset.transform, "VRRenderCamera", typeof(Camera));
-        scene.Arrow = Part(headset.transform, "ArrowAnimationCanvas", typeof(ArrowAnimationBehaviour)).transform;
-        scene.DesktopCamera = Part(null, "SplitScreen/DesktopCamera", typeof(Camera), typeof(NonVRCameraController));
+        scene.RenderCamera = TestSetup.Child<Transform>(headset.transform, "VRRenderCamera", typeof(Camera));
+        scene.Arrow = TestSetup.Child<Transform>(headset.transform, "ArrowAnimationCanvas", typeof(ArrowAnimationBehaviour)).transform;
+        scene.DesktopCamera = TestSetup.Child<Transform>(null, "SplitScreen/DesktopCamera", typeof(Camera), typeof(NonVRCameraController));
         scene.LaserPointer = Wired<BeamBehaviour>("SplitScreen/LaserPointer").gameObject;
-        scene.CameraView = Part(null, "SplitScreen/SplitScreenCanvas/SplitScreenPanel/VRCameraView", typeof(RawImage));
-        Part(null, "SplitScreen/SplitScreenCanvas/SplitScreenPanel/Buttons/SplitScreenButton", typeof(Button));
-        scene.PointerButton = Part(null, "SplitScreen/SplitScreenCanvas/SplitScreenPanel/Buttons/MousePointerButton", typeof(Button));
+        scene.CameraView = TestSetup.Child<Transform>(null, "SplitScreen/SplitScreenCanvas/SplitScreenPanel/VRCameraView", typeof(RawImage));
+        TestSetup.Child<Transform>(null, "SplitScreen/SplitScreenCanvas/SplitScreenPanel/Buttons/SplitScreenButton", typeof(Button));
+        scene.PointerButton = TestSetup.Child<Transform>(null, "SplitScreen/SplitScreenCanvas/SplitScreenPanel/Buttons/MousePointerButton", typeof(Button));
         foreach (GameObject off in new[] { scene.RenderCamera, scene.DesktopCamera, scene.LaserPointer, scene.CameraView, scene.PointerButton, scene.Arrow.gameObject })
         {
             off.SetActive(false);
@@ -336,55 +312,55 @@ public class MenuInputVRTests
 
     static GameObject LeapToggle(Transform root, string path)
     {
-        GameObject toggle = Part(root, path, typeof(InteractionToggle), typeof(SimpleInteractionGlow));
-        Part(toggle.transform, "Label", typeof(Text));
-        Part(toggle.transform, "Icon", typeof(Image));
+        GameObject toggle = TestSetup.Child<Transform>(root, path, typeof(InteractionToggle), typeof(SimpleInteractionGlow));
+        TestSetup.Child<Transform>(toggle.transform, "Label", typeof(Text));
+        TestSetup.Child<Transform>(toggle.transform, "Icon", typeof(Image));
         return toggle;
     }
 
     static Transform BuildPalmMenu()
     {
         Transform menu = new GameObject("MainMenu").transform;
-        Part(menu, "PersistentContent/Buttons/BackButton", typeof(InteractionButton));
+        TestSetup.Child<Transform>(menu, "PersistentContent/Buttons/BackButton", typeof(InteractionButton));
         foreach (string toggle in new[] { "MapsToggle", "PanelSettingsToggle", "UserGuideToggle", "QuitToggle" })
         {
             LeapToggle(menu, "PersistentContent/Buttons/" + toggle);
         }
-        Part(menu, "Content/Explanation/PanelControlsText", typeof(Text));
+        TestSetup.Child<Transform>(menu, "Content/Explanation/PanelControlsText", typeof(Text));
 
-        Transform nav = Part(menu, "SubMenus/NavMenu").transform;
+        Transform nav = TestSetup.Child<Transform>(menu, "SubMenus/NavMenu").transform;
         LeapToggle(nav, "PersistentContent/Buttons/MapToggle");
         LeapToggle(nav, "PersistentContent/Buttons/PathToggle");
-        Part(nav, "PersistentContent/OptionsButton", typeof(InteractionToggle));
-        Part(nav, "PersistentContent/CloseButton", typeof(InteractionButton));
-        Part(nav, "Content");
-        Part(nav, "SubMenus/MapSelection/PersistentContent/Background", typeof(RectTransform));
+        TestSetup.Child<Transform>(nav, "PersistentContent/OptionsButton", typeof(InteractionToggle));
+        TestSetup.Child<Transform>(nav, "PersistentContent/CloseButton", typeof(InteractionButton));
+        TestSetup.Child<Transform>(nav, "Content");
+        TestSetup.Child<Transform>(nav, "SubMenus/MapSelection/PersistentContent/Background", typeof(RectTransform));
         foreach (string list in new[] { "MapSelection", "PathSelection", "SectionSelection" })
         {
-            Part(nav, "SubMenus/MapSelection/Content/" + list);
+            TestSetup.Child<Transform>(nav, "SubMenus/MapSelection/Content/" + list);
         }
-        Transform transformPanel = Part(nav, "SubMenus/MapTransform/PersistentContent").transform;
-        Part(transformPanel, "Title", typeof(Text));
+        Transform transformPanel = TestSetup.Child<Transform>(nav, "SubMenus/MapTransform/PersistentContent").transform;
+        TestSetup.Child<Transform>(transformPanel, "Title", typeof(Text));
         foreach (string button in new[] { "Left", "Right", "Up", "Down", "Forwards", "Backwards" })
         {
-            Part(transformPanel, "Movement/Buttons/" + button, typeof(InteractionButton));
+            TestSetup.Child<Transform>(transformPanel, "Movement/Buttons/" + button, typeof(InteractionButton));
         }
-        Part(transformPanel, "Rotation/Buttons/Level", typeof(InteractionToggle));
-        Part(transformPanel, "Zoom/Buttons/ZoomIn", typeof(InteractionButton));
-        Part(transformPanel, "Zoom/Buttons/ZoomOut", typeof(InteractionButton));
-        Part(transformPanel, "Zoom/ScaleCanvas", typeof(Text));
-        Part(transformPanel, "Speed/Speed Slider Panel", typeof(InteractionSlider));
-        Part(nav, "SubMenus/MapTransform/Content");
-        Camera vrCamera = Part(null, "VRCamera", typeof(Camera)).GetComponent<Camera>();
+        TestSetup.Child<Transform>(transformPanel, "Rotation/Buttons/Level", typeof(InteractionToggle));
+        TestSetup.Child<Transform>(transformPanel, "Zoom/Buttons/ZoomIn", typeof(InteractionButton));
+        TestSetup.Child<Transform>(transformPanel, "Zoom/Buttons/ZoomOut", typeof(InteractionButton));
+        TestSetup.Child<Transform>(transformPanel, "Zoom/ScaleCanvas", typeof(Text));
+        TestSetup.Child<Transform>(transformPanel, "Speed/Speed Slider Panel", typeof(InteractionSlider));
+        TestSetup.Child<Transform>(nav, "SubMenus/MapTransform/Content");
+        Camera vrCamera = TestSetup.Child<Transform>(null, "VRCamera", typeof(Camera)).GetComponent<Camera>();
 
         Wired<VRPanelControlBehaviour>("SubMenus/PanelMenu", menu);
         foreach (string subMenu in new[] { "PanelMenu", "UserGuideMenu", "QuitMenu" })
         {
-            Part(menu, "SubMenus/" + subMenu + "/Content");
-            Part(menu, "SubMenus/" + subMenu + "/PersistentContent");
+            TestSetup.Child<Transform>(menu, "SubMenus/" + subMenu + "/Content");
+            TestSetup.Child<Transform>(menu, "SubMenus/" + subMenu + "/PersistentContent");
         }
-        Part(menu, "SubMenus/QuitMenu/PersistentContent/NoButton", typeof(InteractionButton));
-        Part(menu, "SubMenus/QuitMenu/PersistentContent/YesButton", typeof(InteractionButton));
+        TestSetup.Child<Transform>(menu, "SubMenus/QuitMenu/PersistentContent/NoButton", typeof(InteractionButton));
+        TestSetup.Child<Transform>(menu, "SubMenus/QuitMenu/PersistentContent/YesButton", typeof(InteractionButton));
 
         GameObject mapToggle = LeapToggle(null, "Prefabs/HandHUDMapToggle");
         mapToggle.SetActive(false);
@@ -397,7 +373,7 @@ public class MenuInputVRTests
     static Map NewMap(string name)
     {
         MapData data = new MapData { name = name, map_panel_selection_buttons = new MapPanelSelectionButtonsData() };
-        return new Map(data, Part(null, name + "View/" + name, typeof(HangingObjectMovementBehaviour), typeof(HangingObjectRotationBehaviour)), null, new IMapSection[0]);
+        return new Map(data, TestSetup.Child<Transform>(null, name + "View/" + name, typeof(HangingObjectMovementBehaviour), typeof(HangingObjectRotationBehaviour)), null, new IMapSection[0]);
     }
 
     static void Press(Transform menu, string path)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Leap.Unity.Interaction;
 using NUnit.Framework;
 using RenderHeads.Media.AVProVideo;
@@ -47,73 +46,43 @@ WindowPages: {
         GameObject prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         prefabRoot = prefabs.transform;
-        Transform windows = Node("WindowViewController", new GameObject("TourSceneController").transform).transform;
-        canvas = Node("Canvas", Node("NonVRWindow", windows).transform, typeof(Canvas)).transform;
-        Node("VRWindow", windows);
+        Transform windows = TestSetup.Child(new GameObject("TourSceneController").transform, "WindowViewController").transform;
+        canvas = TestSetup.Child(windows, "NonVRWindow/Canvas", typeof(Canvas)).transform;
+        TestSetup.Child(windows, "VRWindow");
         new GameObject("VRCamera", typeof(Camera));
-    }
-
-    static GameObject Node(string name, Transform parent, params Type[] components)
-    {
-        GameObject node = new GameObject(name, typeof(RectTransform));
-        node.transform.SetParent(parent, false);
-        foreach (Type component in components)
-        {
-            node.AddComponent(component);
-        }
-        return node;
-    }
-
-    /// <summary>
-    /// Sets an inspector field, as the scene would.
-    /// </summary>
-    static void Serialize(object target, string field, object value)
-    {
-        for (Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-    }
-
-    GameObject Prefab(string name, params Type[] components)
-    {
-        GameObject prefab = Node(name, prefabRoot, components);
-        Resources.Content["Prefabs/" + name] = prefab;
-        return prefab;
     }
 
     void AddPrefabs(string platform, Type button, Type text)
     {
-        Node("Text", Prefab(platform + "PanelButton", button).transform, typeof(TextMeshProUGUI));
-        Node("Text", Prefab(platform + "PanelBullet").transform, typeof(TextMeshProUGUI));
-        Node("Display", Node("Player", Prefab(platform + "PanelVideo", typeof(Image)).transform, typeof(MediaPlayer)).transform, typeof(DisplayUGUI));
-        Prefab(platform + "PanelText", typeof(TextMeshProUGUI));
-        Prefab(platform + "PanelImage", typeof(Image));
-        Prefab(platform + "PanelPDF", typeof(RawImage));
-        Prefab("Expanding" + platform + "PanelPage", typeof(VerticalLayoutGroup));
-        Prefab("Static" + platform + "PanelPage");
-        Transform view = Prefab(platform + "PanelView", platform == "VR" ? new[] { typeof(Canvas) } : new Type[0]).transform;
-        Transform bar = Node("UpperBar", view).transform;
-        Node("Text", bar, text);
-        Node("BackButton", bar, button);
-        Node("ExitButton", bar, button);
-        Node("Background", bar, typeof(Image));
-        Transform page = Node("Page", view, typeof(Image)).transform;
+        TestSetup.Child(TestSetup.Prefab(prefabRoot, platform + "PanelButton", button).transform, "Text", typeof(TextMeshProUGUI));
+        TestSetup.Child(TestSetup.Prefab(prefabRoot, platform + "PanelBullet").transform, "Text", typeof(TextMeshProUGUI));
+        Transform video = TestSetup.Prefab(prefabRoot, platform + "PanelVideo", typeof(Image)).transform;
+        TestSetup.Child(video, "Player", typeof(MediaPlayer));
+        TestSetup.Child(video, "Player/Display", typeof(DisplayUGUI));
+        TestSetup.Prefab(prefabRoot, platform + "PanelText", typeof(TextMeshProUGUI));
+        TestSetup.Prefab(prefabRoot, platform + "PanelImage", typeof(Image));
+        TestSetup.Prefab(prefabRoot, platform + "PanelPDF", typeof(RawImage));
+        TestSetup.Prefab(prefabRoot, "Expanding" + platform + "PanelPage", typeof(VerticalLayoutGroup));
+        TestSetup.Prefab(prefabRoot, "Static" + platform + "PanelPage");
+        Transform view = TestSetup.Prefab(prefabRoot, platform + "PanelView", platform == "VR" ? new[] { typeof(Canvas) } : new Type[0]).transform;
+        Transform bar = TestSetup.Child(view, "UpperBar").transform;
+        TestSetup.Child(bar, "Text", text);
+        TestSetup.Child(bar, "BackButton", button);
+        TestSetup.Child(bar, "ExitButton", button);
+        TestSetup.Child(bar, "Background", typeof(Image));
+        Transform page = TestSetup.Child(view, "Page", typeof(Image)).transform;
         if (platform == "VR")
         {
-            Node("Viewport", Node("LeapScrollView", page, typeof(Image), typeof(BoxCollider), typeof(InteractionScroller)).transform, typeof(Mask), typeof(Image));
+            TestSetup.Child(page, "LeapScrollView", typeof(Image), typeof(BoxCollider), typeof(InteractionScroller));
+            TestSetup.Child(page, "LeapScrollView/Viewport", typeof(Mask), typeof(Image));
             return;
         }
-        Node("Viewport", Node("Scroll View", page, typeof(ScrollRect)).transform, typeof(Mask), typeof(Image));
-        Transform zoom = Node("ZoomBar", Node("ToolBar", view).transform).transform;
-        Node("IncreaseButton", zoom, typeof(Button));
-        Node("DecreaseButton", zoom, typeof(Button));
-        Node("Percentage", zoom, typeof(Text));
+        TestSetup.Child(page, "Scroll View", typeof(ScrollRect));
+        TestSetup.Child(page, "Scroll View/Viewport", typeof(Mask), typeof(Image));
+        Transform zoom = TestSetup.Child(view, "ToolBar/ZoomBar").transform;
+        TestSetup.Child(zoom, "IncreaseButton", typeof(Button));
+        TestSetup.Child(zoom, "DecreaseButton", typeof(Button));
+        TestSetup.Child(zoom, "Percentage", typeof(Text));
     }
 
     /// <summary>
@@ -377,15 +346,14 @@ WindowPages: {
         WindowPDFPage pdf = new WindowPDFPage("v_initial_page", AssetController.Instance.GetPdfBytes("brochure"));
         pdf.SetPageProperties(new PDFPageProperties(1));
         Window window = new Window("v", "PDF", new WindowSize(400, 300), new WindowPage[] { pdf });
-        GameObject viewObject = Node("Window", canvas);
+        GameObject viewObject = TestSetup.Child(canvas, "Window");
         WindowView view = viewObject.AddComponent<NonVRWindowView>();
-        NonVRWindowPDFPageView pdfView = Node("PDFView", viewObject.transform).AddComponent<NonVRWindowPDFPageView>();
+        NonVRWindowPDFPageView pdfView = TestSetup.Child(viewObject.transform, "PDFView").AddComponent<NonVRWindowPDFPageView>();
         ((RectTransform)pdfView.transform).sizeDelta = new Vector2(600, 800);
-        RectTransform container = (RectTransform)Node("Container", pdfView.transform).transform;
-        Serialize(pdfView, "containerTransform", container);
-        Serialize(pdfView, "pdfPagePrefab", Node("Page", prefabRoot, typeof(RawImage)));
-        Serialize(view, "pageViews", new WindowPageView[] { null, pdfView, null });
-        Serialize(view, "title", Node("Title", viewObject.transform, typeof(Text)).GetComponent<Text>());
+        RectTransform container = (RectTransform)TestSetup.Child(pdfView.transform, "Container").transform;
+        TestSetup.SetFields(pdfView, ("containerTransform", container), ("pdfPagePrefab", TestSetup.Child(prefabRoot, "Page", typeof(RawImage))));
+        TestSetup.SetFields(view, ("pageViews", new WindowPageView[] { null, pdfView, null }),
+            ("title", TestSetup.Child(viewObject.transform, "Title", typeof(Text)).GetComponent<Text>()));
         view.Initialize(0);
         window.InitializeActivePage();
 
@@ -410,11 +378,10 @@ WindowPages: {
     {
         List<int> closed = new List<int>();
         EventManager.Instance.AddListener<WindowCloseButtonPressedEvent>(e => closed.Add(e.ViewIndex));
-        GameObject viewObject = Node("Window", canvas);
+        GameObject viewObject = TestSetup.Child(canvas, "Window");
         VRWindowView view = viewObject.AddComponent<VRWindowView>();
-        GameObject button = Node("Close", viewObject.transform, typeof(InteractionButton), typeof(WindowCloseButtonView));
-        Serialize(view, "closeButtonView", button.GetComponent<WindowCloseButtonView>());
-        Serialize(view, "pageViews", new WindowPageView[3]);
+        GameObject button = TestSetup.Child(viewObject.transform, "Close", typeof(InteractionButton), typeof(WindowCloseButtonView));
+        TestSetup.SetFields(view, ("closeButtonView", button.GetComponent<WindowCloseButtonView>()), ("pageViews", new WindowPageView[3]));
         view.Initialize(2);
 
         button.GetComponent<InteractionButton>().Press();

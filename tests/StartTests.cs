@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -28,24 +27,10 @@ public class StartTests
         UnityWebRequest.HostMap = null;
     }
 
-    // The engine sets the inspector values before Awake.
-    static T CreateSceneObject<T>(params (string field, object value)[] values) where T : MonoBehaviour
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T component = go.AddComponent<T>();
-        foreach (var (field, value) in values)
-        {
-            typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
-        }
-        go.SetActive(true);
-        return component;
-    }
-
     void StartKiosk(string password)
     {
-        CreateSceneObject<AppController>(("assetSourceSelection", AssetSourceSelections.AWS));
-        CreateSceneObject<SingleTourStartSceneController>(("username", "uma"), ("password", password), ("tourID", 2));
+        TestSetup.CreateSceneObject<AppController>(("assetSourceSelection", AssetSourceSelections.AWS));
+        TestSetup.CreateSceneObject<SingleTourStartSceneController>(("username", "uma"), ("password", password), ("tourID", 2));
         Frames.RunUntil(() => loadedScenes.Count > 0, 600);
     }
 
@@ -84,8 +69,8 @@ public class StartTests
     [Test]
     public void OnlyTheFirstAppControllerStays()
     {
-        AppController first = CreateSceneObject<AppController>();
-        CreateSceneObject<AppController>(("isVRMode", true));
+        AppController first = TestSetup.CreateSceneObject<AppController>();
+        TestSetup.CreateSceneObject<AppController>(("isVRMode", true));
         Frames.Run();
 
         Assert.AreEqual(1, Object.FindObjectsOfType<AppController>().Length);

@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using NUnit.Framework;
 using TMPro;
 using UnityEngine;
@@ -23,50 +21,24 @@ public class TestSceneTests
         new GameObject("AssetController").AddComponent<AssetController>();
     }
 
-    static Transform Child(Transform parent, string path, params Type[] components)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = parent.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name, typeof(RectTransform)).transform;
-                child.SetParent(parent, false);
-            }
-            parent = child;
-        }
-        foreach (Type component in components)
-        {
-            parent.gameObject.AddComponent(component);
-        }
-        return parent;
-    }
-
-    Transform Prefab(string name, params Type[] components)
-    {
-        Transform prefab = Child(prefabs, name, components);
-        Resources.Content["Prefabs/" + name] = prefab.gameObject;
-        return prefab;
-    }
-
     [Test]
     public void PanelSceneStart_OpensTheExamplePanelOfItsConfig()
     {
-        Transform canvas = Child(new GameObject("TourSceneController").transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas));
+        Transform canvas = TestSetup.Child(new GameObject("TourSceneController").transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas)).transform;
         new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
-        Transform view = Prefab("DesktopPanelView");
-        Child(view, "UpperBar/Text", typeof(Text));
-        Child(view, "UpperBar/BackButton", typeof(Button));
-        Child(view, "UpperBar/ExitButton", typeof(Button));
-        Child(view, "Page", typeof(Image));
-        Child(view, "Page/Scroll View", typeof(ScrollRect));
-        Child(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
-        Child(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
-        Child(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
-        Child(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
-        Prefab("ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
-        Prefab("DesktopPanelText", typeof(TextMeshProUGUI));
-        Prefab("DesktopPanelImage", typeof(Image));
+        Transform view = TestSetup.Prefab(prefabs, "DesktopPanelView").transform;
+        TestSetup.Child(view, "UpperBar/Text", typeof(Text));
+        TestSetup.Child(view, "UpperBar/BackButton", typeof(Button));
+        TestSetup.Child(view, "UpperBar/ExitButton", typeof(Button));
+        TestSetup.Child(view, "Page", typeof(Image));
+        TestSetup.Child(view, "Page/Scroll View", typeof(ScrollRect));
+        TestSetup.Child(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
+        TestSetup.Child(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
+        TestSetup.Child(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
+        TestSetup.Child(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
+        TestSetup.Prefab(prefabs, "ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
+        TestSetup.Prefab(prefabs, "DesktopPanelText", typeof(TextMeshProUGUI));
+        TestSetup.Prefab(prefabs, "DesktopPanelImage", typeof(Image));
 
         new GameObject("PanelRefactoringController").AddComponent<PanelRefactoringController>();
 
@@ -84,35 +56,28 @@ public class TestSceneTests
     public void MapSceneStart_ShowsTheMapsOfItsConfigThroughTheMenu()
     {
         Transform maps = new GameObject("Maps") { tag = "MapsParent" }.transform;
-        Resources.Content["MapView"] = Child(prefabs, "MapView").gameObject;
-        Prefab("MapSelectionButton", typeof(Button));
-        Prefab("SectionSelectionToggle", typeof(Toggle));
+        Resources.Content["MapView"] = TestSetup.Child(prefabs, "MapView");
+        TestSetup.Prefab(prefabs, "MapSelectionButton", typeof(Button));
+        TestSetup.Prefab(prefabs, "SectionSelectionToggle", typeof(Toggle));
         Transform menu = new GameObject("MenuCanvas").transform;
         foreach (string button in new[] { "MapMenuButton", "BackButton", "QuitButton", "HelpButton" })
         {
-            Child(menu, "MainMenuPanel/Buttons/" + button, typeof(Button));
+            TestSetup.Child(menu, "MainMenuPanel/Buttons/" + button, typeof(Button));
         }
         foreach (string button in new[] { "Buttons/Maps", "Buttons/Paths", "MapControlsPanel/Buttons/OptionsButton" })
         {
-            Child(menu, "MapPanel/" + button, typeof(Button));
+            TestSetup.Child(menu, "MapPanel/" + button, typeof(Button));
         }
         foreach (string part in new[] { "UserGuidePanel", "LeavePanel", "MapPanel/MapSelectionPanel/Buttons", "MapPanel/PathSelectionPanel/Buttons", "MapPanel/MapControlsPanel/RotationPanel", "MapPanel/MapControlsPanel/SectionSelectionPanel/Buttons", "MapPanel/MapControlsPanel/SectionSelectionPanel/Background" })
         {
-            Child(menu, part);
+            TestSetup.Child(menu, part);
         }
         GameObject mapCamera = new GameObject("MapCamera", typeof(Camera), typeof(MapCameraBehaviour));
         mapCamera.SetActive(false);
-        GameObject runner = new GameObject("MapRunner");
-        runner.SetActive(false);
-        MapRunner mapRunner = runner.AddComponent<MapRunner>();
         // Its inspector references, set before it wakes
-        foreach (var (field, value) in new (string, Component)[] { ("nonVRCamera", new GameObject("NonVRCamera").AddComponent<Camera>()),
+        TestSetup.CreateSceneObject<MapRunner>(("nonVRCamera", new GameObject("NonVRCamera").AddComponent<Camera>()),
             ("mapCamera", mapCamera.GetComponent<Camera>()), ("VRCamera", new GameObject("VRCamera").AddComponent<Camera>()),
-            ("nonVRInputController", new GameObject("NonVRInputController").AddComponent<NonVRInputController>()) })
-        {
-            typeof(MapRunner).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mapRunner, value);
-        }
-        runner.SetActive(true);
+            ("nonVRInputController", new GameObject("NonVRInputController").AddComponent<NonVRInputController>()));
 
         Assert.IsTrue(Frames.RunUntil(() => menu.Find("MapPanel/PathSelectionPanel/Buttons").childCount > 0, 600));
         // The menu's map button opens map mode on the path, and the map selection button turns to the map

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -89,29 +88,11 @@ public class TourLoadingTests
 
     static LoadingScreen NewLoadingScreen()
     {
-        GameObject screen = new GameObject("LoadingScreen");
-        screen.SetActive(false);
-        LoadingScreen loading = screen.AddComponent<LoadingScreen>();
-        Set(loading, "progressBar", new GameObject("ProgressBar").AddComponent<Image>());
-        foreach (string text in new[] { "progressText", "bundleIndexText", "descriptionText" })
-        {
-            Set(loading, text, new GameObject(text).AddComponent<Text>());
-        }
         ThumbnailManager thumbnail = new GameObject("Thumbnail").AddComponent<ThumbnailManager>();
-        Set(thumbnail, "thumbnailImage", thumbnail.gameObject.AddComponent<Image>());
-        Set(loading, "thumbnailManager", thumbnail);
-        screen.SetActive(true);
-        return loading;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    static T Get<T>(object target, string field)
-    {
-        return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        TestSetup.SetFields(thumbnail, ("thumbnailImage", thumbnail.gameObject.AddComponent<Image>()));
+        return TestSetup.CreateSceneObject<LoadingScreen>(("progressBar", new GameObject("ProgressBar").AddComponent<Image>()),
+            ("progressText", new GameObject("progressText").AddComponent<Text>()), ("bundleIndexText", new GameObject("bundleIndexText").AddComponent<Text>()),
+            ("descriptionText", new GameObject("descriptionText").AddComponent<Text>()), ("thumbnailManager", thumbnail));
     }
 
     [Test]
@@ -210,8 +191,8 @@ public class TourLoadingTests
 
         yield return LoadTour(assets);
 
-        Assert.AreEqual("Downloading Tour...", Get<Text>(screen, "descriptionText").text);
-        Assert.AreEqual("1/1", Get<Text>(screen, "bundleIndexText").text);
+        Assert.AreEqual("Downloading Tour...", TestSetup.GetField<Text>(screen, "descriptionText").text);
+        Assert.AreEqual("1/1", TestSetup.GetField<Text>(screen, "bundleIndexText").text);
         Assert.IsFalse(screen.gameObject.activeSelf);
         Assert.AreEqual((64, 32), (assets.GetImage("entrance").width, assets.GetImage("entrance").height));
         Assert.AreEqual("site_photo", assets.GetSprite("site_photo").name);
@@ -240,7 +221,7 @@ public class TourLoadingTests
         Assert.AreEqual(128, assets.GetSingleAreaImage().width);
 
         yield return assets.StartCoroutine(assets.DownloadThumbnail());
-        Assert.AreEqual("thumbnail", Get<Image>(Get<ThumbnailManager>(screen, "thumbnailManager"), "thumbnailImage").sprite.name);
+        Assert.AreEqual("thumbnail", TestSetup.GetField<Image>(TestSetup.GetField<ThumbnailManager>(screen, "thumbnailManager"), "thumbnailImage").sprite.name);
 
         assets.UnloadAllBundles();
         yield return null;
@@ -255,6 +236,6 @@ public class TourLoadingTests
 
         EventManager.Instance.TriggerEvent(new LQBundleDownloadStartngEvent("Images", 2, 3, 1));
 
-        Assert.AreEqual("2/3", Get<Text>(screen, "bundleIndexText").text);
+        Assert.AreEqual("2/3", TestSetup.GetField<Text>(screen, "bundleIndexText").text);
     }
 }

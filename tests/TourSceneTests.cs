@@ -45,30 +45,6 @@ public class TourSceneTests
     }
 
     /// <summary>
-    /// The object at path under root, made with its parents where missing, with the components
-    /// added.
-    /// </summary>
-    static GameObject Part(Transform root, string path, params Type[] components)
-    {
-        Transform t = root;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = t == null ? null : t.Find(name);
-            if (child == null)
-            {
-                child = new GameObject(name, typeof(RectTransform)).transform;
-                child.SetParent(t, false);
-            }
-            t = child;
-        }
-        foreach (Type type in components)
-        {
-            t.gameObject.AddComponent(type);
-        }
-        return t.gameObject;
-    }
-
-    /// <summary>
     /// The component added to go, with its empty inspector references filled before it wakes, as
     /// the scene does: a child object for each, carrying the component asked for, wired the same way.
     /// </summary>
@@ -76,11 +52,7 @@ public class TourSceneTests
     {
         bool active = go.activeSelf;
         go.SetActive(false);
-        Component component = go.AddComponent(type);
-        foreach (var (field, value) in values)
-        {
-            Field(type, field).SetValue(component, value);
-        }
+        Component component = TestSetup.SetFields(go.AddComponent(type), values);
         for (Type t = type; t.Assembly == typeof(AppController).Assembly; t = t.BaseType)
         {
             foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
@@ -89,8 +61,8 @@ public class TourSceneTests
                 if (!field.IsPublic && !field.IsDefined(typeof(SerializeField)) || field.GetValue(component) != null) continue;
                 if (ft.IsArray) field.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft == typeof(MouseCursorData)) field.SetValue(component, new MouseCursorData());
-                else if (ft == typeof(GameObject)) field.SetValue(component, Part(go.transform, field.Name));
-                else if (typeof(Component).IsAssignableFrom(ft)) field.SetValue(component, Wired(Part(go.transform, field.Name), ft));
+                else if (ft == typeof(GameObject)) field.SetValue(component, TestSetup.Child(go.transform, field.Name));
+                else if (typeof(Component).IsAssignableFrom(ft)) field.SetValue(component, Wired(TestSetup.Child(go.transform, field.Name), ft));
             }
         }
         go.SetActive(active);
@@ -102,28 +74,12 @@ public class TourSceneTests
         return (T)Wired(new GameObject(name), typeof(T), values);
     }
 
-    static FieldInfo Field(Type type, string name)
-    {
-        for (; ; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if (field != null) return field;
-        }
-    }
-
-    // Prefabs are kept under an inactive object, so that only their clones wake
-    GameObject Prefab(string name, params Type[] components)
-    {
-        GameObject prefab = Part(prefabs, name, components);
-        Resources.Content["Prefabs/" + name] = prefab;
-        return prefab;
-    }
-
     /// <summary>
     /// Builds the desktop tour scene and lets AppController start it.
     /// </summary>
     void StartTour()
     {
+        // Prefabs are kept under an inactive object, so that only their clones wake
         prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
 
@@ -133,45 +89,45 @@ public class TourSceneTests
         Wired<AudioManager>("AudioManager");
         Wired<CursorManager>("CursorManager");
         Wired<AssetController>("AssetController");
-        Wired(Prefab("NonVRHotspot", typeof(Canvas)), typeof(HotspotButton));
+        Wired(TestSetup.Prefab(prefabs, "NonVRHotspot", typeof(Canvas)), typeof(HotspotButton));
         hotspots = new GameObject("Hotspots") { tag = "HotspotViewController" }.transform;
         maps = new GameObject("Maps") { tag = "MapsParent" }.transform;
-        Resources.Content["MapView"] = Part(prefabs, "MapView");
-        Prefab("MapSelectionButton", typeof(Button));
-        Prefab("SectionSelectionToggle", typeof(Toggle));
+        Resources.Content["MapView"] = TestSetup.Child(prefabs, "MapView");
+        TestSetup.Prefab(prefabs, "MapSelectionButton", typeof(Button));
+        TestSetup.Prefab(prefabs, "SectionSelectionToggle", typeof(Toggle));
 
         // Panels
-        Prefab("DesktopPanelText", typeof(TextMeshProUGUI));
-        Prefab("DesktopPanelImage", typeof(Image));
-        Prefab("DesktopPanelPDF", typeof(RawImage));
-        Prefab("ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
-        Prefab("StaticDesktopPanelPage");
-        Transform view = Prefab("DesktopPanelView").transform;
-        Part(view, "UpperBar/Text", typeof(Text));
-        Part(view, "UpperBar/BackButton", typeof(Button));
-        Part(view, "UpperBar/ExitButton", typeof(Button));
-        Part(view, "Page", typeof(Image));
-        Part(view, "Page/Scroll View", typeof(ScrollRect));
-        Part(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
-        Part(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
-        Part(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
-        Part(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
+        TestSetup.Prefab(prefabs, "DesktopPanelText", typeof(TextMeshProUGUI));
+        TestSetup.Prefab(prefabs, "DesktopPanelImage", typeof(Image));
+        TestSetup.Prefab(prefabs, "DesktopPanelPDF", typeof(RawImage));
+        TestSetup.Prefab(prefabs, "ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
+        TestSetup.Prefab(prefabs, "StaticDesktopPanelPage");
+        Transform view = TestSetup.Prefab(prefabs, "DesktopPanelView").transform;
+        TestSetup.Child(view, "UpperBar/Text", typeof(Text));
+        TestSetup.Child(view, "UpperBar/BackButton", typeof(Button));
+        TestSetup.Child(view, "UpperBar/ExitButton", typeof(Button));
+        TestSetup.Child(view, "Page", typeof(Image));
+        TestSetup.Child(view, "Page/Scroll View", typeof(ScrollRect));
+        TestSetup.Child(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
+        TestSetup.Child(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
+        TestSetup.Child(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
+        TestSetup.Child(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
 
         // Menus
         menu = new GameObject("MenuCanvas").transform;
-        Part(menu, "UserGuidePanel").SetActive(false);
-        Part(menu, "LeavePanel").SetActive(false);
+        TestSetup.Child(menu, "UserGuidePanel").SetActive(false);
+        TestSetup.Child(menu, "LeavePanel").SetActive(false);
         foreach (string button in new[] { "MapMenuButton", "BackButton", "QuitButton", "HelpButton" })
         {
-            Part(menu, "DesktopMenu/MainMenuPanel/Buttons/" + button, typeof(Button));
+            TestSetup.Child(menu, "DesktopMenu/MainMenuPanel/Buttons/" + button, typeof(Button));
         }
         foreach (string part in new[] { "Buttons/Maps", "Buttons/Paths", "MapControlsPanel/Buttons/OptionsButton" })
         {
-            Part(menu, "MapPanel/" + part, typeof(Button));
+            TestSetup.Child(menu, "MapPanel/" + part, typeof(Button));
         }
         foreach (string part in new[] { "MapSelectionPanel/Buttons", "PathSelectionPanel/Buttons", "MapControlsPanel/RotationPanel", "MapControlsPanel/SectionSelectionPanel/Buttons", "MapControlsPanel/SectionSelectionPanel/Background" })
         {
-            Part(menu, "MapPanel/" + part);
+            TestSetup.Child(menu, "MapPanel/" + part);
         }
 
         // The scene controller and its references
@@ -179,7 +135,7 @@ public class TourSceneTests
         // The map camera is on in map mode only
         mapCamera = new GameObject("MapCamera", typeof(Camera), typeof(MapCameraBehaviour));
         mapCamera.SetActive(false);
-        panels = Part(scene.transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas)).transform;
+        panels = TestSetup.Child(scene.transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas)).transform;
         loading = Wired<LoadingScreen>("LoadingScreen");
         DrawToolController drawTool = Wired<DrawToolController>("DrawTool");
         // The drawing panel shows in draw mode only
