@@ -26,16 +26,7 @@ public class TestSceneTests
     {
         Transform canvas = TestSetup.Child(new GameObject("TourSceneController").transform, "WindowViewController/NonVRWindow/Canvas", typeof(Canvas)).transform;
         new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
-        Transform view = TestSetup.Prefab(prefabs, "DesktopPanelView").transform;
-        TestSetup.Child(view, "UpperBar/Text", typeof(Text));
-        TestSetup.Child(view, "UpperBar/BackButton", typeof(Button));
-        TestSetup.Child(view, "UpperBar/ExitButton", typeof(Button));
-        TestSetup.Child(view, "Page", typeof(Image));
-        TestSetup.Child(view, "Page/Scroll View", typeof(ScrollRect));
-        TestSetup.Child(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
-        TestSetup.Child(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
-        TestSetup.Child(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
-        TestSetup.Child(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
+        TestSetup.DesktopPanelViewPrefab(prefabs);
         TestSetup.Prefab(prefabs, "ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
         TestSetup.Prefab(prefabs, "DesktopPanelText", typeof(TextMeshProUGUI));
         TestSetup.Prefab(prefabs, "DesktopPanelImage", typeof(Image));

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using NUnit.Framework;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Runs before any test: player prefs and persistent data go to a folder of the test run.
@@ -136,5 +137,22 @@ public static class TestSetup
         GameObject prefab = Child(prefabs, name, components);
         Resources.Content["Prefabs/" + name] = prefab;
         return prefab;
+    }
+
+    /// <summary>
+    /// The desktop panel view prefab with the bars, page and zoom buttons that DesktopPanelView finds.
+    /// </summary>
+    public static void DesktopPanelViewPrefab(Transform prefabs)
+    {
+        Transform view = Prefab(prefabs, "DesktopPanelView").transform;
+        Child(view, "UpperBar/Text", typeof(Text));
+        Child(view, "UpperBar/BackButton", typeof(Button));
+        Child(view, "UpperBar/ExitButton", typeof(Button));
+        Child(view, "Page", typeof(Image));
+        Child(view, "Page/Scroll View", typeof(ScrollRect));
+        Child(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
+        Child(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
+        Child(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
+        Child(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
     }
 }

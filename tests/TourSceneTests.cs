@@ -102,16 +102,7 @@ public class TourSceneTests
         TestSetup.Prefab(prefabs, "DesktopPanelPDF", typeof(RawImage));
         TestSetup.Prefab(prefabs, "ExpandingDesktopPanelPage", typeof(VerticalLayoutGroup));
         TestSetup.Prefab(prefabs, "StaticDesktopPanelPage");
-        Transform view = TestSetup.Prefab(prefabs, "DesktopPanelView").transform;
-        TestSetup.Child(view, "UpperBar/Text", typeof(Text));
-        TestSetup.Child(view, "UpperBar/BackButton", typeof(Button));
-        TestSetup.Child(view, "UpperBar/ExitButton", typeof(Button));
-        TestSetup.Child(view, "Page", typeof(Image));
-        TestSetup.Child(view, "Page/Scroll View", typeof(ScrollRect));
-        TestSetup.Child(view, "Page/Scroll View/Viewport", typeof(Mask), typeof(Image));
-        TestSetup.Child(view, "ToolBar/ZoomBar/IncreaseButton", typeof(Button));
-        TestSetup.Child(view, "ToolBar/ZoomBar/DecreaseButton", typeof(Button));
-        TestSetup.Child(view, "ToolBar/ZoomBar/Percentage", typeof(Text));
+        TestSetup.DesktopPanelViewPrefab(prefabs);
 
         // Menus
         menu = new GameObject("MenuCanvas").transform;
