@@ -13,19 +13,12 @@ public class MenuComponent
 
     public void SetMethod(Button button, UnityAction action)
     {
-        if (button == null)
-        {
-            return;
-        }
-
-        button.onClick.RemoveAllListeners();
-        button.onClick.AddListener(action);
+        p_ParentMenu.SetMethod(button, action);
     }
 
     public void SetMethod(Toggle toggle, UnityAction<bool> action)
     {
-        toggle.onValueChanged.RemoveAllListeners();
-        toggle.onValueChanged.AddListener(action);
+        p_ParentMenu.SetMethod(toggle, action);
     }
 
     /// <summary>
