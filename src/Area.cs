@@ -46,4 +46,18 @@ public abstract class Area
         //Updates background image
         Image = newImage;
     }
+
+    /// <summary>
+    /// Takes the loaded clips of the same names, e.g. those of an update bundle that replaces the
+    /// bundle the clips came from.
+    /// </summary>
+    public virtual void UpdateClips()
+    {
+        Clip = GetLoadedClip(Clip);
+    }
+
+    protected AudioClip GetLoadedClip(AudioClip clip)
+    {
+        return clip == null ? null : AssetController.Instance.GetAudioClip(clip.name);
+    }
 }

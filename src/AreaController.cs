@@ -98,10 +98,8 @@ public class AreaController
 
     void OnGoToPreviousSceneEvent(GoToPreviousSceneEvent e)
     {
-        if (previousAreas.Count > 0)
-        {
-            ChangeArea(previousAreas.Pop());
-        }
+        // In the first area, Back enters it again, since its panels are destroyed on Back
+        ChangeArea(previousAreas.Count > 0 ? previousAreas.Pop() : currentArea);
     }
 
     private void ChangeArea(Area area)
@@ -170,11 +168,17 @@ public class AreaController
     }
 
     /// <summary>
-    /// Gives the scenes of an update bundle their new images. A bundle whose config has no scenes
-    /// changes none.
+    /// Gives every area the clips of an update bundle, since the bundle it replaces is unloaded
+    /// with its clips, and the scenes of its config their new images. A bundle whose config has no
+    /// scenes changes no image.
     /// </summary>
     public void UpdateScenes(int bundleIndex)
     {
+        foreach (Area area in areaDictionary.Values)
+        {
+            area.UpdateClips();
+        }
+
         UpdatedSceneData[] updatedScenes = ConfigController.Instance.GetUpdatedSceneData(bundleIndex);
         if (updatedScenes == null)
         {

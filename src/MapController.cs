@@ -69,7 +69,6 @@ public class MapController
         EventManager.Instance.AddListener<MapLevelUprightInputEvent>(OnMapLevelUprightInputEvent);
         EventManager.Instance.AddListener<MapZoomInputEvent>(OnMapZoomInputEvent);
         EventManager.Instance.AddListener<ResetMapCameraLocationEvent>(OnResetMapCameraLocationEvent);
-        EventManager.Instance.AddListener<ChangeSceneEvent>(OnChangeSceneEvent);
     }
 
     public int[] GetActiveMapIndices()
@@ -205,9 +204,9 @@ public class MapController
     }
 
     /// <summary>
-    /// The new location is marked visited and blinks on every map; the one left stops blinking.
+    /// The area entered is marked visited and blinks on every map; the one left stops blinking.
     /// </summary>
-    private void OnChangeSceneEvent(ChangeSceneEvent e)
+    public void SetCurrentLocation(string areaID)
     {
         foreach (List<Map> maps in TourMaps)
         {
@@ -217,11 +216,11 @@ public class MapController
                 {
                     map.StopBlinking(currentLocation);
                 }
-                map.MarkVisitedLocation(e.NewScene);
-                map.BlinkCurrentLocation(e.NewScene);
+                map.MarkVisitedLocation(areaID);
+                map.BlinkCurrentLocation(areaID);
             }
         }
-        currentLocation = e.NewScene;
+        currentLocation = areaID;
     }
 
     public void MoveMap(Vector2 movementInput, bool additive)

@@ -50,8 +50,13 @@ public abstract class PanelFactory
 
         SetPanelButtons(panelView, panelData);
 
+        Panel panel = GeneratePanel(panelView, panelPages, panelData);
+
+        // A panel stays hidden until it is opened.
+        panelView.SetActive(false);
+
         //Return Panel object
-        return GeneratePanel(panelView, panelPages, panelData);
+        return panel;
     }
 
     private PanelData GetPanelData(string panelID)

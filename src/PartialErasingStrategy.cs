@@ -66,17 +66,16 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
     /// <summary>
     /// The method is called when user pressed finger down and started dragging on the drawing panel.
-    /// Erases a circle at the given position 
-    /// <paramref name="x"/> and <paramref name="y"/>.
+    /// Erases from the press position to the given position 
+    /// <paramref name="x"/> and <paramref name="y"/>, as a drag does.
     /// 
     /// Also, sets the previous x and y positions with the given <paramref name="x"/> and <paramref name="y"/> values.
     /// </summary>
-    /// <param name="x">x to erase a circle at that position.</param>
-    /// <param name="y">y to erase a circle at that position.</param>
+    /// <param name="x">x to erase a line to that position.</param>
+    /// <param name="y">y to erase a line to that position.</param>
     public override void PerformBeginDragBehaviour(int x, int y)
     {
-        EraseCircle(x, y);
-        SetPrevPositions(x, y);
+        PerformDragBehaviour(x, y);
     }
 
     private void PrintMarkedPixels()

@@ -135,6 +135,7 @@ public class TourSceneController : AppSceneController
     void OnAreaChange(Area area)
     {
         panelController.LoadPanelsInArea(area.PanelList.ToArray());
+        mapController.SetCurrentLocation(area.Id);
     }
 
     IEnumerator RunAppRoutine()

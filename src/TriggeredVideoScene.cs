@@ -15,4 +15,10 @@ public class TriggeredVideoScene : VideoScene
 	{
 		TriggeredClip = triggeredClip;
 	}
+
+	public override void UpdateClips()
+	{
+		base.UpdateClips();
+		TriggeredClip = GetLoadedClip(TriggeredClip);
+	}
 }

@@ -14,9 +14,10 @@ using UnityEngine.UI;
 /// </summary>
 public class AreaTests
 {
-    // A triggered video area with a video hotspot and an audio hotspot, on the sample tour's assets
-    const string VideoConfig = @"{""Areas"": [{""id"": ""Show"", ""type"": 1, ""image_path"": ""hall"", ""video_path"": ""show.mp4"",
-        ""triggered_sound_path"": ""ambience"", ""hotspots"": [""play"", ""listen""]}],
+    // A triggered video area with a video hotspot and an audio hotspot, and a plain one, named as
+    // the sample tour's areas, on its assets
+    const string VideoConfig = @"{""Areas"": [{""id"": ""Entrance"", ""type"": 1, ""image_path"": ""hall"", ""video_path"": ""show.mp4"",
+        ""triggered_sound_path"": ""ambience"", ""hotspots"": [""play"", ""listen""]}, {""id"": ""Hall"", ""type"": 0, ""image_path"": ""hall"", ""hotspots"": []}],
       ""Hotspots"": {""play"": {""name"": ""Play"", ""position"": {""x"": 0, ""y"": 0, ""z"": 1}, ""command"": {""type"": 1}, ""hotspot_type"": 4},
         ""listen"": {""name"": ""Listen"", ""position"": {""x"": 1, ""y"": 0, ""z"": 0}, ""command"": {""type"": 6, ""id"": ""ambience""}, ""hotspot_type"": 2}}}";
 
@@ -143,7 +144,7 @@ public class AreaTests
     }
 
     [UnityTest]
-    public IEnumerator BackButtonReturnsToThePreviousAreaUntilTheFirst()
+    public IEnumerator BackButtonReturnsToThePreviousAreaAndEntersTheFirstAgain()
     {
         yield return RunTour();
         WaitForEntries(1);
@@ -157,8 +158,9 @@ public class AreaTests
         Assert.IsTrue(Button(0).gameObject.activeSelf);
 
         back.OnBackbuttonPressed();
-        Frames.Run(300);
-        Assert.AreEqual(3, entered.Count);
+        WaitForEntries(4);
+        Assert.AreEqual("Entrance", entered[3].Id);
+        Assert.IsTrue(Button(1).gameObject.activeSelf);
     }
 
     [UnityTest]
@@ -215,9 +217,9 @@ public class AreaTests
     }
 
     [UnityTest]
-    public IEnumerator UpdateBundleGivesItsAreasTheirNewImages()
+    public IEnumerator UpdateBundleGivesItsAreasTheirNewImagesAndClips()
     {
-        yield return RunTour();
+        yield return RunTour(VideoConfig);
         Texture2D before = assets.GetImage("entrance");
 
         yield return assets.UpdateAssets();
@@ -225,6 +227,7 @@ public class AreaTests
 
         Assert.AreNotSame(before, assets.GetImage("entrance"));
         Assert.AreSame(assets.GetImage("entrance"), shown[0]);
+        Assert.AreSame(assets.GetAudioClip("ambience"), guide.clip);
     }
 
     [UnityTest]

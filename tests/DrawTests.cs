@@ -199,6 +199,11 @@ public class DrawTests
         Click(undo);
         Assert.That(Row(10), Is.EqualTo(drawn));
         Assert.That(new[] { LineAt(5, 10).ID, LineAt(17, 10).ID, LineAt(30, 10).ID }, Has.All.EqualTo(id));
+
+        // A quick flick across the line, pressed before it, cuts it too
+        Stroke(17, 2, 17, 18);
+        Assert.That(Row(10)[17], Is.EqualTo('.'));
+        Assert.That(LineAt(30, 10).ID, Is.Not.EqualTo(LineAt(5, 10).ID));
     }
 
     [Test]

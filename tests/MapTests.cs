@@ -428,7 +428,11 @@ public class MapTests
     {
         MapController mapController = DesktopOnCampus();
         List<string> scenes = new List<string>();
-        EventManager.Instance.AddListener<ChangeSceneEvent>(e => scenes.Add(e.NewScene));
+        // The area is entered as the tour scene enters it, and reported back to the maps
+        EventManager.Instance.AddListener<ChangeSceneEvent>(e => {
+            scenes.Add(e.NewScene);
+            mapController.SetCurrentLocation(e.NewScene);
+        });
         GameObject buttons = TestSetup.Child<Transform>(mapsParent.transform, "Campus/MapContainer/campus/surface/in_map_area_buttons");
         Image entrance = TestSetup.Child<Transform>(buttons.transform, "entrance/Frame").GetComponent<Image>();
         Image hall = TestSetup.Child<Transform>(buttons.transform, "hall/Frame").GetComponent<Image>();

@@ -112,7 +112,7 @@ WindowPages: {
     IEnumerator OpenInfoPanel(int hotspotIndex = 0)
     {
         yield return LoadTour(TourConfig);
-        controller.LoadPanelsInArea(new[] { "info" });
+        controller.LoadPanelsInArea(new[] { "info", "other" });
         EventManager.Instance.TriggerEvent(new OpenWindowEvent("info", Vector3.zero, hotspotIndex));
     }
 
@@ -142,11 +142,12 @@ WindowPages: {
         controller.LoadPanelsInArea(new[] { "info_panel" });
 
         Assert.AreEqual(1, canvas.childCount);
+        Assert.IsFalse(View().gameObject.activeSelf);
         Assert.AreEqual("About the site", View().Find("UpperBar/Text").GetComponent<Text>().text);
         Assert.IsTrue(View().Find("UpperBar/BackButton").gameObject.activeSelf);
         Assert.AreEqual(3, View().Find("Page/Scroll View/Viewport").childCount);
-        Assert.AreEqual("site_photo", Page(1).GetComponentInChildren<Image>().sprite.name);
-        StringAssert.StartsWith("Welcome to the sample tour", Page(0).GetComponentInChildren<TextMeshProUGUI>().text);
+        Assert.AreEqual("site_photo", Page(1).GetComponentInChildren<Image>(true).sprite.name);
+        StringAssert.StartsWith("Welcome to the sample tour", Page(0).GetComponentInChildren<TextMeshProUGUI>(true).text);
         Assert.Throws<ArgumentException>(() => controller.LoadPanelsInArea(new[] { "info_panel" }));
     }
 
@@ -284,7 +285,6 @@ WindowPages: {
     public IEnumerator Panels_AreDestroyedOnAreaChangeAndHiddenInMapMode()
     {
         yield return OpenInfoPanel();
-        controller.LoadPanelsInArea(new[] { "other" });
         Assert.AreEqual(2, canvas.childCount);
 
         controller.SetPanelsActive(false);

@@ -18,6 +18,7 @@ public class TourSceneTests
 {
     List<string> loadedScenes, errors;
     Renderer sphere;
+    AudioSource background;
     Transform hotspots, panels, menu, maps;
     GameObject mapCamera, nonVRCamera;
     LoadingScreen loading;
@@ -86,7 +87,7 @@ public class TourSceneTests
         // Area: image sphere, audio, hotspot buttons
         sphere = new GameObject("ImageSphere", typeof(MediaPlayer)).AddComponent<MeshRenderer>();
         sphere.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
-        Wired<AudioManager>("AudioManager");
+        background = Wired<AudioManager>("AudioManager").transform.Find("backgroundAudioSource").GetComponent<AudioSource>();
         Wired<CursorManager>("CursorManager");
         Wired<AssetController>("AssetController");
         Wired(TestSetup.Prefab(prefabs, "NonVRHotspot", typeof(Canvas)), typeof(HotspotButton));
@@ -150,6 +151,11 @@ public class TourSceneTests
         return hotspots.GetChild(index).GetComponent<HotspotButton>();
     }
 
+    Image MapButtonFrame(string area)
+    {
+        return maps.GetChild(0).Find("MapContainer/site(Clone)/grounds/in_map_area_buttons/" + area + "/Frame").GetComponent<Image>();
+    }
+
     static IEnumerable<string> LoadedBundles()
     {
         return AssetBundle.GetAllLoadedAssetBundles().Select(bundle => bundle.name);
@@ -161,8 +167,11 @@ public class TourSceneTests
         StartTour();
 
         CollectionAssert.IsEmpty(errors);
-        // The first area shows its image, then the HQ one of its own bundle
+        // The first area shows its image, then the HQ one of its own bundle, plays its sound after
+        // the update bundle has replaced the one it came from, and is marked on the map
         Assert.AreEqual("entrance_hq", sphere.material.mainTexture.name);
+        Assert.IsTrue(LoadedBundles().Contains("main_update") && background.isPlaying);
+        Assert.AreEqual(Color.blue, MapButtonFrame("entrance").color);
         Assert.IsFalse(loading.gameObject.activeSelf);
         Assert.AreEqual("Go to the hall", Button(0).GetComponentInChildren<Text>().text);
         Assert.IsTrue(Button(0).gameObject.activeSelf && Button(1).gameObject.activeSelf);
@@ -177,6 +186,16 @@ public class TourSceneTests
         Assert.AreEqual(0, panels.childCount);
         Assert.IsFalse(Button(0).gameObject.activeSelf);
 
+        // Back, and Back again in the first area, which keeps its panel
+        EventManager.Instance.TriggerEvent(new GoToPreviousSceneEvent());
+        Frames.Run(240);
+        EventManager.Instance.TriggerEvent(new GoToPreviousSceneEvent());
+        Frames.Run(240);
+        Button(1).ExecuteCommand();
+        Assert.IsTrue(panels.GetChild(0).gameObject.activeSelf);
+        panels.GetChild(0).Find("UpperBar/ExitButton").GetComponent<Button>().onClick.Invoke();
+        Assert.IsFalse(AppModes.Instance.WindowIsActive());
+
         // Map mode opens on the path, the first map type when a path exists, and closes again
         Button mapButton = menu.Find("DesktopMenu/MainMenuPanel/Buttons/MapMenuButton").GetComponent<Button>();
         mapButton.onClick.Invoke();
@@ -184,6 +203,9 @@ public class TourSceneTests
         Assert.AreEqual(new[] { ("site(Clone)", false), ("route(Clone)", true) }, maps.Cast<Transform>().Select(view => (view.Find("MapContainer").GetChild(0).name, view.gameObject.activeSelf)));
         Assert.IsTrue(mapCamera.activeSelf && menu.Find("MapPanel").gameObject.activeSelf && AppModes.Instance.MapIsActive());
         Assert.IsFalse(nonVRCamera.activeSelf || sphere.gameObject.activeSelf);
+        // On the map, only the area Back went to blinks, from its unmarked colour
+        menu.Find("MapPanel/MapSelectionPanel/Buttons").GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.AreEqual((Color.white, Color.blue), (MapButtonFrame("entrance").color, MapButtonFrame("hall").color));
         mapButton.onClick.Invoke();
         Frames.Run();
         Assert.IsFalse(mapCamera.activeSelf || menu.Find("MapPanel").gameObject.activeSelf || AppModes.Instance.MapIsActive());
