@@ -377,12 +377,12 @@ public class CompanyProfileComponent : MenuComponent
             data.EditFieldsActive = editMode;
             data.OpenFileBrowserAndSaveLogo = () =>
             {
-                data.CompanyLogoSprite = OpenFileBrowserAndSaveLogo();
+                data.CompanyLogoSprite = OpenFileBrowserAndSaveLogo() ?? data.CompanyData.spriteLogo;
                 data.CompanyData.spriteLogo = data.CompanyLogoSprite;
             };
             data.OpenFileBrowserAndSaveCover = () =>
             {
-                data.CompanyData.spriteBackground = OpenFileBrowserAndSaveCover();
+                data.CompanyData.spriteBackground = OpenFileBrowserAndSaveCover() ?? data.CompanyData.spriteBackground;
             };
             data.ShowSettingsPanel = ShowSettingsPanel;
             data.SaveCompanyNameInputField = () =>

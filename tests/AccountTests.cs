@@ -480,6 +480,10 @@ public class AccountTests
         Find<Dropdown>("TopBar/Account/SettingsDropdown").value = 2;
         var header = Cells<EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry>("CompanyPanel/CompanyPageScrollView")[0];
         Assert.AreEqual(3, Cells<TourScrollerEntry>("CompanyPanel/CompanyPageScrollView").Count);
+        Sprite logoShown = header.CompanyLogo.sprite, coverShown = header.CompanyCoverImage.sprite;
+        header.ChangeCompanyLogoBtn.onClick.Invoke();
+        header.ChangeCompanyCoverBtn.onClick.Invoke();
+        Assert.IsTrue(logoShown != null && header.CompanyLogo.sprite == logoShown && header.CompanyCoverImage.sprite == coverShown);
 
         header.CompanyNameInputField.text = "Alpine Heritage Tours";
         header.CompanyNameInputField.onEndEdit.Invoke(header.CompanyNameInputField.text);
