@@ -72,6 +72,7 @@ public class CreateAdminUserComponent : MenuComponent
 			{
 				m_UsernameField = comps[i].GetComponent<InputField>();
 				m_UsernameField.characterValidation = InputField.CharacterValidation.None;
+				m_UsernameField.onValueChanged.AddListener(x => m_UserNameExists = false);
 				
 				m_InputFieldList.Add(comps[i].GetComponent<InputField>());
 			}
@@ -289,7 +290,7 @@ public class CreateAdminUserComponent : MenuComponent
 		// CHECK USERNAME EXISTS ALREADY
 		if(m_UserNameExists)
 		{
-		    // m_UserNameExists is whatever CheckUsername last set. It is not refreshed here.
+		    // m_UserNameExists is set by CheckUsername and cleared when the username changes.
 		    error += AddError(error, USERNAME_EXISTS_ERROR);
 		}
 		

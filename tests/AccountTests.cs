@@ -352,6 +352,11 @@ public class AccountTests
         Click("CreateAdminUserPanel/CreateCompanyAdminBtn");
         Wait();
         Assert.AreEqual("The Username you applied already exists", Find<Text>("CreateAdminUserPanel/ErrorTxt").text);
+
+        Enter("CreateAdminUserPanel/UsernameField", "nora");
+        Click("CreateAdminUserPanel/CreateCompanyAdminBtn");
+        Wait();
+        Assert.AreEqual("nina2@mail.example", AccountManager.Instance.CompanyAdminMail);
     }
 
     [Test]
