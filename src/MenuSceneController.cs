@@ -38,14 +38,15 @@ public class MenuSceneController : AppSceneController
         // The sign-up and settings forms offer the countries.
         GetCountryList();
 
-        // Existing session first, then a stored remembered login, else the sign-in panel; exactly
-        // one runs.
+        // Existing session first, then a stored remembered login, else the sign-in panel. The
+        // remembered login is sent over the sign-in panel, which a refusal leaves with its error.
         if (UserIsAlreadyLoggedIn())
         { 
             SetLoggedInUserState();
         }
         else if (IsRememberingLastUser())
         {
+            ShowSignInPanel();
             SendLoginRequest();
         }
         else

@@ -233,9 +233,22 @@ public class AccountTests
         Wait();
 
         Assert.IsTrue(ServerManager.Instance.IsLoggedIn);
-        Assert.IsTrue(Shown("TopBar/Account"));
+        Assert.IsTrue(Shown("TopBar/Account") && !Shown("SignInPanel"));
         Assert.AreEqual(3, Titles("Accordion/ScrollPanel").Length);
         Assert.AreEqual(6, AccountManager.Instance.CountryNameList.Count);
+    }
+
+    [Test]
+    public void RememberedLoginRefused_ShowsOnlyTheSignInPanelWithTheError()
+    {
+        AccountManager.Instance.RememberMe = true;
+        AccountManager.Instance.SetRememberMeDetails("uma", "Old12345");
+        StartMenuScene();
+        Wait();
+
+        string[] panels = { "InternetConnectionPanel", "InfoPanel", "GenericInfoPanel", "SignUpPanel", "SignInPanel", "SettingsPanel", "ChangePasswordPanel", "CreateAdminUserPanel", "CompanyPanel", "UserAccessPanel", "ApplicationSettignsPanel" };
+        CollectionAssert.AreEqual(new[] { "SignInPanel" }, panels.Where(Shown));
+        Assert.AreEqual("Sign In Error: Wrong Username or Password ", Find<Text>("SignInPanel/ErrorTxt").text);
     }
 
     [Test]
