@@ -13,6 +13,7 @@ public class EmailManager {
       mail.To.Add(emails[i]);
     }
     mail.Subject = "Crash Report";
+    mail.Body = body;
     mail.IsBodyHtml = true;
     
     SmtpClient smtpServer = new SmtpClient();
