@@ -40,9 +40,6 @@ public class AppController : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         SceneManager.sceneUnloaded += OnSceneUnloaded;
         SceneManager.sceneLoaded += OnSceneLoaded;
-        if (Application.platform == RuntimePlatform.WebGLPlayer) {
-            Downloader.Instance.isWebGLBuild = true;
-        }
     }
 
     private void Start()
@@ -64,6 +61,9 @@ public class AppController : MonoBehaviour
 
     private void RunSceneController()
     {
+        if (Application.platform == RuntimePlatform.WebGLPlayer) {
+            Downloader.Instance.isWebGLBuild = true;
+        }
         AppSceneController sceneController = FindObjectOfType<AppSceneController>();
         if (sceneController == null || sceneController == runningSceneController) {
             return;
