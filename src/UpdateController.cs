@@ -110,7 +110,7 @@ public class UpdateController
 
     public bool NewVersionAvailable()
     {
-        return currentVersion.IsOlderThan(latestVersionInfo.version_number);
+        return latestVersionInfo != null && currentVersion.IsOlderThan(latestVersionInfo.version_number);
     }
 
     public void Run()
@@ -144,6 +144,10 @@ public class UpdateController
         SetUpdateAvailablePanelActive(false);
         InitializeProgressBar();
         yield return Coroutiner.StartCoroutine(DownloadUpdate());
+        if (path == null) {
+            updateDownloadProgressBar.SetActive(false);
+            yield break;
+        }
         QuitApplication();
     }
 
@@ -162,7 +166,7 @@ public class UpdateController
     {
         using (UnityWebRequest www = UnityWebRequest.Get(latestVersionInfo.file_url)) {
             www.Send();
-            while (!www.downloadHandler.isDone) {
+            while (!www.isDone) {
                 updateDownloadProgressBar.SetValue(www.downloadProgress);
                 yield return null;
             }

@@ -573,6 +573,33 @@ public class AccountTests
     }
 
     [Test]
+    public void AppUpdateCheck_WithTheUpdateHostUnreachableOffersNoUpdate()
+    {
+        List<LogType> logged = new List<LogType>();
+        Action<string, LogType> onLogged = (message, type) => logged.Add(type);
+        UnityWebRequest.HostMap.Remove("app.tourupdates.example");
+        Debug.Logged += onLogged;
+        StartMenuScene();
+        Wait();
+        Debug.Logged -= onLogged;
+
+        Assert.IsFalse(logged.Contains(LogType.Exception) || Shown("TopBar/Account/SettingsDropdown/UpdateDot"));
+        Assert.IsTrue(Shown("SignInPanel"));
+    }
+
+    [Test]
+    public void AppUpdate_AFailedDownloadHidesTheProgressBarAndKeepsTheAppOpen()
+    {
+        StartMenuScene();
+        Wait();
+        server.Stop();
+        Click("UpdateAvailablePanel/UpdateNowButton");
+        Wait();
+
+        Assert.IsFalse(Shown("UpdateDownloadProgressBar") || Application.QuitRequested);
+    }
+
+    [Test]
     public void LostConnection_ShowsThePanelAndRetriesUntilTheServerAnswers()
     {
         UnityWebRequest.HostMap.Remove("8.8.8.8");
