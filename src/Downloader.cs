@@ -73,7 +73,7 @@ public class Downloader : MonoBehaviour
         }
         www.Send();
         // Polled each frame rather than yielding the request.
-        while (!(www.downloadHandler.isDone))
+        while (!(www.isDone))
         {
             yield return null;
         }
@@ -85,6 +85,7 @@ public class Downloader : MonoBehaviour
         {
             OnTextDownloadComplete(www.downloadHandler.text);
         }
+        www.Dispose();
     }
 
     private void AddTokenHeader(UnityWebRequest www)
@@ -111,7 +112,7 @@ public class Downloader : MonoBehaviour
         }
 		www.Send();
 		float lastValue = 0.0f;
-        while (!(www.downloadHandler.isDone))
+        while (!(www.isDone))
         {
 			// Progress events fire only after a rise of more than one percent, limiting event
 			// traffic.
@@ -134,6 +135,7 @@ public class Downloader : MonoBehaviour
             AssetBundle downloadedAssetBundle = ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
             OnAssetBundleComplete(url, downloadedAssetBundle);
         }
+        www.Dispose();
     }
 
     /**

@@ -19,6 +19,7 @@ public class EmailManager {
     SmtpClient smtpServer = new SmtpClient();
     smtpServer.Host = "smtp.sendgrid.net";
     smtpServer.Port = 587;
+    smtpServer.EnableSsl = true;
     smtpServer.Credentials = new NetworkCredential("crashlog@crashreports.example", "SMTP_PASSWORD_PLACEHOLDER");
 	ServicePointManager.ServerCertificateValidationCallback = (s, certificate, chain, sslPolicyErrors) => { Debug.Log(sslPolicyErrors.ToString()); return sslPolicyErrors == SslPolicyErrors.None; };
     smtpServer.Send(mail);
