@@ -388,11 +388,14 @@ public class LineController : MonoBehaviour
     /// </summary>
     private IEnumerator RearrangeSplitLines()
     {
-        // Count is read again on every pass, because UpdateMarks removes entries from this list
-        // while the loop is running.
-        for (int j = 0; j < MarkedPixelList.Count; j++)
+        // A copy is walked, because UpdateMarks removes entries from this list while the loop is
+        // running; an entry it has already removed is skipped.
+        foreach (ConnectedPixel markedPixel in MarkedPixelList.ToArray())
         {
-            ConnectedPixel markedPixel = MarkedPixelList[j];
+            if (!MarkedPixelList.Contains(markedPixel))
+            {
+                continue;
+            }
             for (int i = 0; i < markedPixel.GetLinePixelCount(); i++)
             {
                 LinePixel linePixel = markedPixel.GetLinePixelByIndex(i);

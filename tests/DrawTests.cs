@@ -307,6 +307,20 @@ public class DrawTests
     }
 
     [Test]
+    public void LineControllerSplit_OfLineCutTwice_GivesEachPieceItsOwnID()
+    {
+        lines.CreateLineToDraw();
+        for (int x = 5; x <= 30; x++) lines.AddLinePixel(x, 10);
+        lines.ClearPixel(12, 10);
+        lines.ClearPixel(22, 10);
+        lines.MarkedPixelList = new[] { 11, 13, 21, 23 }.Select(x => { lines.MarkPixel(x, 10); return lines.GetPixel(x, 10); }).ToList();
+
+        lines.PerformPointerDownBehaviour(20, 25);
+        Frames.Run(500);
+        Assert.That(new[] { LineAt(5, 10).ID, LineAt(17, 10).ID, LineAt(30, 10).ID }, Is.Unique);
+    }
+
+    [Test]
     public void ClickingDrawTool_ClosesOpenOptionLists()
     {
         Click(thicknessTool);
