@@ -40,9 +40,8 @@ public class ColorOptionsController : MonoBehaviour
     {
         if (colorToggle.isOn)
         {
-            colorToggle.isOn = false;
-            // Invoked by hand so listeners on the main colour toggle run even where setting isOn
-            // alone would not reach them.
+            colorToggle.SetIsOnWithoutNotify(false);
+            // Invoked by hand once, since isOn is set without notifying the listeners.
             colorToggle.onValueChanged.Invoke(false);
         }
     }

@@ -145,6 +145,7 @@ public class DrawPanelController : MonoBehaviour,
 
         // Encode it into a JPG
         var bytes = combinedImage.EncodeToJPG();
+        Destroy(combinedImage);
 
         // To ask the file name and location, name extensions are given here
         var extensions = new[] {

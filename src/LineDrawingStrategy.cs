@@ -547,7 +547,6 @@ public class LineDrawingStrategy : DrawOptionStrategy
                     }
                     else // Keep going forward
                     {
-                        perp_x += perp_xIncrement;
                         perpendicular_error += straight_perp_error; // Move straight
                         w += straight_width_increment;
                     }

@@ -92,9 +92,9 @@ public class ThicknessOptionsController : MonoBehaviour
     {
         if (thicknessToggle.isOn)
         {
-            thicknessToggle.isOn = false;
-            // The event is invoked by hand after isOn is set, so listeners also run when this
-            // method closes the panel.
+            thicknessToggle.SetIsOnWithoutNotify(false);
+            // The event is invoked by hand after isOn is set without notifying, so listeners run
+            // once when this method closes the panel.
             thicknessToggle.onValueChanged.Invoke(false);
         }
     }

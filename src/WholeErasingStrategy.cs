@@ -381,7 +381,6 @@ public class WholeErasingStrategy : DrawOptionStrategy
                     }
                     else
                     {
-                        perp_x += perp_xIncrement;
                         perpendicular_error += straight_perp_error;
                         w += straight_width_increment;
                     }
