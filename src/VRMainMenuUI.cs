@@ -66,9 +66,9 @@ public class VRMainMenuUI
 
     VRToggleButtonUI BuildPanelSettingsButton(Transform buttonParentTransform)
     {
-        // Here every button is given index 0, and the panel settings button is looked up as
-        // "PanelSettingsButton", not "PanelSettingsToggle".
-        VRToggleButtonUI panelSettingButton = new VRToggleButtonUI(buttonParentTransform.Find("PanelSettingsButton").gameObject, null, onColors, offColors, false, 0);
+        // The panel settings button is looked up as "PanelSettingsButton", not
+        // "PanelSettingsToggle".
+        VRToggleButtonUI panelSettingButton = new VRToggleButtonUI(buttonParentTransform.Find("PanelSettingsButton").gameObject, null, onColors, offColors, false, 1);
         panelSettingButton.AddPressEvent(() =>
             EventManager.Instance.TriggerEvent(new TogglePanelSettingEvent(true)));
         return panelSettingButton;
@@ -76,15 +76,14 @@ public class VRMainMenuUI
 
     VRToggleButtonUI BuildHelpButton(Transform buttonParentTransform)
     {
-        VRToggleButtonUI helpButton = new VRToggleButtonUI(buttonParentTransform.Find("UserGuideToggle").gameObject, null, onColors, offColors, false, 0);
-        // The help button raises TogglePanelSettingEvent rather than ToggleUserGuideSettingEvent.
+        VRToggleButtonUI helpButton = new VRToggleButtonUI(buttonParentTransform.Find("UserGuideToggle").gameObject, null, onColors, offColors, false, 2);
         helpButton.AddPressEvent(() =>
-            EventManager.Instance.TriggerEvent(new TogglePanelSettingEvent(true)));
+            EventManager.Instance.TriggerEvent(new ToggleUserGuideSettingEvent(true)));
         return helpButton;
     }
     VRToggleButtonUI BuildQuitButton(Transform buttonParentTransform)
     {
-        VRToggleButtonUI quitButton = new VRToggleButtonUI(buttonParentTransform.Find("QuitToggle").gameObject, null, onColors, offColors, false, 0);
+        VRToggleButtonUI quitButton = new VRToggleButtonUI(buttonParentTransform.Find("QuitToggle").gameObject, null, onColors, offColors, false, 3);
         quitButton.AddPressEvent(() => EventManager.Instance.TriggerEvent(new ToggleQuitEvent(true)));
         return quitButton;
     }

@@ -124,10 +124,10 @@ public class VRToggleMenuUI : ObjectWrapper
             EnablePrevToggledButton();
             UnTogglePrevButton();
             UpdatePrevPressedButtonIndex(buttonIndex);
-            if (!toggleOffAllowed)
-                DisablePrevToggledButton(); // Disable the newly pressed toggle so it can't be switched off while still looking like a toggle
         }
         UpdatePrevPressedButtonIndex(buttonIndex);
+        if (isSingleToggle && !toggleOffAllowed)
+            DisablePrevToggledButton(); // Disable the newly pressed toggle so it can't be switched off while still looking like a toggle
         
         if (ButtonToggledEvent != null)
             ButtonToggledEvent(buttonIndex);
@@ -184,6 +184,7 @@ public class VRToggleMenuUI : ObjectWrapper
             buttons[i].DestroyObject();
             buttons[i] = null;
         }
+        lastPressedButtonIndex = NOT_FOUND;
     }
     
     /// <summary>

@@ -43,6 +43,7 @@ public class VRToggleUI : ObjectWrapper
     {
         toggle = go.GetComponent<InteractionToggle>();
         interactionGlow = go.GetComponent<SimpleInteractionGlow>();
+        toggleText = go.GetComponentInChildren<Text>();
     }
 
     protected virtual void InitializeVariables(string title, ButtonColors onColors, ButtonColors offColors, bool isActive, int index)
@@ -98,6 +99,8 @@ public class VRToggleUI : ObjectWrapper
         toggle.ignorePrimaryHover = !isActive;
         if (!isActive)
             SetColors(disabledColors);
+        else
+            ChangeButtonState();
 
         // The label takes the on-colour when enabled and the off-colour when disabled, whatever
         // the toggle state.

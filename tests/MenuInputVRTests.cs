@@ -464,6 +464,62 @@ public class MenuInputVRTests
         Assert.IsFalse(pathToggle.isToggled);
     }
 
+    [Test]
+    public void PalmHelpToggleOpensTheUserGuideAndTurnsTheMapsToggleOff()
+    {
+        Transform buttons = TestSetup.Child<Transform>(null, "Palm/Palm UI Pivot Anchor/Panel/MainMenu/Buttons").transform;
+        foreach (string toggle in new[] { "MapsToggle", "PanelSettingsButton", "UserGuideToggle", "QuitToggle" })
+        {
+            LeapToggle(buttons, toggle);
+        }
+        new VRMainMenuUI();
+        List<ToggleUserGuideSettingEvent> guide = Heard<ToggleUserGuideSettingEvent>();
+        List<TogglePanelSettingEvent> panelSettings = Heard<TogglePanelSettingEvent>();
+
+        Press(buttons, "MapsToggle");
+        Press(buttons, "UserGuideToggle");
+        Assert.AreEqual(1, guide.Count);
+        Assert.AreEqual(0, panelSettings.Count);
+        Assert.IsFalse(buttons.Find("MapsToggle").GetComponent<InteractionToggle>().isToggled);
+    }
+
+    static VRToggleUI PalmToggle(string name, int index)
+    {
+        return new VRToggleButtonUI(LeapToggle(null, name), null, new ButtonColors(), new ButtonColors(), false, index);
+    }
+
+    [Test]
+    public void SingleToggleMenuKeepsThePressedChoiceOnAcrossNewButtons()
+    {
+        Transform menu = new GameObject("ChoiceMenu").transform;
+        VRToggleMenuUI toggleMenu = new VRToggleMenuUI(menu.gameObject, new[] { PalmToggle("FirstChoice", 0), PalmToggle("SecondChoice", 1) }, true, false);
+
+        // With none on at the start, the first choice pressed stays on when pressed again.
+        Press(menu, "FirstChoice");
+        Press(menu, "FirstChoice");
+        Assert.IsTrue(menu.Find("FirstChoice").GetComponent<InteractionToggle>().isToggled);
+
+        // A smaller set with none on takes the place of the buttons, and its buttons toggle.
+        Press(menu, "SecondChoice");
+        toggleMenu.RemoveAllButtons();
+        toggleMenu.AddButtons(new[] { PalmToggle("NewChoice", 0) });
+        Press(menu, "NewChoice");
+        Assert.IsTrue(menu.Find("NewChoice").GetComponent<InteractionToggle>().isToggled);
+    }
+
+    [Test]
+    public void PalmToggleShowsItsTitleAndTakesItsColoursBackWhenEnabled()
+    {
+        GameObject go = LeapToggle(null, "TitledToggle");
+        ButtonColors offColors = new ButtonColors { normal = Color.gray, highlighted = Color.white, pressed = Color.white };
+        VRToggleUI toggle = new VRToggleUI(go, "Sections", new ButtonColors(), offColors);
+        Assert.AreEqual("Sections", toggle.GetButtonText());
+
+        toggle.SetEnabled(false);
+        toggle.SetEnabled(true);
+        Assert.AreEqual(Color.gray, go.GetComponent<SimpleInteractionGlow>().defaultColor);
+    }
+
     // VR hotspots
 
     class CountingCommand : Command
