@@ -126,6 +126,10 @@ public class InteractionScroller : InteractionBehaviour
             verticalLocalVelocity = contentRectTransform.InverseTransformVector(Vector3.Dot(contentRectTransform.up, handPosition - oldHandPosition) * contentRectTransform.up).y;
             horizontalLocalVelocity = contentRectTransform.InverseTransformVector(Vector3.Dot(contentRectTransform.right, handPosition - oldHandPosition) * contentRectTransform.right).x;
         }
+        else if (!willMove)
+        {
+            DampVelocity();
+        }
     }
 
     /// <summary>
