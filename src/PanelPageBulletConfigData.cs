@@ -15,9 +15,8 @@ public class PanelPageBulletConfigData : IPanelPageComponentConfigData
 
     public PanelPageComponentData[] GetCollection()
     {
-        // The value passes through unchanged, so a missing collection stays null, and the
-        // factory's loop then throws.
-        PanelPageBulletData[] nonNullCollection = collection;
+        // A missing collection is returned as an empty one, so the factory's loop adds nothing.
+        PanelPageBulletData[] nonNullCollection = collection ?? new PanelPageBulletData[0];
         return nonNullCollection;
     }
 

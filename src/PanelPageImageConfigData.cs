@@ -11,8 +11,8 @@ public class PanelPageImageConfigData : IPanelPageComponentConfigData
 
     public PanelPageComponentData[] GetCollection()
     {
-        // A null collection is returned as null.
-        PanelPageImageData[] nonNullCollection = collection;
+        // A null collection is returned as an empty one.
+        PanelPageImageData[] nonNullCollection = collection ?? new PanelPageImageData[0];
         return nonNullCollection;
     }
 

@@ -112,6 +112,7 @@ public class PanelPagePDF : PanelPageComponent
         {
             if (pdfPageRectTransforms[i] != null)
             {
+                MonoBehaviour.Destroy(pdfPageRectTransforms[i].GetComponent<RawImage>().texture);
                 MonoBehaviour.Destroy(pdfPageRectTransforms[i].gameObject);
             }
         }

@@ -8,8 +8,8 @@ public class PanelPageTextConfigData : IPanelPageComponentConfigData
 
     public PanelPageComponentData[] GetCollection()
     {
-        // A null collection is returned as null.
-        PanelPageTextData[] nonNullCollection = collection;
+        // A null collection is returned as an empty one.
+        PanelPageTextData[] nonNullCollection = collection ?? new PanelPageTextData[0];
         return nonNullCollection;
     }
 

@@ -10,8 +10,8 @@ public class PanelPageVideoConfigData : IPanelPageComponentConfigData
 
     public PanelPageComponentData[] GetCollection()
     {
-        // A null collection is returned as null.
-        PanelPageVideoData[] nonNullCollection = collection;
+        // A null collection is returned as an empty one.
+        PanelPageVideoData[] nonNullCollection = collection ?? new PanelPageVideoData[0];
         return nonNullCollection;
     }
 

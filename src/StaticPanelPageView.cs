@@ -56,21 +56,19 @@ public class StaticPanelPageView : PanelPageView
                 return;
             }
         }
-        else
+
+        if (PlatformConfigurator.Instance.ISVR)
         {
-            if (PlatformConfigurator.Instance.ISVR)
-            {
-                SetPosition(new Vector2(0, 0));
-                SetAnchors(new Vector2(0.5f, 1), new Vector2(0.5f, 1));
-                // VR sizes are in world-scale units, so they are far smaller than the desktop
-                // pixel sizes below.
-                SetSize(new Vector2(0.4f, 0.6f));
-            } else
-            {
-                SetPosition(new Vector2(0, 0));
-                SetAnchors(new Vector2(0.5f, 1), new Vector2(0.5f, 1));
-                SetSize(new Vector2(680f, 1050));
-            }
+            SetPosition(new Vector2(0, 0));
+            SetAnchors(new Vector2(0.5f, 1), new Vector2(0.5f, 1));
+            // VR sizes are in world-scale units, so they are far smaller than the desktop
+            // pixel sizes below.
+            SetSize(new Vector2(0.4f, 0.6f));
+        } else
+        {
+            SetPosition(new Vector2(0, 0));
+            SetAnchors(new Vector2(0.5f, 1), new Vector2(0.5f, 1));
+            SetSize(new Vector2(680f, 1050));
         }
     }
 

@@ -152,6 +152,28 @@ WindowPages: {
     }
 
     [UnityTest]
+    public IEnumerator SectionsWithoutItems_AddNoComponents()
+    {
+        yield return LoadTour(TourConfig.Replace("menu: { properties: {}, components: {", "menu: { properties: {}, components: { images: {}, texts: {}, bullets: {}, videos: {}, pdfs: {},"));
+
+        controller.LoadPanelsInArea(new[] { "info" });
+
+        Assert.AreEqual(2, Page(0).childCount);
+    }
+
+    [UnityTest]
+    public IEnumerator StaticPageWithoutDefaultsForItsPlatform_IsPlacedTopCentre()
+    {
+        yield return LoadTour(TourConfig.Replace("menu: { properties: {}", "menu: { properties: { default_properties: { vr: {} } }"));
+
+        controller.LoadPanelsInArea(new[] { "info" });
+
+        RectTransform page = (RectTransform)Page(0);
+        Assert.AreEqual(new Vector2(0.5f, 1), page.anchorMin);
+        Assert.AreEqual(new Vector2(680, 1050), page.sizeDelta);
+    }
+
+    [UnityTest]
     public IEnumerator OpenWindowEvent_OpensThePanelOnItsFirstPage()
     {
         yield return OpenInfoPanel();
