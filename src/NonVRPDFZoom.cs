@@ -21,6 +21,7 @@ public class NonVRPDFZoom : MonoBehaviour
         Zoom(sliderValue);
         UpdateText(sliderValue);
         Reposition(sliderValue);
+        SetZoomOption((int)sliderValue);
     }
 
     public void IncreaseZoom()
@@ -72,8 +73,7 @@ public class NonVRPDFZoom : MonoBehaviour
 
     private void Reposition(float sliderValue)
     {
-        // Scales the current y offset by the new zoom factor, not by the ratio to the previous
-        // zoom.
-        zoomArea.anchoredPosition = new Vector2(zoomArea.anchoredPosition.x, zoomArea.anchoredPosition.y * zoomValues[(int)sliderValue]);
+        // Rescales the y offset by new/old zoom factor, so the same content stays in view.
+        zoomArea.anchoredPosition = new Vector2(zoomArea.anchoredPosition.x, zoomArea.anchoredPosition.y / zoomValues[defaultZoomOption] * zoomValues[(int)sliderValue]);
     }
 }

@@ -37,9 +37,9 @@ public class PanelBehaviour : MonoBehaviour
         float parentWidht = panelBehaviourRectTransform.parent.GetComponent<RectTransform>().rect.width;
         float selfWidth = Screen.width;
 
-        // This replaces the inspector value. A 2100-pixel-high monitor gives 2, so the panel grows
-        // twice the pointer's local drag distance.
-        scaleFactor = Screen.currentResolution.height / 1050.0f;
+        // This replaces the inspector value. The borders report drags in local units, so the panel
+        // grows by the pointer's local drag distance on any monitor.
+        scaleFactor = 1.0f;
 
         for (int i = 0; i < panelBorderBehaviourArray.Length; i++)
         {

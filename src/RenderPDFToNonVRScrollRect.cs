@@ -67,18 +67,18 @@ public class RenderPDFToNonVRScrollRect : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the heights of each page and its predecessor up to pageIndex, then offsets by the top
-    /// of the first page relative to the content centre.
+    /// Adds half the heights of each page and its predecessor up to pageIndex, then offsets by the
+    /// first page centre relative to the content centre.
     /// </summary>
     private float GetActivePagePosition(int pageIndex)
     {
         float totalHeightBeforeActivePage = 0f;
         for(int i = 1; i <= pageIndex; i++)
         {
-            totalHeightBeforeActivePage += pages[i].sizeDelta.y + pages[i - 1].sizeDelta.y;
+            totalHeightBeforeActivePage += (pages[i].sizeDelta.y + pages[i - 1].sizeDelta.y) * 0.5f;
         }
-        // Starting offset equals ActivePageHeight with the sign flipped.
-        float position = -(contentHeight - (pages[0].sizeDelta.y + pages[pages.Length - 1].sizeDelta.y) * 0.5f) + totalHeightBeforeActivePage;
+        // Starting offset equals half of ActivePageHeight with the sign flipped.
+        float position = -(contentHeight - (pages[0].sizeDelta.y + pages[pages.Length - 1].sizeDelta.y) * 0.5f) * 0.5f + totalHeightBeforeActivePage;
 
         return position;
     }

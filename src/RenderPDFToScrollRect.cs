@@ -133,8 +133,10 @@ public class RenderPDFToScrollRect : MonoBehaviour
         // at +566 and index 2 at -566.
         pageTransform.localPosition = Vector3.up * 566 * (0.5f * (pdfDoc.GetPageCount() - 1) - pageIndex);
         pageTransform.localScale = Vector3.one;
+        pages[pageIndex] = pageTransform;
 
         RawImage pageImage = pageTransform.GetComponent<RawImage>();
+        pageImage.texture = pdfDoc.Renderer.RenderPageToTexture(pdfDoc.GetPage(pageIndex));
 
         Vector2 pageSize = pdfDoc.GetPage(pageIndex).GetPageSize(); // NORMAL = 1.0; => Thumbnail = 0.5; Zoom = 2.0
         Debug.Log("page " + pageIndex.ToString() + " - page width: " + pageSize.x +

@@ -8,6 +8,7 @@ using NUnit.Framework;
 using RenderHeads.Media.AVProVideo;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.TestTools;
 using UnityEngine.UI;
 
@@ -38,6 +39,7 @@ WindowPages: {
     Transform prefabRoot;
     Transform canvas;
     PanelController controller;
+    string dataPath;
 
     [SetUp]
     public void SetUp()
@@ -50,6 +52,14 @@ WindowPages: {
         canvas = TestSetup.Child(windows, "NonVRWindow/Canvas", typeof(Canvas)).transform;
         TestSetup.Child(windows, "VRWindow");
         new GameObject("VRCamera", typeof(Camera));
+        dataPath = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+    }
+
+    [TearDown]
+    public void TearDown()
+    {
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
+        Screen.SetResolution(1920, 1080, true);
     }
 
     void AddPrefabs(string platform, Type button, Type text)
@@ -114,6 +124,19 @@ WindowPages: {
         yield return LoadTour(TourConfig);
         controller.LoadPanelsInArea(new[] { "info", "other" });
         EventManager.Instance.TriggerEvent(new OpenWindowEvent("info", Vector3.zero, hotspotIndex));
+    }
+
+    /// <summary>
+    /// Loads the sample tour and puts its brochure (two 300 by 200 pages) in the StreamingAssets of
+    /// a data folder of its own under the name, for the PDF samples that read a fixed file.
+    /// </summary>
+    IEnumerator PutBrochureAt(string name)
+    {
+        yield return LoadTour(TourConfig);
+        string data = Path.Combine(Application.persistentDataPath, "Data");
+        Directory.CreateDirectory(Path.Combine(data, "StreamingAssets"));
+        File.WriteAllBytes(Path.Combine(data, "StreamingAssets", name), AssetController.Instance.GetPdfBytes("brochure"));
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
     }
 
     Transform View() { return canvas.GetChild(0); }
@@ -262,6 +285,25 @@ WindowPages: {
         Assert.IsFalse(View().Find("ToolBar/ZoomBar").gameObject.activeSelf);
     }
 
+    [Test]
+    public void BorderDrag_MovesTheEdgeWithThePointerOnAHighScreen()
+    {
+        Screen.SetResolution(3840, 2160, true);
+        RectTransform panel = (RectTransform)TestSetup.Child(canvas, "Panel").transform;
+        panel.sizeDelta = new Vector2(400, 300);
+        PanelBorderBehaviour border = TestSetup.Child(panel, "RightBorder").AddComponent<PanelBorderBehaviour>();
+        TestSetup.SetFields(border, ("edgeAndCorners", new EdgeAndCornerOptions { right = true }));
+        TestSetup.SetFields(panel.gameObject.AddComponent<PanelBehaviour>(), ("panelBorderBehaviourArray", new[] { border }),
+            ("fakeCursor", new GameObject("Cursor")), ("minWidth", 100f), ("minHeight", 100f));
+        Frames.Run();
+
+        border.OnPointerDown(new PointerEventData(null) { position = new Vector2(200, 0) });
+        border.OnDrag(new PointerEventData(null) { position = new Vector2(250, 0) });
+
+        Assert.AreEqual(450, panel.sizeDelta.x, 1e-3f);
+        Assert.AreEqual(25, panel.localPosition.x, 1e-3f);
+    }
+
     [UnityTest]
     public IEnumerator Components_AreFilledFromTheConfigInTheirOrder()
     {
@@ -393,6 +435,58 @@ WindowPages: {
         Frames.Run();
         Assert.AreEqual(0, container.childCount);
         Assert.IsNull(pdf.PDFDoc);
+    }
+
+    [Test]
+    public void PdfZoomSlider_ScalesFromTheCurrentLevelAndTheButtonsStepOnFromIt()
+    {
+        RectTransform area = (RectTransform)TestSetup.Child(canvas, "ZoomArea").transform;
+        area.anchoredPosition = new Vector2(0, -100);
+        NonVRPDFZoom zoom = TestSetup.SetFields(TestSetup.Child(canvas, "Zoom", typeof(NonVRPDFZoom)).GetComponent<NonVRPDFZoom>(),
+            ("zoomArea", area), ("textField", TestSetup.Child(canvas, "Percentage", typeof(Text)).GetComponent<Text>()));
+
+        zoom.SetZoom(8);
+        zoom.SetZoom(10);
+        Assert.AreEqual(-200, area.anchoredPosition.y, 1e-3f);
+
+        zoom.IncreaseZoom();
+        Assert.AreEqual(2.5f, area.localScale.x, 1e-5f);
+    }
+
+    [UnityTest]
+    public IEnumerator PdfSample_RendersEveryPageOfItsFile()
+    {
+        yield return PutBrochureAt("pdf-sample.pdf");
+        GameObject sample = TestSetup.Child(canvas, "PDF");
+        RenderPDFToScrollRect render = sample.AddComponent<RenderPDFToScrollRect>();
+        render.containerTransform = (RectTransform)TestSetup.Child(sample.transform, "Container").transform;
+        render.containerTransform.sizeDelta = new Vector2(600, 800);
+        render.pdfPagePrefab = TestSetup.Child(prefabRoot, "Page", typeof(RawImage));
+        foreach (string bound in new[] { "containerTopBound", "containerBottomBound", "contentTopBound", "contentBottomBound" })
+        {
+            TestSetup.SetFields(render, (bound, TestSetup.Child(sample.transform, bound).transform));
+        }
+
+        Frames.Run();
+
+        Assert.AreEqual(2, render.containerTransform.GetComponentsInChildren<RawImage>().Count(p => p.texture != null));
+    }
+
+    [UnityTest]
+    public IEnumerator NonVRPdfSample_CentresItsSecondPage()
+    {
+        yield return PutBrochureAt("DralatorNI43101.do.pdf");
+        GameObject sample = TestSetup.Child(canvas, "PDF");
+        ((RectTransform)sample.transform).sizeDelta = new Vector2(600, 800);
+        RenderPDFToNonVRScrollRect render = sample.AddComponent<RenderPDFToNonVRScrollRect>();
+        render.containerTransform = (RectTransform)TestSetup.Child(sample.transform, "Container").transform;
+        render.nonVRPdfPagePrefab = TestSetup.Child(prefabRoot, "Page", typeof(RawImage));
+
+        Frames.Run();
+
+        // 300 by 200 pages fitted to 600 are 400 high, centred at 200 and -200; page 1 comes to the middle.
+        Assert.AreEqual(-200, ((RectTransform)render.containerTransform.GetChild(1)).anchoredPosition.y, 1e-4f);
+        Assert.AreEqual(200, render.containerTransform.anchoredPosition.y, 1e-4f);
     }
 
     [Test]
