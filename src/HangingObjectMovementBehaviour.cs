@@ -118,21 +118,17 @@ public class HangingObjectMovementBehaviour : MonoBehaviour
     void RestrictMovementIfAtBoundary(Vector3 movement)
     {
         Vector3 targetPoint = ScrollerTransform.position + movement;
-        if (PlatformConfigurator.Instance.ISVR)
+        // In VR it moves only while the main camera is within 50 units; farther away, velocity and
+        // damping are zeroed. Each axis stays within the box given to SetBoundaries.
+        if (!PlatformConfigurator.Instance.ISVR || (Camera.main.transform.position - ScrollerTransform.position).magnitude < 50)
         {
-            // Moves only while the main camera is within 50 units; farther away, velocity and
-            // damping are zeroed. On non-VR platforms the position is not changed here. Each axis
-            // stays within the box given to SetBoundaries.
-            if ((Camera.main.transform.position - ScrollerTransform.position).magnitude < 50)
-            {
-                float x = Mathf.Clamp(targetPoint.x, leftLowerFrontBoundaryCorner.x, rightUpperBackBoundaryCorner.x);
-                float y = Mathf.Clamp(targetPoint.y, leftLowerFrontBoundaryCorner.y, rightUpperBackBoundaryCorner.y);
-                float z = Mathf.Clamp(targetPoint.z, leftLowerFrontBoundaryCorner.z, rightUpperBackBoundaryCorner.z);
-                ScrollerTransform.position = new Vector3(x, y, z);
-                return;
-            }
-            UpdateVelocity(Vector3.zero);
+            float x = Mathf.Clamp(targetPoint.x, leftLowerFrontBoundaryCorner.x, rightUpperBackBoundaryCorner.x);
+            float y = Mathf.Clamp(targetPoint.y, leftLowerFrontBoundaryCorner.y, rightUpperBackBoundaryCorner.y);
+            float z = Mathf.Clamp(targetPoint.z, leftLowerFrontBoundaryCorner.z, rightUpperBackBoundaryCorner.z);
+            ScrollerTransform.position = new Vector3(x, y, z);
+            return;
         }
+        UpdateVelocity(Vector3.zero);
     }
 
     public void ResetMovement()

@@ -14,7 +14,7 @@ public class HangingObjectMovementPlayModeTests
     [SetUp]
     public void Setup() 
     {
-        // The object moves only in VR, and only near the main camera.
+        // In VR the object moves only near the main camera.
         TestSetup.Reset();
         PlatformConfigurator.Instance.ConfigPlatform(true);
         new GameObject("Camera").AddComponent<Camera>().tag = "MainCamera";
@@ -74,6 +74,19 @@ public class HangingObjectMovementPlayModeTests
         // Compare without rounding errors
         Assert.AreEqual(-5f, scrollerBehaviour.ScrollerTransform.localPosition.x, 0.0005f);
         Assert.AreEqual(-4.9f, scrollerBehaviour.ScrollerTransform.localPosition.y, 0.0005f);
+    }
+
+    [UnityTest]
+    public IEnumerator HangingObjectMovesWithinBoundariesOutsideVR()
+    {
+        PlatformConfigurator.Instance.ConfigPlatform(false);
+        Vector3 movement = new Vector3(-.5f, .2f);
+        scrollerBehaviour.SetPosition(new Vector3(-4.7f, 0, 0));
+        scrollerBehaviour.MoveDuringInteraction(movement / Time.deltaTime);
+        yield return new WaitForFixedUpdate();
+
+        Assert.AreEqual(-5f, scrollerBehaviour.ScrollerTransform.localPosition.x, 0.0005f);
+        Assert.AreEqual(.2f, scrollerBehaviour.ScrollerTransform.localPosition.y, 0.0005f);
     }
 
     [UnityTest]
