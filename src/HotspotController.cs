@@ -55,7 +55,7 @@ public class HotspotController
 
     public void InitializeHotspotButtons(int totalHotspotCount)
     {
-        // May be absent; only the VR branch uses it, and that branch dereferences it.
+        // May be absent; only the VR branch uses it.
         GameObject gazePointerRing = GameObject.Find("GazePointerRing");
         Transform gazePointerRingTransform = null;
         if (gazePointerRing != null)
@@ -74,8 +74,11 @@ public class HotspotController
                 // pointer events.
                 hotspotButtons[i].GetComponent<Canvas>().worldCamera = GameObject.Find("VRCamera").GetComponent<Camera>();
                 ((HotspotVRButton)hotspotButtons[i]).Initialize(i, gazePointerRingTransform);
-                gazePointerRingTransform.GetComponent<GazePointerAnimator>()
-                    .SetHotspotTransforms(hotspotButtons[i].transform);
+                if (gazePointerRingTransform != null)
+                {
+                    gazePointerRingTransform.GetComponent<GazePointerAnimator>()
+                        .SetHotspotTransforms(hotspotButtons[i].transform);
+                }
             }
             else
             {

@@ -31,7 +31,10 @@ public class HotspotVRButton : HotspotButton
     {
         Initialize(hotspotButtonIndex);
         gazePointerTransform = gazePointerRing;
-        GetComponent<OVRRaycaster>().pointer = gazePointerRing.gameObject;
+        if (gazePointerRing != null)
+        {
+            GetComponent<OVRRaycaster>().pointer = gazePointerRing.gameObject;
+        }
     }
 
     public override void Initialize(int hotspotButtonIndex)
@@ -45,9 +48,9 @@ public class HotspotVRButton : HotspotButton
 
     private void Update()
     {
-        // Nothing updates while the raycaster is off, so alpha, timer and size keep their last
-        // values.
-        if (raycasterIsActive)
+        // Nothing updates while the raycaster is off or there is no gaze pointer, so alpha, timer
+        // and size keep their last values.
+        if (raycasterIsActive && gazePointerTransform != null)
         {
             SetTransparency();
             if (IsPointerInside())

@@ -260,6 +260,33 @@ public class AreaTests
     }
 
     [Test]
+    public void VRHotspotButtonsAreMadeAndShownWithoutAGazePointerRing()
+    {
+        PlatformConfigurator.Instance.ConfigPlatform(true);
+        GameObject button = new GameObject("VRHotspot", typeof(Canvas), typeof(OVRRaycaster));
+        button.SetActive(false);
+        Image image = button.AddComponent<Image>();
+        TestSetup.SetFields(button.AddComponent<HotspotVRButton>(), ("hotspotText", button.AddComponent<Text>()), ("img", image),
+            ("hotspotImage", image), ("hotspotBorderImage", image));
+        Resources.Content["Prefabs/VRHotspot"] = button;
+        new GameObject("VRCamera").AddComponent<Camera>();
+        TestSetup.CreateSceneObject<MathManager>(("ovrCamera", camera.transform));
+        List<string> exceptions = new List<string>();
+        System.Action<string, LogType> onLogged = (message, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        Debug.Logged += onLogged;
+
+        HotspotController controller = new HotspotController();
+        controller.InitializeHotspotButtons(2);
+        controller.EnableHotspot(1);
+        Frames.Run(2);
+        Debug.Logged -= onLogged;
+
+        Assert.AreEqual(2, hotspots.childCount);
+        Assert.IsTrue(Button(1).gameObject.activeInHierarchy);
+        CollectionAssert.IsEmpty(exceptions);
+    }
+
+    [Test]
     public void MouseAndKeysLookAroundAndZoomOnTheDesktop()
     {
         camera.gameObject.AddComponent<NonVRCameraController>();
