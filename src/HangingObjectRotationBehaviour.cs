@@ -52,7 +52,7 @@ public class HangingObjectRotationBehaviour : MonoBehaviour
     public void RotateAroundFaceNormal(float angle)
     {
         Vector3 pointAround = faceNormalPoint;
-        RotateAroundFaceNormal(hangingObjectTransform.position, angle);
+        RotateAroundFaceNormal(pointAround, angle);
     }
 
     public void RotateAroundFaceNormal(Vector3 pointAround, float angle)

@@ -106,8 +106,7 @@ public class RepositionModel : MonoBehaviour
 
     private void FindDistanceFromCenter()
     {
-        // Add this to child localPositions via Reposition. This only matches world offsets when
-        // the object has unit scale and no rotation.
+        // A world-space offset; Reposition turns it into the children's local space.
         DistanceFromCentre = transform.position - centrePoint;  
     }
 
@@ -118,7 +117,7 @@ public class RepositionModel : MonoBehaviour
     {
         for (int i = 0; i < objectTransform.childCount; i++)
         {
-            objectTransform.GetChild(i).localPosition += distance;
+            objectTransform.GetChild(i).localPosition += objectTransform.InverseTransformVector(distance);
         }
     }
 }

@@ -36,8 +36,11 @@ public class ReverseNormals : MonoBehaviour
             }
         }
 
-        // The collider gets the flipped mesh so raycasts hit from within; without a MeshCollider
-        // this throws.
-        GetComponent<MeshCollider>().sharedMesh = filter.mesh;
+        // The collider, if any, gets the flipped mesh so raycasts hit from within.
+        MeshCollider meshCollider = GetComponent<MeshCollider>();
+        if (meshCollider != null)
+        {
+            meshCollider.sharedMesh = filter.mesh;
+        }
     }
 }

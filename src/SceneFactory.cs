@@ -57,15 +57,19 @@ public class SceneFactory
 		Dictionary<string, HotspotInfo> hotspotDictionary = ConfigController.Instance.GetHotspotData();
 		for (int i = 0; i < hotspotIDs.Length; i++)
 		{
-			// The catch also swallows any exception from CreateHotspot, logging it as a missing
-			// ID.
+			// A missing ID is logged as such; any other exception from CreateHotspot is logged as
+			// it is. Either way the hotspot is skipped.
 			try
 			{
 				hotspots.Add(HotspotFactory.CreateHotspot(hotspotIDs[i], hotspotDictionary[hotspotIDs[i]]));
 			}
-			catch
+			catch (KeyNotFoundException)
 			{
 				Debug.LogError(hotspotIDs[i] + " does not exist in hotspot dictionary");
+			}
+			catch (System.Exception e)
+			{
+				Debug.LogException(e);
 			}
 		}
 

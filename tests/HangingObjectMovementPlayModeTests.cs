@@ -107,5 +107,7 @@ public class HangingObjectMovementPlayModeTests
         // Resets movement first so leftover momentum does not carry into the next test's setup.
         scrollerBehaviour.ResetMovement();
         scrollerBehaviour.transform.localPosition = Vector3.zero;
+        Object.Destroy(scrollerBehaviour.gameObject);
+        Object.Destroy(Camera.main.gameObject);
     }
 }

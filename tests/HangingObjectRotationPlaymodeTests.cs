@@ -38,8 +38,7 @@ public class HangingObjectRotationPlaymodeTests
         // a speed per second.
         Assert.AreEqual(planeAngle * Time.deltaTime, rotationObjectTransform.localEulerAngles.z, .001f);
 
-        // Resets the rotation so later tests are not affected. The objects made in setup are never
-        // destroyed.
+        // Resets the rotation so later tests are not affected.
         rotatorBehaviour.RotateAroundFaceNormal(0);
     }
 
@@ -101,5 +100,7 @@ public class HangingObjectRotationPlaymodeTests
 
     [TearDown]
     public void CleanUp()
-    { }
+    {
+        Object.Destroy(rotationObjectTransform.parent.gameObject);
+    }
 }
