@@ -91,11 +91,10 @@ public class AccordionComponent : MenuComponent
                 o.AuthorTxt = data.company;
                 o.DescriptionTxt = data.summary;
                 o.TourSprite = data.spriteLogo;
-                int iterator = i;
                 int tour_id = data.tour_id;
                 o.ExpandAction = delegate
                 {
-                    m_ExpandedTourIndex = iterator;
+                    m_ExpandedTourIndex = -1;
                     // Tours are added before companies, so a rebuild keeps tours first and
                     // companies after them.
                     UpdateTourList(SearchResults);
@@ -173,10 +172,9 @@ public class AccordionComponent : MenuComponent
                 o.TitleTxt = data.name;
                 o.DescriptionTxt = data.about_us;
                 o.CompanySprite = data.spriteLogo;
-                int iterator = i;
                 o.ExpandAction = delegate
                 {
-                    m_ExpandedCompanyIndex = iterator;
+                    m_ExpandedCompanyIndex = -1;
                     UpdateTourList(true);
                     UpdateCompanyList();
                 };

@@ -206,6 +206,7 @@ using UnityEngine;
     public void StartSearch (string searchString) {
       searchString = searchString.ToLower ();
       if (string.IsNullOrEmpty (searchString)) {
+        SortedDataList = new List<TourData> (TourDataList.data);
         ClearSearch ();
         return;
       }

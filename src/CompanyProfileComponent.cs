@@ -85,14 +85,13 @@ public class CompanyProfileComponent : MenuComponent
                 data.DescriptionTxt = tour.summary;
                 data.TourSprite = m_Company.spriteLogo;
 
-                var dataIndex = i;
                 var tourID = tour.tour_id;
 
-                // Expanding rebuilds the whole page through SetExpandIndex rather than changing
+                // Collapsing rebuilds the whole page through SetExpandIndex rather than changing
                 // one cell.
                 data.ExpandAction = () =>
                 {
-                    SetExpandIndex(dataIndex, editMode);
+                    SetExpandIndex(-1, editMode);
                 };
                 data.TakeTourAction = () =>
                 {

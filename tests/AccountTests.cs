@@ -452,6 +452,34 @@ public class AccountTests
     }
 
     [Test]
+    public void LocalSearch_ClearedShowsAllToursAgain()
+    {
+        Menu();
+        SignIn("uma", "User1234");
+        AccountManager.Instance.StartSearch("old");
+        AccountManager.Instance.StartSearch("");
+        CollectionAssert.AreEqual(new[] { "Mountain Museum", "Old Town Walk", "Harbour Plant" }, Titles("Accordion/ScrollPanel"));
+    }
+
+    [Test]
+    public void ExpandedTourAndCompany_CollapseOnTheirExpandButton()
+    {
+        Menu();
+        SignIn("uma", "User1234");
+        Cells<TourScrollerEntry>("Accordion/ScrollPanel")[0].ExpandBtn.onClick.Invoke();
+        Cells<TourScrollerExpandedEntry>("Accordion/ScrollPanel")[0].ExpandBtn.onClick.Invoke();
+        Assert.IsEmpty(Cells<TourScrollerExpandedEntry>("Accordion/ScrollPanel"));
+
+        Enter("TopBar/NavigationButtons/SearchField", "coastal");
+        Click("TopBar/NavigationButtons/SearchField/SearchBtn");
+        Wait();
+        Cells<CompanyScrollerEntry>("Accordion/ScrollPanel")[0].ExpandBtn.onClick.Invoke();
+        Wait();
+        Cells<CompanyScrollerExpandedEntry>("Accordion/ScrollPanel")[0].ExpandBtn.onClick.Invoke();
+        Assert.IsEmpty(Cells<CompanyScrollerExpandedEntry>("Accordion/ScrollPanel"));
+    }
+
+    [Test]
     public void TakeTour_SetsTheTourIndexCountsThePlayAndAsksForTheTourScene()
     {
         Menu();
