@@ -256,12 +256,12 @@ public class CompanyProfileComponent : MenuComponent
         {
             m_LogoPath = paths[0];
 
-            // The WWW is not yielded, so the texture is read from a local file path straight after
-            // creation.
-            var www = new WWW(paths[0]);
-            Rect rec = new Rect(0, 0, www.texture.width, www.texture.height);
+            // The file is read and decoded at once, so the preview shows the chosen image.
+            var texture = new Texture2D(2, 2);
+            texture.LoadImage(System.IO.File.ReadAllBytes(paths[0]));
+            Rect rec = new Rect(0, 0, texture.width, texture.height);
             // Pivot at the centre of the full image.
-            return Sprite.Create(www.texture, rec, new Vector2(0.5f, 0.5f));
+            return Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f));
         }
         return null;
     }
@@ -274,9 +274,10 @@ public class CompanyProfileComponent : MenuComponent
         {
             m_CoverPath = paths[0];
 
-            var www = new WWW(paths[0]);
-            Rect rec = new Rect(0, 0, www.texture.width, www.texture.height);
-            return Sprite.Create(www.texture, rec, new Vector2(0.5f, 0.5f));
+            var texture = new Texture2D(2, 2);
+            texture.LoadImage(System.IO.File.ReadAllBytes(paths[0]));
+            Rect rec = new Rect(0, 0, texture.width, texture.height);
+            return Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f));
         }
         return null;
     }

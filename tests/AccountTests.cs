@@ -519,6 +519,21 @@ public class AccountTests
     }
 
     [Test]
+    public void CompanyPage_OpensForACompanyWithoutACover()
+    {
+        Menu();
+        SignIn("uma", "User1234");
+        Enter("TopBar/NavigationButtons/SearchField", "coastal");
+        Click("TopBar/NavigationButtons/SearchField/SearchBtn");
+        Wait();
+        CompanyData company = AccountManager.Instance.CompanySearchResultsList[0];
+        company.spriteBackground = null;
+        UIManager.Instance.MainMenu.ShowCompanyPagePanel(company, false);
+
+        Assert.AreEqual("Coastal Industries", Cells<EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry>("CompanyPanel/CompanyPageScrollView")[0].CompanyName.text);
+    }
+
+    [Test]
     public void CompanyPageEdit_SendsNameAndLogoAndShowsThePageAgain()
     {
         Menu();
@@ -537,6 +552,7 @@ public class AccountTests
         File.WriteAllBytes(logo, new Texture2D(3, 2).EncodeToPNG());
         SFB.StandaloneFileBrowser.NextOpenPaths = new[] { logo };
         header.ChangeCompanyLogoBtn.onClick.Invoke();
+        Assert.AreEqual(new Vector2(3, 2), header.CompanyLogo.sprite.rect.size);
         Cells<EnhancedUI.EnhancedScroller.CompanyPageUpdateButtonEntry>("CompanyPanel/CompanyPageScrollView")[0].UpdateCompanyData.onClick.Invoke();
         Wait();
 

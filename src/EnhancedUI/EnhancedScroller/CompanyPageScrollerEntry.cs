@@ -105,9 +105,13 @@ namespace EnhancedUI.EnhancedScroller
 
 		private void UpdateCoverImageSize()
 		{
-			// The cover sprite must be set. A 1920-pixel-wide screen and a 1200x400 sprite give a
-			// height of 1920 / 1200 * 400 = 640, which keeps the sprite's proportions.
-			CompanyCoverImage.rectTransform.sizeDelta = new Vector2(0, (Screen.width / CompanyCoverImage.sprite.rect.width) * CompanyCoverImage.sprite.rect.height);
+			// A company without a cover keeps the image's size. A 1920-pixel-wide screen and a
+			// 1200x400 sprite give a height of 1920 / 1200 * 400 = 640, which keeps the sprite's
+			// proportions.
+			if (CompanyCoverImage.sprite != null)
+			{
+				CompanyCoverImage.rectTransform.sizeDelta = new Vector2(0, (Screen.width / CompanyCoverImage.sprite.rect.width) * CompanyCoverImage.sprite.rect.height);
+			}
 			// worldPositionStays is true, so the image keeps its world placement when re-parented.
 			CompanyCoverImage.transform.SetParent(CompanyCover.transform, true);
 		}
