@@ -33,5 +33,6 @@ public class CanvasSampleOpenFileImage : MonoBehaviour, IPointerDownHandler
 		// The texture is read only after the download has completed.
 		yield return loader;
 		output.texture = loader.texture;
+		loader.Dispose();
 	}
 }

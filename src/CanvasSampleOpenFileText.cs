@@ -33,5 +33,6 @@ public class CanvasSampleOpenFileText : MonoBehaviour, IPointerDownHandler
 		// The text is read only after the download has completed.
 		yield return loader;
 		output.text = loader.text;
+		loader.Dispose();
 	}
 }

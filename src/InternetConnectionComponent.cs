@@ -93,6 +93,7 @@ public class InternetConnectionComponent : MenuComponent
 			// Hide panel
 			PanelObj.SetActive(false);
 			IsDisconnected = false;
+			m_Timer = 0;
 		}
 		else
 		{

@@ -240,10 +240,10 @@ public class MainMenu : Menu
     /* Shows the Sign In Panel, clears fields if it wasn't showing before */
     public void ShowSignInPanel()
     {
+        // Read before HideAllPanels, which deactivates the panel.
+        bool wasShowing = m_SignInPanel.PanelObj.activeSelf;
         HideAllPanels();
-        // Checked after HideAllPanels, which has already deactivated the panel, so this is true
-        // unless BlockHidding kept it on.
-        if (!m_SignInPanel.PanelObj.activeSelf)
+        if (!wasShowing)
         {
             m_SignInPanel.ClearFields();
         }

@@ -707,7 +707,7 @@ public class UserAccessPanelComponent : MenuComponent
             return;
 
         for (int i = 0; i < m_UsersDataToBeAdded.Count; i++)
-            if (m_UsersDataToBeAdded[i].username == m_UserInfo)
+            if (m_UsersDataToBeAdded[i].username == m_UserInfo || m_UsersDataToBeAdded[i].email == m_UserInfo)
             {
                 m_NoSuchUserErrorText.text = m_UserInfo + " is already in the list.";
                 m_NoSuchUserErrorText.gameObject.SetActive(true);
@@ -715,7 +715,7 @@ public class UserAccessPanelComponent : MenuComponent
             }
 
         for (int i = 0; i < AccountManager.Instance.UsersWithAccessToTour.Count; i++)
-            if (AccountManager.Instance.UsersWithAccessToTour[i].username == m_UserInfo)
+            if (AccountManager.Instance.UsersWithAccessToTour[i].username == m_UserInfo || AccountManager.Instance.UsersWithAccessToTour[i].email == m_UserInfo)
             {
                 m_NoSuchUserErrorText.text = m_UserInfo + " has already access.";
                 m_NoSuchUserErrorText.gameObject.SetActive(true);

@@ -3,7 +3,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         readonly UnityWebRequest request;
 
@@ -19,6 +19,8 @@ namespace UnityEngine
         public string error => request.isDone && request.result != UnityWebRequest.Result.Success ? request.error : null;
         public byte[] bytes => request.isDone ? request.downloadHandler.data : new byte[0];
         public string text => request.isDone ? request.downloadHandler.text : "";
+
+        public void Dispose() { request.Dispose(); }
 
         public Texture2D texture
         {
