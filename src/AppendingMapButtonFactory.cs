@@ -62,15 +62,16 @@ class AppendingMapButtonFactory : IMapButtonFactory
     //Give new MapButtonCommonPropertiesData with overridden specificMapButtonProperties
     public MapButtonCommonPropertiesData OverriddeCommonMapButtonProperties(MapButtonCommonPropertiesData specificMapButtonProperties, MapButtonCommonPropertiesData generalMapButtonProperties)
     {
-        // The merged copy starts from the general properties; if specific properties exist, all
-        // five fields are taken from them wholesale, including null or default values.
+        // The merged copy starts from the general properties; colours and type that the button
+        // leaves unset keep the general values, while is_hidable and button_press_movement are
+        // always taken from the button.
         MapButtonCommonPropertiesData result = new MapButtonCommonPropertiesData(generalMapButtonProperties);
 
         if (specificMapButtonProperties != null)
         {
-            result.default_colors = specificMapButtonProperties.default_colors;
-            result.marked_colors = specificMapButtonProperties.marked_colors;
-            result.button_type = specificMapButtonProperties.button_type;
+            result.default_colors = specificMapButtonProperties.default_colors ?? result.default_colors;
+            result.marked_colors = specificMapButtonProperties.marked_colors ?? result.marked_colors;
+            result.button_type = specificMapButtonProperties.button_type ?? result.button_type;
             result.is_hidable = specificMapButtonProperties.is_hidable;
             result.button_press_movement = specificMapButtonProperties.button_press_movement;
         }

@@ -18,6 +18,7 @@ public class ArmHUDMapButtonController : MonoBehaviour
     public void Initialize()
     {
         buttonPanelTransform = transform;
+        mapData = ConfigController.Instance.GetMapData();
         AddEvents();
     }
 
@@ -29,8 +30,7 @@ public class ArmHUDMapButtonController : MonoBehaviour
 
     private void AddButtonToggleEvents()
     {
-        // mapData is never assigned here, so this reads Length on a null array when called from
-        // Awake.
+        // One button per map of the tour config, which must be loaded before the component wakes.
         for (int i = 0; i < mapData.Length; i++)
         {
         }

@@ -56,9 +56,9 @@ public class InMapButtonFactory : IMapButtonFactory
                                             new MapButtonCommonPropertiesData(generalMapButtonProperties);
         if (specificMapButtonProperties != null)
         {
-            overriddenCommonMapButtonProperties.default_colors = specificMapButtonProperties.default_colors;
-            overriddenCommonMapButtonProperties.marked_colors = specificMapButtonProperties.marked_colors;
-            overriddenCommonMapButtonProperties.button_type = specificMapButtonProperties.button_type;
+            overriddenCommonMapButtonProperties.default_colors = specificMapButtonProperties.default_colors ?? overriddenCommonMapButtonProperties.default_colors;
+            overriddenCommonMapButtonProperties.marked_colors = specificMapButtonProperties.marked_colors ?? overriddenCommonMapButtonProperties.marked_colors;
+            overriddenCommonMapButtonProperties.button_type = specificMapButtonProperties.button_type ?? overriddenCommonMapButtonProperties.button_type;
             overriddenCommonMapButtonProperties.is_hidable = specificMapButtonProperties.is_hidable;
             overriddenCommonMapButtonProperties.button_press_movement = specificMapButtonProperties.button_press_movement;
         }

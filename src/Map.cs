@@ -138,7 +138,7 @@ public class Map : IMapSection
 	{
 		mapTransformComponent = new MapTransformComponent(go.transform);
 		if (GetMapType() == 0)
-			mapTransformComponent.AddRotationNotification(NotifyRotation);
+			mapTransformComponent.AddRotationNotification(() => NotifyRotation?.Invoke());
 	}
 
     public MapCameraData GetMapCameraData()

@@ -42,7 +42,7 @@ public class MapButtonsController : MonoBehaviour
         // Checked before incrementing, so the event fires only on the transition from zero to one.
         if (AnyButtonPressStarted())
         {
-            AnyButtonInteracted();
+            AnyButtonInteracted?.Invoke();
         }
         IncreaseInteractedButtonCount();
     }
@@ -63,7 +63,7 @@ public class MapButtonsController : MonoBehaviour
         // one) is released.
         if (AllButtonsReleased())
         {
-            NoButtonInteracted();
+            NoButtonInteracted?.Invoke();
         }
         DecreaseInteractedButtonCount();
     }

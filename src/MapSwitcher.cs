@@ -128,7 +128,7 @@ public class MapSwitcher
 
     private bool NewMapIsDifferent(int mapType, int mapIndex)
     {
-        return !CurrentMap.Equals(maps[mapType][mapIndex]);
+        return !CurrentMap.Equals(maps[FlowchartExists() ? mapType : 0][mapIndex]);
     }
 
     /// <summary>

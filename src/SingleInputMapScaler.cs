@@ -32,8 +32,9 @@ public class SingleInputMapScaler
 
 		CurrentScale = mapObjectParentTransform.localScale.x;
 
-		// Base value 1 means scale 1, regardless of the parent's starting scale read above.
-		scaleFunctionBaseValue = 1;
+		// The scale is the square of the base value, so the first change continues from the
+		// parent's starting scale read above.
+		scaleFunctionBaseValue = Mathf.Sqrt(CurrentScale);
 
 		this.minScale = minScale;
 		this.maxScale = maxScale;

@@ -83,7 +83,7 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     protected override PanelUI BuildMapPanelUI(List<List<Map>> maps)
     {
         VRToggleButtonUI[] buttons = BuildMapPanelButtons();
-        GameObject buttonsParent = mapPanelUIObject.transform.Find("Buttons").gameObject;
+        GameObject buttonsParent = mapPanelUIObject.transform.Find("PersistentContent").Find("Buttons").gameObject;
         // The button objects already exist in the scene under PersistentContent/Buttons, so
         // nothing is instantiated here.
         new VRToggleMenuUI(buttonsParent, buttons, true, true);
@@ -100,15 +100,14 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
             // same option index.
             MapMenuOptionToggledEvent toggleEvent = new MapMenuOptionToggledEvent(i, true);
             GameObject buttonObject = buttons.GetChild(i).gameObject;
+            // The first option starts toggled on; the menu built over these buttons records it.
             mapMenuButtons[i] = new VRToggleButtonUI(buttonObject, null, onColors, offColors,
-                false, i);
+                i == 0, i);
             mapMenuButtons[i].AddPressEvent(() =>
             {
                 EventManager.Instance.TriggerEvent(toggleEvent);
             });
         }
-        // Toggles the first option on, so at least one child button must exist or index 0 throws.
-        mapMenuButtons[0].ChangeToggleState();
         return mapMenuButtons;
     }
 

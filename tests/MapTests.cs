@@ -1,8 +1,12 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Leap.Unity.Interaction;
 using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.TestTools;
 using UnityEngine.UI;
 
 public class MapTests
@@ -14,7 +18,7 @@ public class MapTests
            "elements": {"in_map_area_buttons": {"default_properties": {
                "default_colors": {"base_color": {"r": 1, "g": 1, "b": 1, "a": 1}},
                "marked_colors": {"base_color": {"r": 0, "g": 0, "b": 1, "a": 1}}},
-             "collection": [{"sceneID": "Entrance"}, {"sceneID": "Hall"}]},
+             "collection": [{"sceneID": "Entrance"}, {"sceneID": "Hall", "default_properties": {"button_type": "flowsheet"}}]},
              "toggling_elements": [{"name": "trees"}]},
            "sections": [{"name": "Level 1", "id": "level1", "elements": {"toggling_elements": [{"name": "pipes"}]}}]}],
          "map_panel_selection_buttons": {"section_buttons": [{"name": "Surface", "sections_hierarchy_array": [[0]]}],
@@ -176,6 +180,30 @@ public class MapTests
     }
 
     [Test]
+    public void MapTellsItsRotationsToListenersAddedLater()
+    {
+        campus = BuildMap(CampusJson, CampusModel());
+        int rotations = 0;
+        campus.NotifyRotation += () => rotations++;
+        campus.IsActive = true;
+
+        campus.RotateMap(Vector2.up, Vector3.right);
+        Frames.Run(1);
+        Assert.Greater(rotations, 0);
+    }
+
+    [Test]
+    public void MapZoomGoesOnFromTheScaleOfItsView()
+    {
+        Transform view = TestSetup.Child<Transform>(mapsParent.transform, "Campus").transform;
+        view.localScale = 2f * Vector3.one;
+        campus = BuildMap(CampusJson, CampusModel());
+
+        campus.ScaleMap(Vector3.zero, 0.1f);
+        Assert.AreEqual(2.2928f, view.localScale.x, 0.0001f);
+    }
+
+    [Test]
     public void MapModeShowsTheMapsThroughTheMapCameraInDirectionalLight()
     {
         MapController mapController = Desktop(true, true);
@@ -240,6 +268,17 @@ public class MapTests
         Assert.False(conveyor.IsActive);
         Click(canvas, "MapPanel/PathSelectionPanel/Buttons", 0);
         Assert.True(conveyor.IsActive);
+    }
+
+    [Test]
+    public void PathChoiceInATourWithoutPathsFallsBackToItsMap()
+    {
+        Desktop(true, false);
+
+        EventManager.Instance.TriggerEvent(new MapToggledEvent((int)MapType.Path, 0, true));
+        Assert.False(campus.IsActive);
+        EventManager.Instance.TriggerEvent(new MapToggledEvent((int)MapType.Path, 0, true));
+        Assert.True(campus.IsActive);
     }
 
     [Test]
@@ -399,6 +438,8 @@ public class MapTests
         TestSetup.Child<Transform>(panel.transform, "PersistentContent/Rotation/Buttons/Level").GetComponent<InteractionToggle>().Press();
         Assert.AreEqual(MapPositioning.Level, conveyor.MapOrientation);
         Assert.AreEqual(90f, view.eulerAngles.x, 0.001f);
+        conveyor.PositionMap(vrCamera.transform);
+        Assert.True(new Vector3(0, 0.6f, 0.5f) == container.position);
 
         InteractionButton zoomIn = TestSetup.Child<Transform>(panel.transform, "PersistentContent/Zoom/Buttons/ZoomIn").GetComponent<InteractionButton>();
         zoomIn.Press();
@@ -406,6 +447,42 @@ public class MapTests
         zoomIn.Unpress();
         Assert.AreEqual(1.1025f, view.localScale.x, 0.0001f);
         Assert.AreEqual("110%", TestSetup.Child<Transform>(panel.transform, "PersistentContent/Zoom/ScaleCanvas").GetComponent<Text>().text);
+    }
+
+    [Test]
+    public void VRMapPanelOptionsAreItsPersistentButtons()
+    {
+        GameObject panel = new GameObject("MapMenu");
+        TestSetup.Child<Transform>(panel.transform, "SubMenus/MapSelection");
+        TestSetup.Child<Transform>(panel.transform, "SubMenus/MapTransform");
+        foreach (string option in new[] { "MapToggle", "PathToggle" })
+        {
+            GameObject toggle = TestSetup.Child<Transform>(panel.transform, "PersistentContent/Buttons/" + option, typeof(InteractionToggle), typeof(SimpleInteractionGlow));
+            TestSetup.Child<Transform>(toggle.transform, "Icon", typeof(Image));
+        }
+        List<int> options = new List<int>();
+        EventManager.Instance.AddListener<MapMenuOptionToggledEvent>(e => options.Add(e.MapMenuOptionIndex));
+
+        MapPanelUIFactory factory = new VRMapPanelUIFactory(panel);
+        Assert.NotNull(factory.Build(MapPanelUIType.MapPanel));
+        InteractionToggle mapToggle = TestSetup.Child<Transform>(panel.transform, "PersistentContent/Buttons/MapToggle").GetComponent<InteractionToggle>();
+        Assert.True(mapToggle.isToggled);
+        TestSetup.Child<Transform>(panel.transform, "PersistentContent/Buttons/PathToggle").GetComponent<InteractionToggle>().Press();
+        Assert.AreEqual(new[] { 1 }, options);
+        Assert.False(mapToggle.isToggled);
+    }
+
+    [UnityTest]
+    public IEnumerator ArmHUDWakesOnTheMapsOfTheLoadedTour()
+    {
+        List<string> exceptions = new List<string>();
+        Action<string, LogType> onLogged = (message, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        yield return ConfigController.Instance.GetConfigFile(Path.Combine(Application.streamingAssetsPath, "Config/tour_config.json"));
+
+        Debug.Logged += onLogged;
+        new GameObject("ArmHUD").AddComponent<ArmHUDMapButtonController>();
+        Debug.Logged -= onLogged;
+        Assert.IsEmpty(exceptions);
     }
 
     [Test]
@@ -445,6 +522,7 @@ public class MapTests
         mapController.SetMapModeActive(true);
         Assert.AreEqual(Color.white, entrance.color);
 
+        // Hall sets only its type; its colours come from the collection.
         TestSetup.Child<Transform>(buttons.transform, "hall").GetComponent<Button>().onClick.Invoke();
         mapController.SetMapModeActive(false);
         mapController.SetMapModeActive(true);
