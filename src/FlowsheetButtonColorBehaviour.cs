@@ -26,6 +26,8 @@ public class FlowsheetButtonColorBehaviour : MonoBehaviour, IPointerDownHandler,
     private Color pressedColor;
 
     private bool isBlinking;
+    private Color color1;
+    private Color color2;
 
     private Coroutine blinkRoutine;
     private void Awake()
@@ -50,7 +52,7 @@ public class FlowsheetButtonColorBehaviour : MonoBehaviour, IPointerDownHandler,
         // is called.
         if (isBlinking)
         {
-            blinkRoutine = StartCoroutine(BlinkButton(new Color(0, 0, 0, 0), new Color(0.3f,0.6f,0.6f,0.4f)));
+            blinkRoutine = StartCoroutine(BlinkButton(color1, color2));
         }
     }
     public void OnPointerDown(PointerEventData eventData)
@@ -87,6 +89,8 @@ public class FlowsheetButtonColorBehaviour : MonoBehaviour, IPointerDownHandler,
     public void Blink(Color color1, Color color2)
     {
         isBlinking = true;
+        this.color1 = color1;
+        this.color2 = color2;
     }
 
     private IEnumerator BlinkButton(Color color1, Color color2)

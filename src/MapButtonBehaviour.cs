@@ -106,8 +106,8 @@ public class MapButtonBehaviour : MonoBehaviour
 
 		float transparencyValue = 1.0f;
 		float easeValue = 0.0f;
-		// Alpha moves between 1 and 0.5 over 0.33 s; halfway it is 0.75. The loop may end just
-		// short of the final value, since it exits once the end time is passed.
+		// Alpha moves between 1 and 0.5 over 0.33 s; halfway it is 0.75. The final value is set
+		// once the end time is passed.
 		while (Time.realtimeSinceStartup < endTime)
 		{
 			easeValue = Mathf.InverseLerp(startTime, endTime, Time.realtimeSinceStartup);
@@ -123,6 +123,7 @@ public class MapButtonBehaviour : MonoBehaviour
 			// Jump to the next frame.
 			yield return null;
 		}
+		SetTransparencyValue(becomingTransparent ? 0.5f : 1.0f);
 	}
 
 	private void SetTransparencyValue(float value)

@@ -156,9 +156,7 @@ public class MapCameraBehaviour : MonoBehaviour
     {
         const float zoomMaxDistance = 50f;
         Vector3 yon = cameraTransform.position + (mapTransform.forward * v * Time.deltaTime);
-        // The limit is tested against a full step of v, not the per-frame step that is actually
-        // applied.
-        if ((cameraTransform.position + (mapTransform.forward * v)).magnitude < zoomMaxDistance)
+        if (yon.magnitude < zoomMaxDistance)
         {
             cameraTransform.position = yon;
         }

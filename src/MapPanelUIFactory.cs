@@ -127,8 +127,8 @@ public class MapPanelUIFactory
                 mapPanelButton.SetActive(false);
         }
 
-        // With no paths, the path button takes the map button's position.
-        if (maps[(int)MapType.Path].Count == 0)
+        // With no maps, the path button takes the map button's position.
+        if (maps[(int)MapType.Map].Count == 0)
             mapPanelButtons[(int)MapType.Path].GetGameObject().GetComponent<RectTransform>().anchoredPosition3D = mapPanelButtons[(int)MapType.Map].GetGameObject().GetComponent<RectTransform>().anchoredPosition3D;
         
         return mapPanelButtons;

@@ -5,8 +5,8 @@ public class MapSizeMeasurer : MonoBehaviour
     public GameObject mapObject;
 
     /// <summary>
-    /// A default Bounds starts at the origin with zero size, so the measured box always contains
-    /// the world origin.
+    /// Starts at the map object's position with zero size, so the measured box holds that point
+    /// and the map's renderers.
     /// </summary>
     private Bounds bounds = new Bounds();
     float height;
@@ -15,6 +15,7 @@ public class MapSizeMeasurer : MonoBehaviour
 
     void Start()
     {
+        bounds = new Bounds(mapObject.transform.position, Vector3.zero);
         ExtendBounds(mapObject);
         GetTotalSize();
     }
