@@ -619,15 +619,10 @@ public class AccountTests
     [Test]
     public void AppUpdateCheck_WithTheUpdateHostUnreachableOffersNoUpdate()
     {
-        List<LogType> logged = new List<LogType>();
-        Action<string, LogType> onLogged = (message, type) => logged.Add(type);
         UnityWebRequest.HostMap.Remove("app.tourupdates.example");
-        Debug.Logged += onLogged;
-        StartMenuScene();
-        Wait();
-        Debug.Logged -= onLogged;
 
-        Assert.IsFalse(logged.Contains(LogType.Exception) || Shown("TopBar/Account/SettingsDropdown/UpdateDot"));
+        Assert.IsEmpty(TestSetup.ExceptionsLoggedBy(() => { StartMenuScene(); Wait(); }));
+        Assert.IsFalse(Shown("TopBar/Account/SettingsDropdown/UpdateDot"));
         Assert.IsTrue(Shown("SignInPanel"));
     }
 

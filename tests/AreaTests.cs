@@ -271,15 +271,14 @@ public class AreaTests
         Resources.Content["Prefabs/VRHotspot"] = button;
         new GameObject("VRCamera").AddComponent<Camera>();
         TestSetup.CreateSceneObject<MathManager>(("ovrCamera", camera.transform));
-        List<string> exceptions = new List<string>();
-        System.Action<string, LogType> onLogged = (message, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-        Debug.Logged += onLogged;
 
-        HotspotController controller = new HotspotController();
-        controller.InitializeHotspotButtons(2);
-        controller.EnableHotspot(1);
-        Frames.Run(2);
-        Debug.Logged -= onLogged;
+        List<string> exceptions = TestSetup.ExceptionsLoggedBy(() =>
+        {
+            HotspotController controller = new HotspotController();
+            controller.InitializeHotspotButtons(2);
+            controller.EnableHotspot(1);
+            Frames.Run(2);
+        });
 
         Assert.AreEqual(2, hotspots.childCount);
         Assert.IsTrue(Button(1).gameObject.activeInHierarchy);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -475,14 +474,9 @@ public class MapTests
     [UnityTest]
     public IEnumerator ArmHUDWakesOnTheMapsOfTheLoadedTour()
     {
-        List<string> exceptions = new List<string>();
-        Action<string, LogType> onLogged = (message, type) => { if (type == LogType.Exception) exceptions.Add(message); };
         yield return ConfigController.Instance.GetConfigFile(Path.Combine(Application.streamingAssetsPath, "Config/tour_config.json"));
 
-        Debug.Logged += onLogged;
-        new GameObject("ArmHUD").AddComponent<ArmHUDMapButtonController>();
-        Debug.Logged -= onLogged;
-        Assert.IsEmpty(exceptions);
+        Assert.IsEmpty(TestSetup.ExceptionsLoggedBy(() => new GameObject("ArmHUD").AddComponent<ArmHUDMapButtonController>()));
     }
 
     [Test]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using NUnit.Framework;
@@ -68,6 +69,19 @@ public static class TestSetup
             FindField(target.GetType(), field).SetValue(target, value);
         }
         return target;
+    }
+
+    /// <summary>
+    /// The messages of the exceptions logged while action runs.
+    /// </summary>
+    public static List<string> ExceptionsLoggedBy(Action action)
+    {
+        List<string> exceptions = new List<string>();
+        Action<string, LogType> onLogged = (message, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        Debug.Logged += onLogged;
+        action();
+        Debug.Logged -= onLogged;
+        return exceptions;
     }
 
     /// <summary>
