@@ -408,16 +408,16 @@ public class CompanyProfileComponent : MenuComponent
     /// </summary>
     void EnableDisableTour(bool status, int tourID)
     {
-        int yay;
+        int isActive;
         if (status)
         {
-            yay = 1;
+            isActive = 1;
         }
         else
         {
-            yay = 0;
+            isActive = 0;
         }
-        ServerManager.Instance.UpdateTourEnableDisableOption(tourID, yay);
+        ServerManager.Instance.UpdateTourEnableDisableOption(tourID, isActive);
     }
 
     void SetTourToSelectedUsers(bool status, int tourID)
