@@ -22,7 +22,7 @@ public class ApplicationSettingsComponent : MenuComponent
 
         // GetComponentsInChildren includes inactive children only if asked; as called here,
         // children inactive at construction are skipped.
-        RectTransform[] components = (RectTransform[])PanelObj.GetComponentsInChildren<RectTransform>();
+        RectTransform[] components = PanelObj.GetComponentsInChildren<RectTransform>();
 
         for (int i = 0; i < components.Length; i++)
         {

@@ -26,7 +26,7 @@ public class ChangePasswordPanelComponent : MenuComponent
         p_ParentMenu = menu;
 
         PanelObj = menu.gameObject.transform.Find("ChangePasswordPanel").gameObject;
-        RectTransform[] components = (RectTransform[])PanelObj.GetComponentsInChildren<RectTransform>();
+        RectTransform[] components = PanelObj.GetComponentsInChildren<RectTransform>();
 
         for (int i = 0; i < components.Length; i++)
         {

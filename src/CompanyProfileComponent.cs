@@ -27,7 +27,7 @@ public class CompanyProfileComponent : MenuComponent
 
         PanelObj = menu.gameObject.transform.Find("CompanyPanel").gameObject;
 
-        RectTransform[] components = (RectTransform[])PanelObj.GetComponentsInChildren<RectTransform>();
+        RectTransform[] components = PanelObj.GetComponentsInChildren<RectTransform>();
 
         for (int i = 0; i < components.Length; i++)
         {
