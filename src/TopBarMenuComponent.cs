@@ -775,9 +775,8 @@ public class UserAccessPanelComponent : MenuComponent
 
     private void AddUserAccessButton(UserData userData)
     {
-        var userdata = userData;
         // The list entry shows the email even though the variable is named username.
-        string username = userdata.email;
+        string username = userData.email;
 
         var tempUserAccessGameObject = GetUserAccessButton();
         tempUserAccessGameObject.transform.SetParent(m_UserScrollContentTransform);
@@ -789,18 +788,18 @@ public class UserAccessPanelComponent : MenuComponent
         // destroyed later.
         SetMethod(tempUserAccessButton, () =>
         {
-            if (!m_UsersToBeRemoved.Contains(userdata))
+            if (!m_UsersToBeRemoved.Contains(userData))
             {
                 Debug.Log("User added to remove list");
                 tempUserAccessButton.image.color = m_OrangeColor;
-                m_UsersToBeRemoved.Add(userdata);
+                m_UsersToBeRemoved.Add(userData);
                 m_UsersToBeRemovedRectTransforms.Add(tempUserAccessGameObject.GetComponent<RectTransform>());
             }
             else
             {
                 Debug.Log("User removed from remove list");
                 tempUserAccessButton.image.color = Color.gray;
-                m_UsersToBeRemoved.Remove(userdata);
+                m_UsersToBeRemoved.Remove(userData);
                 m_UsersToBeRemovedRectTransforms.Remove(tempUserAccessGameObject.GetComponent<RectTransform>());
             }
         });
