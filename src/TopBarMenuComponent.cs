@@ -775,12 +775,12 @@ public class UserAccessPanelComponent : MenuComponent
 
     private void AddUserAccessButton(UserData userData)
     {
-        // The list entry shows the email even though the variable is named username.
-        string username = userData.email;
+        // The list entry shows the user's email.
+        string email = userData.email;
 
         var tempUserAccessGameObject = GetUserAccessButton();
         tempUserAccessGameObject.transform.SetParent(m_UserScrollContentTransform);
-        tempUserAccessGameObject.GetComponentInChildren<Text>().text = username;
+        tempUserAccessGameObject.GetComponentInChildren<Text>().text = email;
 
         Button tempUserAccessButton = tempUserAccessGameObject.GetComponent<Button>();
         // Clicking toggles the user in or out of the removal set: orange means selected, gray
