@@ -134,17 +134,15 @@ public class MainMenu : Menu
 
     public void TestCompanyPageTourList(bool editMode)
     {
-        CompanyData c = AccountManager.Instance.Company.company; 
-        m_CompanyProfilePanel.ShowCompanyPanel(c, editMode);
+        m_CompanyProfilePanel.ShowCompanyPanel(AccountManager.Instance.Company.company, editMode);
     }
 
     public void ShowCompanyPagePanel(CompanyData companyData, bool editMode)
     {
-        CompanyData c = companyData;
         // Every Show method hides the others first, so at most one listed panel and the blur are
         // showing at once.
         HideAllPanels();
-        m_CompanyProfilePanel.ShowCompanyPanel(c, editMode);
+        m_CompanyProfilePanel.ShowCompanyPanel(companyData, editMode);
         m_BlurPanelBtn.gameObject.SetActive(true);
     }
 
