@@ -362,10 +362,9 @@ public class CompanyProfileComponent : MenuComponent
         m_TourScroller.RemoveAllItems();
         m_TourScroller.Clear();
 
-        CompanyData company = m_Company;
         var data = new EnhancedUI.EnhancedScroller.CompanyPageScrollerData();
 
-        data.CompanyData = company;
+        data.CompanyData = m_Company;
         data.CellView = Resources.Load<GameObject>("UI/CompanyPageEntry").GetComponent<EnhancedUI.EnhancedScroller.CompanyPageScrollerEntry>();
         // Header cell height is fixed in pixels, unlike the tour cells, which scale with the
         // screen.
@@ -458,11 +457,9 @@ public class CompanyProfileComponent : MenuComponent
         }
     }
 
-    void OpenUserAccessPanel(int tourId, string TourName)
+    void OpenUserAccessPanel(int tourId, string tourName)
     {
-        int id = tourId;
-        Debug.Log(id);
-        string tourName = TourName;
-        ((MainMenu)p_ParentMenu).ShowUserAccessPanel(id, tourName);
+        Debug.Log(tourId);
+        ((MainMenu)p_ParentMenu).ShowUserAccessPanel(tourId, tourName);
     }
 }
