@@ -41,7 +41,7 @@ public class AccordionComponent : MenuComponent
             else if (children[i].name == "SortDropdown")
             {
                 m_SortDropdown = children[i].GetComponent<Dropdown>();
-                m_SortDropdown.onValueChanged.AddListener((int iterator) => {
+                m_SortDropdown.onValueChanged.AddListener((int value) => {
                     // The handler reads the dropdown value rather than its argument; the value is
                     // cast to a sort type, so the option order has to match the enum.
                     SortList((AccountManager.SortType)m_SortDropdown.value);

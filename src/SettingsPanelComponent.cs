@@ -103,7 +103,7 @@ public class SettingsPanelComponent : MenuComponent
                 // option 3 fills in the phone code of CountryList[2]. The delegate reads
                 // m_PhoneCodeField when it runs, so the field only has to be found by the time the
                 // user changes the country.
-                m_CountryDropdown.onValueChanged.AddListener(delegate(int _) { if (_ == 0) return; m_PhoneCodeField.text = AccountManager.Instance.CountryList[_ - 1].country_phone_code; });
+                m_CountryDropdown.onValueChanged.AddListener(delegate(int option) { if (option == 0) return; m_PhoneCodeField.text = AccountManager.Instance.CountryList[option - 1].country_phone_code; });
 
             }
             else if (childObjects[i].name == "PhoneFieldCode")

@@ -123,7 +123,7 @@ public class SignUpPanelComponent : MenuComponent
                 m_CountryDropdown = childObjects[i].GetComponent<Dropdown>();
                 // Option 0 is the "no country" entry. Other options map to CountryList one place
                 // down: option 5 reads CountryList[4].
-                m_CountryDropdown.onValueChanged.AddListener(delegate(int _) { if (_ == 0) return; m_PhoneCodeField.text = AccountManager.Instance.CountryList[_-1].country_phone_code; });
+                m_CountryDropdown.onValueChanged.AddListener(delegate(int option) { if (option == 0) return; m_PhoneCodeField.text = AccountManager.Instance.CountryList[option-1].country_phone_code; });
 
             }
             else if (childObjects[i].name == "PhoneFieldCode")
