@@ -1,6 +1,6 @@
 /// <summary>
-/// One downloadable version. Version is System.Version, so version_number must parse, for example
-/// as "1.2.3".
+/// One downloadable version. Version is the project's own class, so version_number is an object,
+/// for example { "major": 1, "minor": 2, "maintenance": 0, "build": 0 }.
 /// </summary>
 public class VersionInfo
 {
