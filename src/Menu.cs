@@ -42,9 +42,9 @@ public class Menu : MonoBehaviour
         button.onClick.AddListener(action);
     }
 
-    public void SetMethod(Toggle button, UnityAction<bool> action)
+    public void SetMethod(Toggle toggle, UnityAction<bool> action)
     {
-        button.onValueChanged.RemoveAllListeners();
-        button.onValueChanged.AddListener(action);
+        toggle.onValueChanged.RemoveAllListeners();
+        toggle.onValueChanged.AddListener(action);
     }
 }
