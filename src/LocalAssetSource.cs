@@ -10,45 +10,38 @@ public class LocalAssetSource : AssetSourceInterface
     public string GetAssetsURL()
     {
         var directory = Application.streamingAssetsPath;
-        var path = Path.Combine(directory, "Config/assets_1_1_0.json");
-        return path;
+        return Path.Combine(directory, "Config/assets_1_1_0.json");
     }
 
     public string GetVideoURL(string key)
     {
         var directory = Application.streamingAssetsPath;
         // A key such as "intro.mp4" resolves to "<StreamingAssets>/Videos/intro.mp4".
-        var path = Path.Combine(directory, "Videos/" + key);
-        return path;
+        return Path.Combine(directory, "Videos/" + key);
     }
 
     public string GetMainConfigURL(string configPath)
     {
         var directory = Application.streamingAssetsPath;
-        var path = Path.Combine(directory, configPath);
-        return path;
+        return Path.Combine(directory, configPath);
     }
 
     public string GetUpdateConfigURL(string updateConfigPath)
     {
         var directory = Application.streamingAssetsPath;
-        var path = Path.Combine(directory, updateConfigPath);
-        return path;
+        return Path.Combine(directory, updateConfigPath);
     }
 
     public string GetMainAssetBundleURLFromJson(string path)
     {
         var directory = Application.streamingAssetsPath;
-        var combinedPath = Path.Combine(directory, path);
-        return combinedPath;
+        return Path.Combine(directory, path);
     }
 
     public string GetUpdateAssetBundleURL(string assetsJsonPath)
     {
         var directory = Application.streamingAssetsPath;
-        var combinedPath = Path.Combine(directory, assetsJsonPath);
-
-        return combinedPath;
+        return Path.Combine(directory, assetsJsonPath);
     }
 
     /// <summary>
@@ -57,8 +50,7 @@ public class LocalAssetSource : AssetSourceInterface
     private string CombineWithStreamingAssets(string path)
     {
         var directory = Application.streamingAssetsPath;
-        var combinedPath = Path.Combine(directory, path);
-        return combinedPath;
+        return Path.Combine(directory, path);
     }
 
     public string GetLQAssetBundleURL(string lqPath)

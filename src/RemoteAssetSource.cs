@@ -15,8 +15,7 @@ public class RemoteAssetSource : AssetSourceInterface
     public string GetAssetsURL()
     {
         var directory = Application.streamingAssetsPath;
-        var path = Path.Combine(directory, "dropboxassets.json");
-        return path;
+        return Path.Combine(directory, "dropboxassets.json");
     }
     
     public string GetVideoURL(string key)
