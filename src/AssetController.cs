@@ -283,9 +283,7 @@ public class AssetController : MonoBehaviour
     private void OnMainAssetBundleDownloadComplete(string url, AssetBundle downloadedBundle)
     {
         lastDownloadedAssetBundle = downloadedBundle;
-        AssetBundle specificBundle = downloadedBundle;
-        var name = specificBundle.name;
-        downloadedBundleDictionary[name] = lastDownloadedAssetBundle;
+        downloadedBundleDictionary[downloadedBundle.name] = lastDownloadedAssetBundle;
     }
 
     /// <summary>
@@ -293,8 +291,7 @@ public class AssetController : MonoBehaviour
     /// </summary>
     private void OnUpdateAssetBundleDownloadComplete(string url, AssetBundle downloadedBundle)
     {
-        AssetBundle specificBundle = downloadedBundle;
-        lastUsedSpecificBundle = specificBundle;
+        lastUsedSpecificBundle = downloadedBundle;
     }
 
     private void NotifyMainAssetBundlesDownloadComplete()

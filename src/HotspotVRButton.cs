@@ -73,9 +73,7 @@ public class HotspotVRButton : HotspotButton
 
     private void UpdateGazeTimer()
     {
-        var time = Time.deltaTime;
-
-        timer += time;
+        timer += Time.deltaTime;
     }
 
     private bool GazeTimerIsComplete()
