@@ -208,7 +208,7 @@ public class AssetController : MonoBehaviour
         string thumbnailUrl = assetSource.GetThumbnailUrl(thumbnailPath);
         // The thumbnail is always requested as version 1, so it is only fetched again when the
         // cache holds no version 1 copy.
-        yield return StartCoroutine(Downloader.Instance.DownloadAssetBundle(thumbnailUrl, (uint)1, OnThumbNailDownloadComplete));
+        yield return StartCoroutine(Downloader.Instance.DownloadAssetBundle(thumbnailUrl, 1, OnThumbNailDownloadComplete));
     }
 
     /*
