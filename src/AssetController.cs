@@ -238,18 +238,18 @@ public class AssetController : MonoBehaviour
     public IEnumerator DownloadLQAssetBundles()
     {
         var platformVersionPath = PlatformConfigurator.Instance.GetPlatformStringForAssetConfiguration();
-        var mainAssetsJson = assetsJson["AssetBundles"][platformVersionPath]["LQ"];
-        int bundleCount = mainAssetsJson.Count();
+        var lqAssetsJson = assetsJson["AssetBundles"][platformVersionPath]["LQ"];
+        int bundleCount = lqAssetsJson.Count();
         for (int i = 0; i < bundleCount; i++)
         {
 
             // Unlike the main loop, the number passed here is already one-based, e.g. 1 of 3 for
             // the first bundle.
             NotifyDownloadingLQBundle("Images", i + 1, bundleCount, totalBundlePhases);
-            var bundlePath = mainAssetsJson[i]["url"].ToString();
+            var bundlePath = lqAssetsJson[i]["url"].ToString();
             string bundleUrl = assetSource.GetLQAssetBundleURL(bundlePath);
 
-            uint bundleVersion = mainAssetsJson[i]["version"].ToObject<uint>();
+            uint bundleVersion = lqAssetsJson[i]["version"].ToObject<uint>();
             // LQ bundles share the main handler, so they land in the same dictionary and are
             // loaded by LoadAllDownloadedAssetsAsync.
             yield return StartCoroutine(Downloader.Instance.DownloadAssetBundle(bundleUrl, bundleVersion, OnMainAssetBundleDownloadComplete));
