@@ -110,9 +110,9 @@ public class HotspotVRButton : HotspotButton
         GetGazePointerDistance();
         // Both the projected-plane distance and the raw distance must pass for the pointer to
         // count as inside.
-        var b = GetGazePointerDistance() < distanceToBorder;
-        var b1 = IsPointerInActivationDistance();
-        return b && b1;
+        var isWithinBorder = GetGazePointerDistance() < distanceToBorder;
+        var isInActivationDistance = IsPointerInActivationDistance();
+        return isWithinBorder && isInActivationDistance;
     }
 
     private bool IsPointerInActivationDistance()
