@@ -73,9 +73,7 @@ public class HotspotVRButton : HotspotButton
 
     private void UpdateGazeTimer()
     {
-        var time = Time.deltaTime;
-
-        timer += time;
+        timer += Time.deltaTime;
     }
 
     private bool GazeTimerIsComplete()
@@ -112,9 +110,9 @@ public class HotspotVRButton : HotspotButton
         GetGazePointerDistance();
         // Both the projected-plane distance and the raw distance must pass for the pointer to
         // count as inside.
-        var b = GetGazePointerDistance() < distanceToBorder;
-        var b1 = IsPointerInActivationDistance();
-        return b && b1;
+        var isWithinBorder = GetGazePointerDistance() < distanceToBorder;
+        var isInActivationDistance = IsPointerInActivationDistance();
+        return isWithinBorder && isInActivationDistance;
     }
 
     private bool IsPointerInActivationDistance()
