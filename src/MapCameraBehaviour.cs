@@ -127,13 +127,13 @@ public class MapCameraBehaviour : MonoBehaviour
         const float minDownEulerAngle = 0f;
         cameraTransform.RotateAround(rotationCentre, mapTransform.forward, rotationInput.x * 0.01f);
         Vector3 rotationBackup = cameraTransform.localEulerAngles;
-        Vector3 temp = cameraTransform.localPosition;
+        Vector3 positionBackup = cameraTransform.localPosition;
         cameraTransform.RotateAround(rotationCentre, right, rotationInput.y * 0.01f);
         float dotUpMapNormal = (cameraTransform.eulerAngles.x + 180f) % 360f;
         if (cameraTransform.eulerAngles.x <= maxUpEulerAngle && cameraTransform.eulerAngles.x > minDownEulerAngle)
         {
             cameraTransform.localEulerAngles = rotationBackup;
-            cameraTransform.localPosition = temp;
+            cameraTransform.localPosition = positionBackup;
         }
     }
 
@@ -144,21 +144,21 @@ public class MapCameraBehaviour : MonoBehaviour
     public void Zoom(float v, Vector3 zoomCentre)
     {
         const float zoomMaxDistance = 50f;
-        Vector3 yon = (zoomCentre - cameraTransform.position) * v * Time.deltaTime;
-        Vector3 temp = cameraTransform.position + yon;
-        if (temp.magnitude < zoomMaxDistance)
+        Vector3 zoomMovement = (zoomCentre - cameraTransform.position) * v * Time.deltaTime;
+        Vector3 newPosition = cameraTransform.position + zoomMovement;
+        if (newPosition.magnitude < zoomMaxDistance)
         {
-            cameraTransform.position = temp;
+            cameraTransform.position = newPosition;
         }
     }
 
     public void ChangeAltitude(float v)
     {
         const float zoomMaxDistance = 50f;
-        Vector3 yon = cameraTransform.position + (mapTransform.forward * v * Time.deltaTime);
-        if (yon.magnitude < zoomMaxDistance)
+        Vector3 newPosition = cameraTransform.position + (mapTransform.forward * v * Time.deltaTime);
+        if (newPosition.magnitude < zoomMaxDistance)
         {
-            cameraTransform.position = yon;
+            cameraTransform.position = newPosition;
         }
     }
 
