@@ -129,7 +129,6 @@ public class MapCameraBehaviour : MonoBehaviour
         Vector3 rotationBackup = cameraTransform.localEulerAngles;
         Vector3 positionBackup = cameraTransform.localPosition;
         cameraTransform.RotateAround(rotationCentre, right, rotationInput.y * 0.01f);
-        float dotUpMapNormal = (cameraTransform.eulerAngles.x + 180f) % 360f;
         if (cameraTransform.eulerAngles.x <= maxUpEulerAngle && cameraTransform.eulerAngles.x > minDownEulerAngle)
         {
             cameraTransform.localEulerAngles = rotationBackup;
