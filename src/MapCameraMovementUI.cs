@@ -31,9 +31,8 @@ public class MapCameraMovementUI : MonoBehaviour, IPointerDownHandler, IBeginDra
 
     private void FindMagnitudeVectors(PointerEventData ped)
     {
-        var backButtonRectTransform = GetComponent<RectTransform>();
         Vector2 localP;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(backButtonRectTransform, ped.position, ped.pressEventCamera, out localP);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(), ped.position, ped.pressEventCamera, out localP);
         // Clamp to a 36-unit radius then normalize, giving length 0..1; e.g. local (72, 0) becomes
         // (1, 0).
         magnitudeVector = Vector2.ClampMagnitude(localP, 36) / 36;

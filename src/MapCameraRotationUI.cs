@@ -29,9 +29,8 @@ public class MapCameraRotationUI : MonoBehaviour, IPointerDownHandler, IBeginDra
 
     private void FindMagnitudeVectors(PointerEventData ped)
     {
-        var backButtonRectTransform = GetComponent<RectTransform>();
         Vector2 localP;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(backButtonRectTransform, ped.position, ped.pressEventCamera, out localP);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(), ped.position, ped.pressEventCamera, out localP);
         // Normalized to a 0..1 length within a 36-unit radius, as in movement.
         magnitudeVector = Vector2.ClampMagnitude(localP, 36) / 36;
     }
