@@ -69,7 +69,7 @@ public class InMapButtonFactory : IMapButtonFactory
     {
         if (PlatformConfigurator.Instance.ISVR)
         {
-            var buttonMaterial = GameObject.Find("CenterEyeAnchor").GetComponent<Camera>();
+            var camera = GameObject.Find("CenterEyeAnchor").GetComponent<Camera>();
             // Physics and interaction components must exist before InteractionButton is fetched
             // below, or GetComponent returns null.
             AddVRComponents(buttonObjectTransform.gameObject);
