@@ -51,8 +51,7 @@ public class HangingObjectRotationBehaviour : MonoBehaviour
 
     public void RotateAroundFaceNormal(float angle)
     {
-        Vector3 pointAround = faceNormalPoint;
-        RotateAroundFaceNormal(pointAround, angle);
+        RotateAroundFaceNormal(faceNormalPoint, angle);
     }
 
     public void RotateAroundFaceNormal(Vector3 pointAround, float angle)

@@ -182,8 +182,7 @@ public class MapRunner : MonoBehaviour
     {
         if (PlatformConfigurator.Instance.ISVR)
         {
-            GameObject menuToLoad = VRMainMenu;
-            vrMainMenuContainerUI = new VRMainMenuContainerUI(menuToLoad, mapController);
+            vrMainMenuContainerUI = new VRMainMenuContainerUI(VRMainMenu, mapController);
         }
         else
         {

@@ -124,11 +124,9 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     /// </summary>
     private VRToggleMenuUI BuildSectionSelectionMenu(Map map)
     {
-        VRToggleUI[] sectionButtons;
         // Section check boxes come first, then element group check boxes, and the menu indexes
         // them in that order.
-        VRToggleUI[] sectionSelectionButtons = BuildSectionSelectionPanelButtons(map);
-        sectionButtons = sectionSelectionButtons;
+        VRToggleUI[] sectionButtons = BuildSectionSelectionPanelButtons(map);
         GameObject sectionSelectionButtonsParent = GetButtonsParent().transform.Find("SectionSelection").gameObject;
         VRToggleMenuUI sectionButtonMenu =
             new VRToggleMenuUI(sectionSelectionButtonsParent, sectionButtons, false, true);
@@ -146,10 +144,8 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
         // 3-4 are groups.
         VRToggleCheckBox[] sectionSelectionButtons =
             new VRToggleCheckBox[map.GetSectionButtonCount() + map.GetElementButtonCount()];
-        VRToggleUI[] buttons = sectionSelectionButtons;
-        BuildButtonsForSections(buttons, map);
-        buttons = sectionSelectionButtons;
-        BuildButtonsForElements(buttons, map);
+        BuildButtonsForSections(sectionSelectionButtons, map);
+        BuildButtonsForElements(sectionSelectionButtons, map);
         return sectionSelectionButtons;
     }
 
@@ -310,9 +306,8 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     {
         VRToggleButtonUI[] mapToggleButtons = BuildMapSelectionPanelButtons(0, maps);
         GameObject mapSelectionButtonsParent = GetButtonsParent().transform.Find("MapSelection").gameObject;
-        VRToggleUI[] toggleUIButton = mapToggleButtons;
         VRToggleMenuUI mapSelectionButtonMenu =
-            new VRToggleMenuUI(mapSelectionButtonsParent, toggleUIButton, true, false);
+            new VRToggleMenuUI(mapSelectionButtonsParent, mapToggleButtons, true, false);
         mapSelectionButtonMenu.PositionButtons(
             FindButtonPositions(mapToggleButtons.Length, 3, 0.022f, -0.0575f, 0.086f, 0.0335f));
         return mapSelectionButtonMenu;
@@ -322,9 +317,8 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     {
         VRToggleButtonUI[] pathToggleButtons = BuildMapSelectionPanelButtons(1, maps);
         GameObject mapSelectionButtonsParent = GetButtonsParent().transform.Find("PathSelection").gameObject;
-        VRToggleUI[] toggleUIButton = pathToggleButtons;
         VRToggleMenuUI mapSelectionButtonMenu =
-            new VRToggleMenuUI(mapSelectionButtonsParent, toggleUIButton, true, false);
+            new VRToggleMenuUI(mapSelectionButtonsParent, pathToggleButtons, true, false);
         mapSelectionButtonMenu.PositionButtons(
             FindButtonPositions(pathToggleButtons.Length, 3, 0.022f, -0.0575f, 0.086f, 0.0335f));
         return mapSelectionButtonMenu;
