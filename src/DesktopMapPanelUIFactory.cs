@@ -37,18 +37,18 @@ public class DesktopMapPanelUIFactory : MapPanelUIFactory
                 }
             case MapPanelUIType.MapSelectionPanel:
                 {
-                    if (maps[0].Count > 0)
+                    if (maps[(int)MapType.Map].Count > 0)
                     {
-                        return BuildMapSelectionPanelUI(maps[0]);
+                        return BuildMapSelectionPanelUI(maps[(int)MapType.Map]);
                     }
                     return null;
                 }
 
             case MapPanelUIType.PathSelectionPanel:
                 {
-                    if (maps[1].Count > 0)
+                    if (maps[(int)MapType.Path].Count > 0)
                     {
-                        return BuildPathSelectionPanelUI(maps[1]);
+                        return BuildPathSelectionPanelUI(maps[(int)MapType.Path]);
                     }
                     return null;
                 }
@@ -56,11 +56,11 @@ public class DesktopMapPanelUIFactory : MapPanelUIFactory
                 {
                     // Uses the first map for sections, or falls back to the first path; the
                     // fallback throws if maps[1] is empty.
-                    if (maps[0].Count > 0)
+                    if (maps[(int)MapType.Map].Count > 0)
                     {
-                        return BuildSectionSelectionPanelUI(maps[0][0]);
+                        return BuildSectionSelectionPanelUI(maps[(int)MapType.Map][0]);
                     }
-                    return BuildSectionSelectionPanelUI(maps[1][0]);
+                    return BuildSectionSelectionPanelUI(maps[(int)MapType.Path][0]);
                 }
             case MapPanelUIType.MapControlsPanel:
                 {

@@ -88,7 +88,7 @@ public class Map : IMapSection
 		speedMultiplier = 1.0f;
 
 		// If the map is of type Level, it should also be Level when in VR. 
-		if (PlatformConfigurator.Instance.ISVR && GetMapType() == 0)
+		if (PlatformConfigurator.Instance.ISVR && GetMapType() == (int)MapType.Map)
 		{
 			MapOrientation = MapPositioning.Level;
 		}
@@ -137,7 +137,7 @@ public class Map : IMapSection
 	private void SetMapTransformComponent()
 	{
 		mapTransformComponent = new MapTransformComponent(go.transform);
-		if (GetMapType() == 0)
+		if (GetMapType() == (int)MapType.Map)
 			mapTransformComponent.AddRotationNotification(() => NotifyRotation?.Invoke());
 	}
 

@@ -295,7 +295,7 @@ public class MapPanelUIFactory
     {
         // The first argument is the map type sent in MapToggledEvent: 0 for maps here, 1 for paths
         // below.
-        ToggleButtonUI[] list = BuildMapSelectionPanelButtons(0,maps);
+        ToggleButtonUI[] list = BuildMapSelectionPanelButtons((int)MapType.Map,maps);
 
         ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(mapSelectionPanelUIObject.transform.Find("Buttons").gameObject, list, true);
 
@@ -306,7 +306,7 @@ public class MapPanelUIFactory
 
     protected PanelUI BuildPathSelectionPanelUI(List<Map> paths)
     {
-        ToggleButtonUI[] list = BuildMapSelectionPanelButtons(1,paths);
+        ToggleButtonUI[] list = BuildMapSelectionPanelButtons((int)MapType.Path,paths);
 
         ToggleButtonMenuUI buttonMenu = new ToggleButtonMenuUI(pathSelectionPanelUIObject.transform.Find("Buttons").gameObject, list, true);
 

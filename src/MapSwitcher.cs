@@ -66,7 +66,7 @@ public class MapSwitcher
         // flowchart check throws.
         ActiveMapIndicesPerType = new int[2];
         // Starts on type 1 when any flowchart map exists, otherwise on type 0.
-        ActiveMapType = FlowchartExists() ? 1 : 0;
+        ActiveMapType = FlowchartExists() ? (int)MapType.Path : (int)MapType.Map;
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class MapSwitcher
     /// </summary>
     private bool FlowchartExists()
     {
-        return maps[1].Count > 0;
+        return maps[(int)MapType.Path].Count > 0;
     }
 
     /// <summary>
@@ -128,7 +128,7 @@ public class MapSwitcher
 
     private bool NewMapIsDifferent(int mapType, int mapIndex)
     {
-        return !CurrentMap.Equals(maps[FlowchartExists() ? mapType : 0][mapIndex]);
+        return !CurrentMap.Equals(maps[FlowchartExists() ? mapType : (int)MapType.Map][mapIndex]);
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ public class MapSwitcher
             {
                 // With no flowcharts, any request falls back to type 0 while keeping the requested
                 // index, which must then be valid in type 0.
-                mapType = 0;
+                mapType = (int)MapType.Map;
             }
             if (NewMapIsDifferent(mapType, mapIndex))
             {

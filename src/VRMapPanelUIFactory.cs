@@ -69,7 +69,7 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
             case MapPanelUIType.MapSelectionPanel:
                 return BuildMapSelectionPanelUI(maps);
             case MapPanelUIType.TransformPanel:
-                return BuildTransformPanelUI(maps[0][0].Name);
+                return BuildTransformPanelUI(maps[(int)MapType.Map][0].Name);
             default:
                 return null;
         }
@@ -292,19 +292,19 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     /// </summary>
     protected VRPanelContainerUI BuildMapSelectionPanelUI(List<List<Map>> maps)
     {
-        VRToggleMenuUI mapSelectionButtonMenu = BuildMapToggleMenu(maps[0]);
-        VRToggleMenuUI pathSelectionButtonMenu = BuildPathToggleMenu(maps[1]);
+        VRToggleMenuUI mapSelectionButtonMenu = BuildMapToggleMenu(maps[(int)MapType.Map]);
+        VRToggleMenuUI pathSelectionButtonMenu = BuildPathToggleMenu(maps[(int)MapType.Path]);
         // Map buttons are shown first; ChangeMapButtons swaps to paths on option index 1.
         pathSelectionButtonMenu.SetActive(false);
         // Section buttons start from the first map, so maps[0] must not be empty.
-        VRToggleMenuUI sectionSelectionButtonMenu = BuildSectionSelectionMenu(maps[0][0]);
+        VRToggleMenuUI sectionSelectionButtonMenu = BuildSectionSelectionMenu(maps[(int)MapType.Map][0]);
         return new VRMapSelectionPanelUI(mapSelectionPanelUIObject, mapSelectionButtonMenu,
             pathSelectionButtonMenu, sectionSelectionButtonMenu);
     }
 
     private VRToggleMenuUI BuildMapToggleMenu(List<Map> maps)
     {
-        VRToggleButtonUI[] mapToggleButtons = BuildMapSelectionPanelButtons(0, maps);
+        VRToggleButtonUI[] mapToggleButtons = BuildMapSelectionPanelButtons((int)MapType.Map, maps);
         GameObject mapSelectionButtonsParent = GetButtonsParent().transform.Find("MapSelection").gameObject;
         VRToggleMenuUI mapSelectionButtonMenu =
             new VRToggleMenuUI(mapSelectionButtonsParent, mapToggleButtons, true, false);
@@ -315,7 +315,7 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
 
     private VRToggleMenuUI BuildPathToggleMenu(List<Map> maps)
     {
-        VRToggleButtonUI[] pathToggleButtons = BuildMapSelectionPanelButtons(1, maps);
+        VRToggleButtonUI[] pathToggleButtons = BuildMapSelectionPanelButtons((int)MapType.Path, maps);
         GameObject mapSelectionButtonsParent = GetButtonsParent().transform.Find("PathSelection").gameObject;
         VRToggleMenuUI mapSelectionButtonMenu =
             new VRToggleMenuUI(mapSelectionButtonsParent, pathToggleButtons, true, false);
