@@ -360,17 +360,17 @@ public class Map : IMapSection
 		{
             // Child 0 is still the old model here, so its button list is lifted onto the map
             // object before the old model is destroyed.
-            Transform newButtonList = go.transform.GetChild(0).gameObject.transform.Find("appending_area_buttons");
-            Vector3 localPos = newButtonList.localPosition;
-            Quaternion localRotation = newButtonList.localRotation;
-            Vector3 localScale = newButtonList.localScale;
+            Transform buttonList = go.transform.GetChild(0).gameObject.transform.Find("appending_area_buttons");
+            Vector3 localPos = buttonList.localPosition;
+            Quaternion localRotation = buttonList.localRotation;
+            Vector3 localScale = buttonList.localScale;
 
             // Parenting keeps world pose, then the saved local values are restored, so the list
             // keeps its old offsets relative to the map object.
-            newButtonList.SetParent(go.transform, true);
-            newButtonList.localPosition = localPos;
-            newButtonList.localRotation = localRotation;
-            newButtonList.localScale = localScale;
+            buttonList.SetParent(go.transform, true);
+            buttonList.localPosition = localPos;
+            buttonList.localRotation = localRotation;
+            buttonList.localScale = localScale;
         }
 	}
 
