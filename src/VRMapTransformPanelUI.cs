@@ -73,7 +73,7 @@ public class VRMapTransformPanelUI : VRPanelContainerUI
         }
         RegisterMovementButtons();
         RegisterRotationButtons();
-        RegisterZoomSlider();
+        RegisterZoomButtons();
         RegisterSpeed();
     }
 
@@ -137,7 +137,7 @@ public class VRMapTransformPanelUI : VRPanelContainerUI
             EventManager.Instance.TriggerEvent(new MapLevelUprightInputEvent(MapPositioning.Upright));
     }
 
-    private void RegisterZoomSlider()
+    private void RegisterZoomButtons()
     {
         Transform buttonsTransform = persistentContent.GetGameObject().transform.Find("Zoom").Find("Buttons");
         InteractionButton zoomIn = buttonsTransform.Find("ZoomIn").GetComponent<InteractionButton>();
