@@ -88,7 +88,7 @@ public class Map : IMapSection
 		speedMultiplier = 1.0f;
 
 		// If the map is of type Level, it should also be Level when in VR. 
-		if (PlatformConfigurator.Instance.ISVR && GetMapType() == 0)
+		if (PlatformConfigurator.Instance.ISVR && GetMapType() == (int)MapType.Map)
 		{
 			MapOrientation = MapPositioning.Level;
 		}
@@ -137,7 +137,7 @@ public class Map : IMapSection
 	private void SetMapTransformComponent()
 	{
 		mapTransformComponent = new MapTransformComponent(go.transform);
-		if (GetMapType() == 0)
+		if (GetMapType() == (int)MapType.Map)
 			mapTransformComponent.AddRotationNotification(() => NotifyRotation?.Invoke());
 	}
 
@@ -360,17 +360,17 @@ public class Map : IMapSection
 		{
             // Child 0 is still the old model here, so its button list is lifted onto the map
             // object before the old model is destroyed.
-            Transform newButtonList = go.transform.GetChild(0).gameObject.transform.Find("appending_area_buttons");
-            Vector3 localPos = newButtonList.localPosition;
-            Quaternion localRotation = newButtonList.localRotation;
-            Vector3 localScale = newButtonList.localScale;
+            Transform buttonList = go.transform.GetChild(0).gameObject.transform.Find("appending_area_buttons");
+            Vector3 localPos = buttonList.localPosition;
+            Quaternion localRotation = buttonList.localRotation;
+            Vector3 localScale = buttonList.localScale;
 
             // Parenting keeps world pose, then the saved local values are restored, so the list
             // keeps its old offsets relative to the map object.
-            newButtonList.SetParent(go.transform, true);
-            newButtonList.localPosition = localPos;
-            newButtonList.localRotation = localRotation;
-            newButtonList.localScale = localScale;
+            buttonList.SetParent(go.transform, true);
+            buttonList.localPosition = localPos;
+            buttonList.localRotation = localRotation;
+            buttonList.localScale = localScale;
         }
 	}
 

@@ -69,7 +69,7 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
             case MapPanelUIType.MapSelectionPanel:
                 return BuildMapSelectionPanelUI(maps);
             case MapPanelUIType.TransformPanel:
-                return BuildTransformPanelUI(maps[0][0].Name);
+                return BuildTransformPanelUI(maps[(int)MapType.Map][0].Name);
             default:
                 return null;
         }
@@ -124,11 +124,9 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     /// </summary>
     private VRToggleMenuUI BuildSectionSelectionMenu(Map map)
     {
-        VRToggleUI[] sectionButtons;
         // Section check boxes come first, then element group check boxes, and the menu indexes
         // them in that order.
-        VRToggleUI[] sectionSelectionButtons = BuildSectionSelectionPanelButtons(map);
-        sectionButtons = sectionSelectionButtons;
+        VRToggleUI[] sectionButtons = BuildSectionSelectionPanelButtons(map);
         GameObject sectionSelectionButtonsParent = GetButtonsParent().transform.Find("SectionSelection").gameObject;
         VRToggleMenuUI sectionButtonMenu =
             new VRToggleMenuUI(sectionSelectionButtonsParent, sectionButtons, false, true);
@@ -146,10 +144,8 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
         // 3-4 are groups.
         VRToggleCheckBox[] sectionSelectionButtons =
             new VRToggleCheckBox[map.GetSectionButtonCount() + map.GetElementButtonCount()];
-        VRToggleUI[] buttons = sectionSelectionButtons;
-        BuildButtonsForSections(buttons, map);
-        buttons = sectionSelectionButtons;
-        BuildButtonsForElements(buttons, map);
+        BuildButtonsForSections(sectionSelectionButtons, map);
+        BuildButtonsForElements(sectionSelectionButtons, map);
         return sectionSelectionButtons;
     }
 
@@ -296,23 +292,22 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
     /// </summary>
     protected VRPanelContainerUI BuildMapSelectionPanelUI(List<List<Map>> maps)
     {
-        VRToggleMenuUI mapSelectionButtonMenu = BuildMapToggleMenu(maps[0]);
-        VRToggleMenuUI pathSelectionButtonMenu = BuildPathToggleMenu(maps[1]);
+        VRToggleMenuUI mapSelectionButtonMenu = BuildMapToggleMenu(maps[(int)MapType.Map]);
+        VRToggleMenuUI pathSelectionButtonMenu = BuildPathToggleMenu(maps[(int)MapType.Path]);
         // Map buttons are shown first; ChangeMapButtons swaps to paths on option index 1.
         pathSelectionButtonMenu.SetActive(false);
         // Section buttons start from the first map, so maps[0] must not be empty.
-        VRToggleMenuUI sectionSelectionButtonMenu = BuildSectionSelectionMenu(maps[0][0]);
+        VRToggleMenuUI sectionSelectionButtonMenu = BuildSectionSelectionMenu(maps[(int)MapType.Map][0]);
         return new VRMapSelectionPanelUI(mapSelectionPanelUIObject, mapSelectionButtonMenu,
             pathSelectionButtonMenu, sectionSelectionButtonMenu);
     }
 
     private VRToggleMenuUI BuildMapToggleMenu(List<Map> maps)
     {
-        VRToggleButtonUI[] mapToggleButtons = BuildMapSelectionPanelButtons(0, maps);
+        VRToggleButtonUI[] mapToggleButtons = BuildMapSelectionPanelButtons((int)MapType.Map, maps);
         GameObject mapSelectionButtonsParent = GetButtonsParent().transform.Find("MapSelection").gameObject;
-        VRToggleUI[] toggleUIButton = mapToggleButtons;
         VRToggleMenuUI mapSelectionButtonMenu =
-            new VRToggleMenuUI(mapSelectionButtonsParent, toggleUIButton, true, false);
+            new VRToggleMenuUI(mapSelectionButtonsParent, mapToggleButtons, true, false);
         mapSelectionButtonMenu.PositionButtons(
             FindButtonPositions(mapToggleButtons.Length, 3, 0.022f, -0.0575f, 0.086f, 0.0335f));
         return mapSelectionButtonMenu;
@@ -320,11 +315,10 @@ public class VRMapPanelUIFactory : MapPanelUIFactory
 
     private VRToggleMenuUI BuildPathToggleMenu(List<Map> maps)
     {
-        VRToggleButtonUI[] pathToggleButtons = BuildMapSelectionPanelButtons(1, maps);
+        VRToggleButtonUI[] pathToggleButtons = BuildMapSelectionPanelButtons((int)MapType.Path, maps);
         GameObject mapSelectionButtonsParent = GetButtonsParent().transform.Find("PathSelection").gameObject;
-        VRToggleUI[] toggleUIButton = pathToggleButtons;
         VRToggleMenuUI mapSelectionButtonMenu =
-            new VRToggleMenuUI(mapSelectionButtonsParent, toggleUIButton, true, false);
+            new VRToggleMenuUI(mapSelectionButtonsParent, pathToggleButtons, true, false);
         mapSelectionButtonMenu.PositionButtons(
             FindButtonPositions(pathToggleButtons.Length, 3, 0.022f, -0.0575f, 0.086f, 0.0335f));
         return mapSelectionButtonMenu;
