@@ -11,7 +11,7 @@ public class NonVRPDFZoom : MonoBehaviour
     /// <summary>
     /// Index into zoomValues; 5 is 1.0, i.e. 100%.
     /// </summary>
-    private int defaultZoomOption = 5;
+    private int zoomOption = 5;
     private float[] zoomValues = new float[] { 0.33f, 0.5f, 0.67f, 0.75f, 0.9f, 1, 1.1f, 1.25f, 1.5f, 1.75f, 2, 2.5f, 3 };
 
     public void SetZoom(float sliderValue)
@@ -27,24 +27,24 @@ public class NonVRPDFZoom : MonoBehaviour
     public void IncreaseZoom()
     {
         // Stops at the last entry (3.0) instead of overflowing the array.
-        if (defaultZoomOption < zoomValues.Length - 1)
+        if (zoomOption < zoomValues.Length - 1)
         {
-            SetZoomOption(defaultZoomOption + 1);
+            SetZoomOption(zoomOption + 1);
             Zoom();
             UpdateText();
         }
     }
 
-    private void SetZoomOption(int newZoomValue)
+    private void SetZoomOption(int newZoomOption)
     {
-        defaultZoomOption = newZoomValue;
+        zoomOption = newZoomOption;
     }
 
     public void DecreaseZoom()
     {
-        if (defaultZoomOption > 0)
+        if (zoomOption > 0)
         {
-            SetZoomOption(defaultZoomOption - 1);
+            SetZoomOption(zoomOption - 1);
             Zoom();
             UpdateText();
         }
@@ -58,7 +58,7 @@ public class NonVRPDFZoom : MonoBehaviour
 
     private void Zoom()
     {
-        zoomArea.localScale = Vector3.one * zoomValues[defaultZoomOption];
+        zoomArea.localScale = Vector3.one * zoomValues[zoomOption];
     }
 
     private void UpdateText(float sliderValue)
@@ -68,12 +68,12 @@ public class NonVRPDFZoom : MonoBehaviour
 
     private void UpdateText()
     {
-        textField.text = (Mathf.RoundToInt(zoomValues[defaultZoomOption] * 100)) + "%";
+        textField.text = (Mathf.RoundToInt(zoomValues[zoomOption] * 100)) + "%";
     }
 
     private void Reposition(float sliderValue)
     {
         // Rescales the y offset by new/old zoom factor, so the same content stays in view.
-        zoomArea.anchoredPosition = new Vector2(zoomArea.anchoredPosition.x, zoomArea.anchoredPosition.y / zoomValues[defaultZoomOption] * zoomValues[(int)sliderValue]);
+        zoomArea.anchoredPosition = new Vector2(zoomArea.anchoredPosition.x, zoomArea.anchoredPosition.y / zoomValues[zoomOption] * zoomValues[(int)sliderValue]);
     }
 }
