@@ -35,17 +35,17 @@ public class PanelBorderBehaviour : MonoBehaviour, IDragHandler, IPointerEnterHa
         BorderEnterEvent = borderEnterEvent;
     }
 
-    public void SetBorderExitEvent(Action borderEnterEvent)
+    public void SetBorderExitEvent(Action borderExitEvent)
     {
-        BorderExitEvent = borderEnterEvent;
+        BorderExitEvent = borderExitEvent;
     }
 
     public void OnDrag(PointerEventData eventData)
     {
         // The pointer is held inside the screen, so dragging past the window edge stops the resize
         // there.
-        Vector2 mouseDelta = ClampCurrentPosition(eventData.position);
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, mouseDelta, eventData.pressEventCamera, out currentPointerPosition);
+        Vector2 clampedPosition = ClampCurrentPosition(eventData.position);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, clampedPosition, eventData.pressEventCamera, out currentPointerPosition);
         // previousPointerPosition is set only on pointer down. This is the offset from the press
         // point, in the border's own local space, which moves with the panel.
         Vector2 pointerDelta = currentPointerPosition - previousPointerPosition;
