@@ -147,8 +147,8 @@ public class PanelPagePDF : PanelPageComponent
         pdfPageRectTransform.sizeDelta = pdfDoc.GetPage(pageIndex).GetPageSize() * pdfScale;
         pdfPageRectTransform.SetParent(panelPageView.GetRectTransform(), false);
         // This position is provisional; LocatePages overwrites it.
-        float width = -panelPageView.GetRectTransform().sizeDelta.y * pageIndex;
-        pdfPageRectTransform.anchoredPosition = new Vector2(0, width);
+        float anchorY = -panelPageView.GetRectTransform().sizeDelta.y * pageIndex;
+        pdfPageRectTransform.anchoredPosition = new Vector2(0, anchorY);
     }
 
     /// <summary>
