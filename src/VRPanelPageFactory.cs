@@ -60,15 +60,15 @@ public class VRPanelPageFactory : PanelPageFactory
         }
 
         Vector2 currentPosition = new Vector2(0f, -0.005f);
-        float spacing = 0.005f;
+        float componentHeight = 0.005f;
         for(int i = 0; i < oComponents.Count; i++)
         {
             RectTransform rt = oComponents[i].GetRectTransform();
-            spacing = rt.sizeDelta.y;
+            componentHeight = rt.sizeDelta.y;
             // Places each item's centre half its width right and half its height down from the
             // cursor, e.g. height 0.1 at y -0.005 gives centre y -0.055.
-            rt.anchoredPosition = currentPosition + new Vector2(rt.sizeDelta.x*0.5f, -spacing*0.5f);
-            currentPosition += Vector2.down * (spacing + 0.005f);
+            rt.anchoredPosition = currentPosition + new Vector2(rt.sizeDelta.x*0.5f, -componentHeight*0.5f);
+            currentPosition += Vector2.down * (componentHeight + 0.005f);
         }
     }
 }
