@@ -34,11 +34,11 @@ public class DesktopPanelPageFactory : PanelPageFactory
             return new ExpandingPanelPageView(panelPageObject, panelPageData.properties, components);
         }
 
-        GameObject panelPageObject_ = MonoBehaviour.Instantiate(staticPanelPageViewPrefab);
-        AddComponentsToPanelPageObject(panelPageObject_, components);
-        StaticPanelPageView PanelPageView = new StaticPanelPageView(panelPageObject_, panelPageData.properties);
+        GameObject staticPanelPageObject = MonoBehaviour.Instantiate(staticPanelPageViewPrefab);
+        AddComponentsToPanelPageObject(staticPanelPageObject, components);
+        StaticPanelPageView staticPanelPageView = new StaticPanelPageView(staticPanelPageObject, panelPageData.properties);
         // Static pages are aligned once here, after their components have been added.
-        PanelPageView.AlignView();
-        return PanelPageView;
+        staticPanelPageView.AlignView();
+        return staticPanelPageView;
     }
 }
