@@ -36,8 +36,8 @@ public class DragPanel : MonoBehaviour, IDragHandler
         if(canvasRectTransform != null)
         {
             // Without a canvas the bounds stay zero, clamping the panel to the origin.
-            minPosition = (Vector2)canvasRectTransform.rect.min - (Vector2)m_titleBarRect.rect.min;
-            maxPosition = (Vector2)canvasRectTransform.rect.max - (Vector2)m_titleBarRect.rect.max;
+            minPosition = canvasRectTransform.rect.min - m_titleBarRect.rect.min;
+            maxPosition = canvasRectTransform.rect.max - m_titleBarRect.rect.max;
         }
         pos.x = Mathf.Clamp(m_DragPaneltransform.localPosition.x, minPosition.x, maxPosition.x);
         // Half of the vertical space left after the panel's height, used as the top limit for y.

@@ -161,7 +161,7 @@ public class RenderPDFToNonVRScrollRect : MonoBehaviour
     private  void GetScale()
     {
         //we fix main page width, then calculate scale
-        pdfScale = (float)(GetComponent<RectTransform>().sizeDelta.x / maxPageWidth);
+        pdfScale = GetComponent<RectTransform>().sizeDelta.x / maxPageWidth;
     }
 
     private void UpdateContentHeight()
