@@ -16,8 +16,7 @@ public class PanelPageBulletConfigData : IPanelPageComponentConfigData
     public PanelPageComponentData[] GetCollection()
     {
         // A missing collection is returned as an empty one, so the factory's loop adds nothing.
-        PanelPageBulletData[] nonNullCollection = collection ?? new PanelPageBulletData[0];
-        return nonNullCollection;
+        return collection ?? new PanelPageBulletData[0];
     }
 
 }

@@ -15,8 +15,6 @@ public class PanelPageButtonConfigData : IPanelPageComponentConfigData
     {
         // The button array is returned as its base type through array covariance, so storing a
         // different component type in it would throw.
-        PanelPageComponentData[] panelPageButtonDataArray = collection ?? new PanelPageButtonData[0];
-
-        return panelPageButtonDataArray;
+        return collection ?? new PanelPageButtonData[0];
     }
 }

@@ -12,8 +12,7 @@ public class PanelPageImageConfigData : IPanelPageComponentConfigData
     public PanelPageComponentData[] GetCollection()
     {
         // A null collection is returned as an empty one.
-        PanelPageImageData[] nonNullCollection = collection ?? new PanelPageImageData[0];
-        return nonNullCollection;
+        return collection ?? new PanelPageImageData[0];
     }
 
     public PanelPageComponentPropertiesData GetDefaultProperties()

@@ -8,8 +8,7 @@ public class PanelPagePDFConfigData : IPanelPageComponentConfigData
 
     public PanelPageComponentData[] GetCollection()
     {
-        PanelPagePDFData[] nonNullCollection = collection ?? new PanelPagePDFData[0];
-        return nonNullCollection;
+        return collection ?? new PanelPagePDFData[0];
     }
 
 

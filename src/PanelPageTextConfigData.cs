@@ -9,8 +9,7 @@ public class PanelPageTextConfigData : IPanelPageComponentConfigData
     public PanelPageComponentData[] GetCollection()
     {
         // A null collection is returned as an empty one.
-        PanelPageTextData[] nonNullCollection = collection ?? new PanelPageTextData[0];
-        return nonNullCollection;
+        return collection ?? new PanelPageTextData[0];
     }
 
     public PanelPageComponentPropertiesData GetDefaultProperties()

@@ -11,8 +11,7 @@ public class PanelPageVideoConfigData : IPanelPageComponentConfigData
     public PanelPageComponentData[] GetCollection()
     {
         // A null collection is returned as an empty one.
-        PanelPageVideoData[] nonNullCollection = collection ?? new PanelPageVideoData[0];
-        return nonNullCollection;
+        return collection ?? new PanelPageVideoData[0];
     }
 
     public PanelPageComponentPropertiesData GetDefaultProperties()
