@@ -78,9 +78,7 @@ public class RenderPDFToNonVRScrollRect : MonoBehaviour
             totalHeightBeforeActivePage += (pages[i].sizeDelta.y + pages[i - 1].sizeDelta.y) * 0.5f;
         }
         // Starting offset equals half of ActivePageHeight with the sign flipped.
-        float position = -(contentHeight - (pages[0].sizeDelta.y + pages[pages.Length - 1].sizeDelta.y) * 0.5f) * 0.5f + totalHeightBeforeActivePage;
-
-        return position;
+        return -(contentHeight - (pages[0].sizeDelta.y + pages[pages.Length - 1].sizeDelta.y) * 0.5f) * 0.5f + totalHeightBeforeActivePage;
     }
 
     private void SetContainerPositionY(int pageIndex, int pageCount)

@@ -16,10 +16,9 @@ public class WindowPageFactory
                 {
                     // The cast throws InvalidCastException if the created command is not a
                     // PageButtonCommand, so every button's command must be a page command.
-                    WindowButtonInfo wbi = new WindowButtonInfo(
+                    windowButtonInfo[i] = new WindowButtonInfo(
                                                     wpd.button_info[i].name,
                                                     (PageButtonCommand)CommandFactory.CreateCommand(wpd.button_info[i].command));
-                    windowButtonInfo[i] = wbi;
                 }
 
                 return new ButtonPage(id, wpd.text, windowButtonInfo);
