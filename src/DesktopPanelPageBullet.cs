@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class DesktopPanelPageBullet : PanelPageBullet
 {
-    public DesktopPanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageComponentPropertiesData defaultProperties, GameObject panelPageButtonObject) : base(panelPageComponentData, defaultProperties, panelPageButtonObject)
+    public DesktopPanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageComponentPropertiesData defaultProperties, GameObject panelPageBulletObject) : base(panelPageComponentData, defaultProperties, panelPageBulletObject)
     {}
 
     public override void ApplyPositionProperties()

@@ -7,18 +7,18 @@ using TMPro;
 public class PanelPageBullet : PanelPageComponent
 {
     protected PanelPageBulletData panelPageComponentData;
-    private TextMeshProUGUI panelPageButtonText;
+    private TextMeshProUGUI panelPageBulletText;
 
     public PanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageComponentPropertiesData defaultProperties, GameObject componentObject) : base(defaultProperties, componentObject)
     {
         this.panelPageComponentData = panelPageComponentData;
-        panelPageButtonText = componentObject.GetComponentInChildren<TextMeshProUGUI>();
+        panelPageBulletText = componentObject.GetComponentInChildren<TextMeshProUGUI>();
     }
 
     public override void ApplyComponentProperties()
     {
         // Throws KeyNotFoundException when the text has no "en" entry.
-        panelPageButtonText.text = panelPageComponentData.text["en"];
+        panelPageBulletText.text = panelPageComponentData.text["en"];
     }
 
     public override void ApplyPositionProperties()

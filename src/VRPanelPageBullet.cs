@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class VRPanelPageBullet : PanelPageBullet
 {
-    public VRPanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageBulletPropertiesData defaultProperties, GameObject panelPageButtonObject) : base(panelPageComponentData, defaultProperties, panelPageButtonObject)
+    public VRPanelPageBullet(PanelPageBulletData panelPageComponentData, PanelPageBulletPropertiesData defaultProperties, GameObject panelPageBulletObject) : base(panelPageComponentData, defaultProperties, panelPageBulletObject)
     {
     }
 
