@@ -27,7 +27,7 @@ namespace Leap.Unity.Interaction
       if (toggle == null || !m_Toggles.Contains(toggle))
         throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", new object[2]
         {
-          (object) toggle, (object) this
+          toggle, this
         }));
     }
     public void NotifyToggleOn(InteractionToggle toggle)
@@ -54,12 +54,12 @@ namespace Leap.Unity.Interaction
     }
     public bool AnyTogglesOn()
     {
-      return m_Toggles.Find((Predicate<InteractionToggle>) (x => x.isToggled)) != null;
+      return m_Toggles.Find(x => x.isToggled) != null;
     }
 
     public IEnumerable<InteractionToggle> ActiveToggles()
     {
-      return m_Toggles.Where((Func<InteractionToggle, bool>) (x => x.isToggled));
+      return m_Toggles.Where(x => x.isToggled);
     }
 
     public void SetAllTogglesOff()
