@@ -66,11 +66,11 @@ namespace Leap.Unity.Interaction
     {
       // Switch-off is allowed for a moment so every toggle can go off, then the old setting is put
       // back.
-      bool oldReturnValue = this.m_AllowSwitchOff;
+      bool oldAllowSwitchOff = this.m_AllowSwitchOff;
       this.m_AllowSwitchOff = true;
       for (int i = 0; i < m_Toggles.Count; i++)
         m_Toggles[i].isToggled = false;
-      this.m_AllowSwitchOff = oldReturnValue;
+      this.m_AllowSwitchOff = oldAllowSwitchOff;
     }
   }
 
