@@ -181,13 +181,11 @@ public class InteractionScroller : InteractionBehaviour
     {
         if (vertical)
         {
-            RectTransform tempRectTransform = contentRectTransform;
-            tempRectTransform.localPosition = tempRectTransform.localPosition + verticalLocalVelocity * Vector3.up;
+            contentRectTransform.localPosition = contentRectTransform.localPosition + verticalLocalVelocity * Vector3.up;
         }
         if (horizontal)
         {
-            RectTransform tempRectTransform = contentRectTransform;
-            tempRectTransform.localPosition = tempRectTransform.localPosition + horizontalLocalVelocity * Vector3.right;
+            contentRectTransform.localPosition = contentRectTransform.localPosition + horizontalLocalVelocity * Vector3.right;
         }
     }
 
