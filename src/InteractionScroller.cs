@@ -106,16 +106,16 @@ public class InteractionScroller : InteractionBehaviour
     /// </summary>
     private void SetVelocity()
     {
-        InteractionController tempInteractionController = contactingControllerList[contactingControllerList.Count - 1];
+        InteractionController contactingController = contactingControllerList[contactingControllerList.Count - 1];
 
-        Vector3 localControllerVelocity = tempInteractionController.velocity;
+        Vector3 localControllerVelocity = contactingController.velocity;
         oldHandPosition = handPosition;
-        handPosition = ((InteractionHand)tempInteractionController).Position;
+        handPosition = ((InteractionHand)contactingController).Position;
 
         switch (contactingHand)
         {
-            case ContactingHand.Left: willMove = tempInteractionController.isLeft; break;
-            case ContactingHand.Right: willMove = tempInteractionController.isRight; break;
+            case ContactingHand.Left: willMove = contactingController.isLeft; break;
+            case ContactingHand.Right: willMove = contactingController.isRight; break;
             case ContactingHand.Both: willMove = true; break;
         }
 
