@@ -18,8 +18,7 @@ public class ButtonBlink : MonoBehaviour
     private void Awake()
     {
         go = gameObject;
-        image = PlatformConfigurator.Instance.ISVR ?
-            go.transform.GetChild(0).GetComponent<Image>() : go.transform.GetChild(0).GetComponent<Image>();
+        image = go.transform.GetChild(0).GetComponent<Image>();
 
         // In VR the first Image anywhere in the children is used; on desktop the Image on the
         // first child is used.
