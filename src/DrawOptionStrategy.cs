@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public abstract class DrawOptionStrategy
 {
-    protected DrawPanelController drawToolController;
+    protected DrawPanelController drawPanelController;
 
     protected LineController lineController;
 

@@ -46,14 +46,14 @@ public class LineDrawingStrategy : DrawOptionStrategy
     /// <summary>
     /// initializes a line drawing strategy with draw and line controllers.
     /// </summary>
-    /// <param name="drawToolController"> The draw controller.</param>
+    /// <param name="drawPanelController"> The draw controller.</param>
     /// <param name="lineController">The line controller.</param>
-    public LineDrawingStrategy(LineController lineController, DrawPanelController drawToolController)
+    public LineDrawingStrategy(LineController lineController, DrawPanelController drawPanelController)
     {
-        // lineController and drawToolController are inherited fields that the drag, pointer and
+        // lineController and drawPanelController are inherited fields that the drag, pointer and
         // undo behaviours read later.
         this.lineController = lineController;
-        this.drawToolController = drawToolController;
+        this.drawPanelController = drawPanelController;
     }
 
     /// <summary>
@@ -674,6 +674,6 @@ public class LineDrawingStrategy : DrawOptionStrategy
         // The undo action records the line by its ID, so lineController.CurrentLineID must still
         // point to the stroke just finished.
         UndoLineDrawingAction undoLineDrawingAction = new UndoLineDrawingAction(lineController, lineController.CurrentLineID);
-        drawToolController.AddUndoStack(undoLineDrawingAction);
+        drawPanelController.AddUndoStack(undoLineDrawingAction);
     }
 }

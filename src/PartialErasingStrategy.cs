@@ -55,10 +55,10 @@ public class PartialErasingStrategy : DrawOptionStrategy
     /// </summary>
     /// <param name="lineController">Line controller that is used to control back end events of drawing.</param>
     /// <param name="drawPanelController">Draw controller that is used to control inputs</param>
-    public PartialErasingStrategy(LineController lineController, DrawPanelController drawToolController)
+    public PartialErasingStrategy(LineController lineController, DrawPanelController drawPanelController)
     {
         this.lineController = lineController;
-        this.drawToolController = drawToolController;
+        this.drawPanelController = drawPanelController;
         updatedLineIDList = new List<int>();
         erasedPixels = new List<ConnectedPixel>();
         splitLineDictionary = new Dictionary<int, List<LineSegment>>();
@@ -877,7 +877,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
     /// <summary>
     /// Creates an undo action and adds it to the undo stack 
-    /// which belongs to the drawtoolController.
+    /// which belongs to the drawPanelController.
     /// </summary>
     private void AddUndoAction()
     {
@@ -899,6 +899,6 @@ public class PartialErasingStrategy : DrawOptionStrategy
         }
 
         // An erase stroke is pushed as an undo action even when nothing was erased.
-        drawToolController.AddUndoStack(undoAction);
+        drawPanelController.AddUndoStack(undoAction);
     }
 }

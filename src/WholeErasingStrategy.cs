@@ -35,10 +35,10 @@ public class WholeErasingStrategy : DrawOptionStrategy
 
     private List<LineSegment> lineToDeleteList;
 
-    public WholeErasingStrategy(LineController lineController, DrawPanelController drawToolController)
+    public WholeErasingStrategy(LineController lineController, DrawPanelController drawPanelController)
     {
         this.lineController = lineController;
-        this.drawToolController = drawToolController;
+        this.drawPanelController = drawPanelController;
         lineToDeleteList = new List<LineSegment>();
     }
 
@@ -474,7 +474,7 @@ public class WholeErasingStrategy : DrawOptionStrategy
             {
                 undoAction.AddLine(lineToDeleteList[i]);
             }
-            drawToolController.AddUndoStack(undoAction);
+            drawPanelController.AddUndoStack(undoAction);
             lineToDeleteList.Clear();
         }
 
