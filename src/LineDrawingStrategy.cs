@@ -97,7 +97,7 @@ public class LineDrawingStrategy : DrawOptionStrategy
     {
         // Thickness serves as the radius, so the disc is about 2 * Thickness + 1 pixels across;
         // Thickness 3 gives a disc 7 pixels wide.
-        int radius = Mathf.RoundToInt((float)lineController.Thickness);
+        int radius = Mathf.RoundToInt(lineController.Thickness);
         int x = radius;
         int y = 0;
 

@@ -88,7 +88,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
     private void EraseCircle(int xCenter, int yCenter)
     {
-        int radius = Mathf.RoundToInt((float)lineController.Thickness);
+        int radius = Mathf.RoundToInt(lineController.Thickness);
         int x = radius;
         int y = 0;
 
@@ -160,7 +160,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
         // diagonal end pixels are going to cause problem in some shapes 
         // without this increament.
 
-        int radius = Mathf.RoundToInt((float)lineController.Thickness) + 1;
+        int radius = Mathf.RoundToInt(lineController.Thickness) + 1;
         int x = radius;
         int y = 0;
 
