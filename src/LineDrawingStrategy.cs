@@ -235,9 +235,9 @@ public class LineDrawingStrategy : DrawOptionStrategy
         int curr_perpendicular_error = 0, curr_width_error = 0;
         xSign = Math.Sign(dx);
         ySign = Math.Sign(dy);
-        // slope is the number of steps along the longer axis; for (0,0) to (10,3) it is 10, giving
+        // numberOfSteps counts the steps along the longer axis; for (0,0) to (10,3) it is 10, giving
         // 11 positions including the start.
-        int slope = Math.Max(abs_dx, abs_dy);
+        int numberOfSteps = Math.Max(abs_dx, abs_dy);
 
         // When abs_dx equals abs_dy, a 45 degree line, the y-dominant branch is used; a
         // zero-length segment also goes there, runs no loop steps and draws only the start point.
@@ -287,7 +287,7 @@ public class LineDrawingStrategy : DrawOptionStrategy
 
             // For each iteration, calculate the location of the next point (there are two candidates)
             // and use mid-point method to decide which one to draw.
-            for (int i = 0; i < slope; i++)
+            for (int i = 0; i < numberOfSteps; i++)
             {
                 //Draw the next pixel on the diagonal
                 if (line_error > diagonal_line_threshold)
@@ -363,7 +363,7 @@ public class LineDrawingStrategy : DrawOptionStrategy
             // lines start their perpendiculars in the matching phase.
             DrawPerpendicular(x, y, curr_perpendicular_error * xSign, curr_width_error, Color.blue, Color.cyan);
 
-            for (int i = 0; i < slope; i++)
+            for (int i = 0; i < numberOfSteps; i++)
             {
                 //Draw the next pixel on the diagonal
                 if (line_error > diagonal_line_threshold)

@@ -292,7 +292,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
         int curr_perpendicular_error = 0, curr_width_error = 0;
         xSign = Math.Sign(dx);
         ySign = Math.Sign(dy);
-        int slope = Math.Max(abs_dx, abs_dy);
+        int numberOfSteps = Math.Max(abs_dx, abs_dy);
 
         if (abs_dy < abs_dx)
         {
@@ -332,7 +332,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
             // For each iteration, calculate the location of the next point (there are two candidates)
             // and use mid-point method to decide which one to erase.
-            for (int i = 0; i < slope; i++)
+            for (int i = 0; i < numberOfSteps; i++)
             {
                 //Erase the next pixel on the diagonal
                 if (line_error > diagonal_line_threshold)
@@ -397,7 +397,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
             ErasePerpendicular(x, y, curr_perpendicular_error * xSign, curr_width_error);
 
-            for (int i = 0; i < slope; i++)
+            for (int i = 0; i < numberOfSteps; i++)
             {
                 //Erase the next pixel on the diagonal
                 if (line_error > diagonal_line_threshold)
