@@ -111,17 +111,17 @@ public class LineDrawer
             }
             else
             {
-                int yAcc;
+                int ye;
                 if (dy >= 0)
                 {
-                    x = x1; y = y1; yAcc = y2;
+                    x = x1; y = y1; ye = y2;
                 }
                 else
                 {
-                    x = x2; y = y2; yAcc = y1;
+                    x = x2; y = y2; ye = y1;
                 }
                 DrawCircle(x, y);
-                for (int i = 0; y < yAcc; i++)
+                for (int i = 0; y < ye; i++)
                 {
                     y = y + 1;
                     if (eps1 <= 0)
