@@ -11,7 +11,7 @@ public class ThicknessOptionsController : MonoBehaviour
 {
     /// <summary>
     /// An event that is triggered when the thickness value is changed.
-    /// This event is used by <br><see cref="DrawSettingsController"/></br> to tell 
+    /// This event is used by <br><see cref="DrawPanelController"/></br> to tell 
     /// it has changed the thickness value, and the setting must be updated
     /// accordingly.
     /// </summary>
