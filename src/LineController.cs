@@ -22,7 +22,7 @@ public class LineController : MonoBehaviour
     private int prevX;
     private int prevY;
     /// <summary>
-    /// Never read in the shown code.
+    /// Never read.
     /// </summary>
     private float waitingTime = 1e-07f;
 
