@@ -55,10 +55,10 @@ public class PartialErasingStrategy : DrawOptionStrategy
     /// </summary>
     /// <param name="lineController">Line controller that is used to control back end events of drawing.</param>
     /// <param name="drawPanelController">Draw controller that is used to control inputs</param>
-    public PartialErasingStrategy(LineController lineController, DrawPanelController drawToolController)
+    public PartialErasingStrategy(LineController lineController, DrawPanelController drawPanelController)
     {
         this.lineController = lineController;
-        this.drawToolController = drawToolController;
+        this.drawPanelController = drawPanelController;
         updatedLineIDList = new List<int>();
         erasedPixels = new List<ConnectedPixel>();
         splitLineDictionary = new Dictionary<int, List<LineSegment>>();
@@ -88,7 +88,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
     private void EraseCircle(int xCenter, int yCenter)
     {
-        int radius = Mathf.RoundToInt((float)lineController.Thickness);
+        int radius = Mathf.RoundToInt(lineController.Thickness);
         int x = radius;
         int y = 0;
 
@@ -160,7 +160,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
         // diagonal end pixels are going to cause problem in some shapes 
         // without this increament.
 
-        int radius = Mathf.RoundToInt((float)lineController.Thickness) + 1;
+        int radius = Mathf.RoundToInt(lineController.Thickness) + 1;
         int x = radius;
         int y = 0;
 
@@ -292,7 +292,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
         int curr_perpendicular_error = 0, curr_width_error = 0;
         xSign = Math.Sign(dx);
         ySign = Math.Sign(dy);
-        int slope = Math.Max(abs_dx, abs_dy);
+        int numberOfSteps = Math.Max(abs_dx, abs_dy);
 
         if (abs_dy < abs_dx)
         {
@@ -332,7 +332,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
             // For each iteration, calculate the location of the next point (there are two candidates)
             // and use mid-point method to decide which one to erase.
-            for (int i = 0; i < slope; i++)
+            for (int i = 0; i < numberOfSteps; i++)
             {
                 //Erase the next pixel on the diagonal
                 if (line_error > diagonal_line_threshold)
@@ -397,7 +397,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
             ErasePerpendicular(x, y, curr_perpendicular_error * xSign, curr_width_error);
 
-            for (int i = 0; i < slope; i++)
+            for (int i = 0; i < numberOfSteps; i++)
             {
                 //Erase the next pixel on the diagonal
                 if (line_error > diagonal_line_threshold)
@@ -877,7 +877,7 @@ public class PartialErasingStrategy : DrawOptionStrategy
 
     /// <summary>
     /// Creates an undo action and adds it to the undo stack 
-    /// which belongs to the drawtoolController.
+    /// which belongs to the drawPanelController.
     /// </summary>
     private void AddUndoAction()
     {
@@ -899,6 +899,6 @@ public class PartialErasingStrategy : DrawOptionStrategy
         }
 
         // An erase stroke is pushed as an undo action even when nothing was erased.
-        drawToolController.AddUndoStack(undoAction);
+        drawPanelController.AddUndoStack(undoAction);
     }
 }
